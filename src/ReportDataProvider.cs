@@ -1,0 +1,64 @@
+using System.Data;
+
+using FirebirdSql.Data.FirebirdClient;
+using PerpetuumSoft.Reporting.DOM;
+
+
+namespace FenroNo
+{
+    /// <summary>
+    /// Base of the report data providers; each subclass fills its data in Select within the given
+    /// transaction.
+    /// </summary>
+    public abstract class ReportDataProvider
+    {
+        public abstract void Select();
+
+        /// <param name="transaction">Явный параметр для того чтобы обеспечить невозможность 
+        /// использования метода без транзакции.</param>
+        public ReportDataProvider(Document document, FbTransaction transaction)
+        {
+        }
+
+        /// <summary>
+        /// Возвращает список Id папок, включая текущую папку и все вложенные.
+        /// </summary>
+        protected static string GetFolderIdList(FbCommand command, int folderId)
+        {
+            string id = string.Empty;
+            command.CommandText = "select Id from Folder where ParentId=" + folderId;
+            FbDataReader reader = command.ExecuteReader();
+            
+            while (reader.Read())
+            {
+                id += ", " + reader.GetInt32(0);
+            }
+
+            // The reader must be closed before the command is executed again.
+            reader.Close();
+
+            if (id != string.Empty)
+            {
+                // Substring(2) drops the leading ", " the loop adds before every id.
+                command.CommandText = "select Id from Folder where ParentId in (" + id.Substring(2) + ")";
+                reader = command.ExecuteReader();
+
+                while (reader.Read())
+                {
+                    id += ", " + reader.GetInt32(0);
+                }
+
+                reader.Close();
+            }
+
+            return folderId + id;
+        }
+
+        protected static object GetParameter(Document document, string name)
+        {
+            Parameter parameter = document.Parameters[name];
+            if (parameter != null) return parameter.Value;
+            return null;
+        }
+    }
+}
