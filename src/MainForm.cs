@@ -1,0 +1,163 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using FenroNo.Models;
+using FenroNo.Services;
+
+namespace FenroNo
+{
+    /// <summary>
+    /// Главное окно: разделы программы, по одному в рабочей области.
+    /// </summary>
+    public class MainForm : Form
+    {
+        /// <summary>
+        /// Главное окно программы; задаётся при создании окна.
+        /// </summary>
+        public static MainForm Form { get; private set; }
+
+        private readonly ToolStrip sectionStrip = new ToolStrip();
+        private readonly Panel sectionPanel = new Panel();
+        private readonly Control[] sections;
+        private readonly ToolStripButton[] sectionButtons;
+        private int currentSection = -1;
+        private Form progressForm;
+
+        public MainForm()
+        {
+            Form = this;
+            Text = "FenroNo";
+            Size = new Size(UIScaler.Scale(1100), UIScaler.Scale(720));
+            StartPosition = FormStartPosition.CenterScreen;
+
+            string[] names = { "Номенклатура", "Обмен данными", "Печатные формы", "Пользователи" };
+            sections = new Control[names.Length];
+            sectionButtons = new ToolStripButton[names.Length];
+            sectionStrip.GripStyle = ToolStripGripStyle.Hidden;
+            for (int i = 0; i < names.Length; i++)
+            {
+                int index = i;
+                sectionButtons[i] = new ToolStripButton(names[i]) { CheckOnClick = false };
+                sectionButtons[i].Click += (s, e) => ShowSection(index);
+                sectionStrip.Items.Add(sectionButtons[i]);
+            }
+            sectionPanel.Dock = DockStyle.Fill;
+            Controls.Add(sectionPanel);
+            Controls.Add(sectionStrip);
+        }
+
+        /// <summary>
+        /// Папка данных программы для всех пользователей компьютера, без завершающего разделителя.
+        /// </summary>
+        public string AppDataPath
+        {
+            get
+            {
+                return Application.CommonAppDataPath.Replace(Application.ProductVersion, "2.1.0.0")
+                    .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            }
+        }
+
+        /// <summary>
+        /// Программа активирована: действующая лицензия проверяется при каждом обращении.
+        /// </summary>
+        public bool Registered
+        {
+            get { return LicenseValidator.Validate(out _) == LicenseStatus.Valid; }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            ShowSection(0);
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (!CanLeaveSection())
+                e.Cancel = true;
+            base.OnFormClosing(e);
+        }
+
+        /// <summary>
+        /// Показывает раздел с номером index, создавая его при первом показе.
+        /// </summary>
+        private void ShowSection(int index)
+        {
+            if (index == currentSection || !CanLeaveSection())
+                return;
+            if (sections[index] is null)
+            {
+                sections[index] = CreateSection(index);
+                sections[index].Dock = DockStyle.Fill;
+                sectionPanel.Controls.Add(sections[index]);
+            }
+            for (int i = 0; i < sections.Length; i++)
+            {
+                if (sections[i] != null)
+                    sections[i].Visible = i == index;
+                sectionButtons[i].Checked = i == index;
+            }
+            currentSection = index;
+        }
+
+        private Control CreateSection(int index)
+        {
+            switch (index)
+            {
+                default:
+                    return new Label { Text = sectionButtons[index].Text, TextAlign = ContentAlignment.MiddleCenter };
+            }
+        }
+
+        /// <summary>
+        /// Можно ли уйти из текущего раздела (нет несохранённых изменений).
+        /// </summary>
+        private bool CanLeaveSection()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Показывает немодальное окно ожидания.
+        /// </summary>
+        public void ShowProgressForm()
+        {
+            if (progressForm is null || progressForm.IsDisposed)
+            {
+                progressForm = new Form
+                {
+                    FormBorderStyle = FormBorderStyle.FixedToolWindow,
+                    StartPosition = FormStartPosition.CenterParent,
+                    ShowInTaskbar = false,
+                    ControlBox = false,
+                    Text = "FenroNo",
+                    ClientSize = new Size(UIScaler.Scale(260), UIScaler.Scale(60)),
+                };
+                progressForm.Controls.Add(new Label { Text = "Пожалуйста, подождите...", Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
+            }
+            progressForm.Show(this);
+            progressForm.Refresh();
+        }
+
+        /// <summary>
+        /// Скрывает окно ожидания; повторный вызов ничего не делает.
+        /// </summary>
+        public void HideProgressForm()
+        {
+            if (progressForm != null && !progressForm.IsDisposed)
+                progressForm.Hide();
+        }
+
+        /// <summary>
+        /// Истина, если версия newVersion новее currentVersion (или текущая версия не задана).
+        /// </summary>
+        public bool VersionIsLast(string newVersion, string currentVersion)
+        {
+            if (string.IsNullOrEmpty(currentVersion))
+                return true;
+            return new Version(newVersion) > new Version(currentVersion);
+        }
+    }
+}
