@@ -692,7 +692,7 @@ namespace FenroNo
                         tRow.UDATE = DateTime.Now;
                         tRow.NAME = cutString(orgRow["Name"].ToString(), 254);
                         tRow.ADDRES1 = orgRow["Addres1"] is System.DBNull ? string.Empty : cutString((string)orgRow["Addres1"], 254);
-                        tRow.ADDRES1 = orgRow["Addres2"] is System.DBNull ? string.Empty : cutString((string)orgRow["Addres2"], 254);
+                        tRow.ADDRES2 = orgRow["Addres2"] is System.DBNull ? string.Empty : cutString((string)orgRow["Addres2"], 254);
                         tRow.BRANCH = orgRow["Branch"] is System.DBNull ? string.Empty : cutString((string)orgRow["Branch"], 254);
                         tRow.FAMILY1 = orgRow["Family1"] is System.DBNull ? string.Empty : cutString((string)orgRow["Family1"], 254);
                         tRow.FAMILY2 = orgRow["Family2"] is System.DBNull ? string.Empty : cutString((string)orgRow["Family2"], 254);
