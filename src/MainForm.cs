@@ -106,6 +106,8 @@ namespace FenroNo
         {
             switch (index)
             {
+                case 0:
+                    return new NomenControl();
                 default:
                     return new Label { Text = sectionButtons[index].Text, TextAlign = ContentAlignment.MiddleCenter };
             }
@@ -116,6 +118,8 @@ namespace FenroNo
         /// </summary>
         private bool CanLeaveSection()
         {
+            if (currentSection == 0 && sections[0] is NomenControl nomenControl)
+                return nomenControl.CanClose();
             return true;
         }
 

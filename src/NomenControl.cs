@@ -822,7 +822,7 @@ namespace FenroNo
 		{
 			// Returns the group, or the level-0 section node, that a new item goes into. A root
 			// section or a group is used as is; a product or an index-10 node under a group yields
-			// its parent; a recipe yields its grandparent; anything else goes three levels up.
+			// its parent; a recipe, or the placeholder under a product, yields its grandparent.
 			TreeNode parentNode = treeView.SelectedNode;
 			if (treeView.SelectedNode.Level > 0)
 			{
@@ -840,7 +840,7 @@ namespace FenroNo
 				}
 				else
 				{
-					parentNode = treeView.SelectedNode.Parent.Parent.Parent;
+					parentNode = treeView.SelectedNode.Parent.Parent;
 				}
 			}
 			return parentNode;
@@ -933,9 +933,9 @@ namespace FenroNo
 				if (form.ShowDialog(DialogOwner.For(this)) == DialogResult.OK)
 				{
 					lastFolderPath = form.TreeView.GetNodePath(form.TreeView.SelectedNode);
-					// The target path contains "f" + id of the moved node when the target is that
-					// group or lies inside it. Such a move is refused.
-					if (lastFolderPath.Contains("f" + treeView.SelectedNode.Tag.ToString()))
+					// The target path holds the key "f" + id of a moved group when the target is
+					// that group or lies inside it. Such a move is refused.
+					if (treeView.SelectedNode.ImageIndex < 3 && (lastFolderPath + " ").Contains(" f" + treeView.SelectedNode.Tag.ToString() + " "))
 					{
 						MessageBox.Show(DialogOwner.For(this), "Нельзя перенести группу в дочернюю или саму в себя.");
 					}

@@ -1,0 +1,6 @@
+namespace FenroNo
+{
+	public class ProductItemView : ItemView
+	{
+	}
+}

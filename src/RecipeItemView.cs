@@ -1,0 +1,7 @@
+namespace FenroNo
+{
+	public class RecipeItemView : ItemView
+	{
+		public string RecipeName { get; set; }
+	}
+}
