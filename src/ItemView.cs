@@ -229,12 +229,13 @@ namespace FenroNo
 
 		/// <summary>
 		/// True when a bound property of the control differs from the row's value, that is the
-		/// change did not come from the data binding. An unbound control has only user changes.
+		/// change did not come from the data binding. A control without bindings (also while its
+		/// binding is being added and pushes the first value) is changed by the user when focused.
 		/// </summary>
 		private static bool isUserChange(Control control)
 		{
 			if (control.DataBindings.Count == 0)
-				return true;
+				return control.Focused;
 			foreach (Binding binding in control.DataBindings)
 			{
 				DataRowView rowView = binding.BindingManagerBase == null ? null : binding.BindingManagerBase.Current as DataRowView;
