@@ -103,7 +103,7 @@ namespace FenroNo
             {
                 if (Properties.Settings.Default.DBName == string.Empty || !Directory.Exists(Path.GetDirectoryName(Properties.Settings.Default.DBName)))
                 {
-                    Properties.Settings.Default.DBName = MainForm.Form.AppDataPath + @"\fenrono.fdb";
+                    Properties.Settings.Default.DBName = Path.Combine(MainForm.Form.AppDataPath, "fenrono.fdb");
                     Properties.Settings.Default.Save();
                 }
             }
@@ -166,12 +166,12 @@ namespace FenroNo
                     // fenrono.fbk is the normal blank. empty.fbk replaces it when legacy data is
                     // imported, so the imported rows do not collide with rows already in the
                     // blank.
-                    var backupFile = Application.StartupPath + @"\fenrono.fbk";
+                    var backupFile = Path.Combine(Application.StartupPath, "fenrono.fbk");
                     if (File.Exists(Application.StartupPath + @"\ttk.mdb"))
                     {
                         if (MessageBox.Show(DialogOwner.Current, "Обнаружена база данных более ранней версии. Желаете загрузить данные из неё?", "Импорт данных", MessageBoxButtons.YesNo) == DialogResult.Yes)
                         {
-                            backupFile = Application.StartupPath + @"\empty.fbk";
+                            backupFile = Path.Combine(Application.StartupPath, "empty.fbk");
                             // Загрузить таблицы из старой версии базы
                             oldDataSet = new MainDataSet();
                             OleDbConnection oldConnection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Application.StartupPath + @"\ttk.mdb");

@@ -70,6 +70,12 @@ namespace FenroNo
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            DataCache.Initialize();
+            var splash = new SplashForm(11);
+            splash.Show();
+            DataCache.LoadData(splash);
+            splash.Close();
+            LogForm.CloseWindow();
             ShowSection(0);
         }
 
