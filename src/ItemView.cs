@@ -45,6 +45,7 @@ namespace FenroNo
 			saveButton.Image = Icons.Get("ok", Icons.Add);
 			saveButton.TextImageRelation = TextImageRelation.ImageBeforeText;
 			saveButton.AutoSize = true;
+			saveButton.ForeColor = SystemColors.ControlText;
 			saveButton.Location = new Point(3, 3);
 			saveButton.Click += new EventHandler(saveButton_Click);
 
@@ -54,6 +55,7 @@ namespace FenroNo
 			cancelButton.Image = Icons.Get("cancel", Icons.Delete);
 			cancelButton.TextImageRelation = TextImageRelation.ImageBeforeText;
 			cancelButton.AutoSize = true;
+			cancelButton.ForeColor = SystemColors.ControlText;
 			cancelButton.Location = new Point(110, 3);
 			cancelButton.Click += new EventHandler(cancelButton_Click);
 
@@ -274,6 +276,20 @@ namespace FenroNo
 		}
 
 		/// <summary>
+		/// The controls show the row's values again (a change made to the row itself does not
+		/// always reach them).
+		/// </summary>
+		private void readControlValues(Control parent)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				foreach (Binding binding in control.DataBindings)
+					binding.ReadValue();
+				readControlValues(control);
+			}
+		}
+
+		/// <summary>
 		/// Adds a record with a new Id and UID, makes it current and starts editing it.
 		/// </summary>
 		public virtual bool AddNew()
@@ -307,7 +323,7 @@ namespace FenroNo
 		public virtual void RefreshContent()
 		{
 			if (bindingSource != null && bindingSource.Current != null)
-				bindingSource.ResetCurrentItem();
+				readControlValues(this);
 		}
 
 		/// <summary>
@@ -361,6 +377,8 @@ namespace FenroNo
 			if (detailBindingSource != null)
 				getTable(detailBindingSource).RejectChanges();
 			getTable(bindingSource).RejectChanges();
+			if (bindingSource.Current != null)
+				readControlValues(this);
 			modified = false;
 			setButtonsEnabled();
 			if (CancelChanges != null)
