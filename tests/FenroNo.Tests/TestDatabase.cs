@@ -43,8 +43,13 @@ namespace FenroNo.Tests
                 Properties.Settings.Default.DBName = Path.Combine(folder, "fenrono.fdb");
                 // Initialize restores the blank from Application.StartupPath, which under dotnet test is
                 // the SDK's test host folder: the build's fenrono.fbk is put there for the restore only.
+                // It is copied under a new name and renamed, so a test run at the same time never reads a
+                // half-written file.
                 string blank = Path.Combine(Application.StartupPath, "fenrono.fbk");
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fenrono.fbk"), blank, true);
+                string copy = blank + "." + Guid.NewGuid().ToString("N");
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fenrono.fbk"), copy);
+                File.Delete(blank);
+                File.Move(copy, blank);
                 try
                 {
                     DataCache.Initialize();
