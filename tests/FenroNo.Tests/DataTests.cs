@@ -10,10 +10,23 @@ using Xunit;
 namespace FenroNo.Tests
 {
     [Collection(TestDatabase.Collection)]
-    public class DataTests
+    public class DataTests : IDisposable
     {
         // Columns the adapters' inserts leave to the database defaults.
         private static readonly string[] DatabaseFilled = { "CDATE", "UDATE", "CODE", "VISIBLE", "ORDR" };
+
+        // Rows a test saved (table, ID), removed again after it so tests do not see each other's rows.
+        private readonly List<KeyValuePair<string, int>> saved = new List<KeyValuePair<string, int>>();
+
+        public void Dispose()
+        {
+            foreach (var key in saved)
+                DataCache.GetRowById(key.Key, key.Value)?.Delete();
+            using (new DialogAnswerer(DialogResult.Cancel))
+                foreach (string table in new[] { "RIGHTS", "RESU", "PLANDETAIL", "PLANMENU", "RECIPEDETAIL", "RECIPE",
+                    "PROCESS", "PRODUCT", "FOLDER", "ORGANIZATION", "REPORT", "CONCEPT" })
+                    DataCache.UpdateTable(table, null);
+        }
 
         [Fact]
         public void InitializeCreatesAndLoadsTheBlank()
@@ -180,7 +193,7 @@ namespace FenroNo.Tests
         /// the caller does not set points to the blank's row with ID 0, or to a saved row made the
         /// same way.
         /// </summary>
-        private static DataRow AddSavedRow(string table, params object[] columnValues)
+        private DataRow AddSavedRow(string table, params object[] columnValues)
         {
             DataTable t = DataCache.MainDataSet.Tables[table];
             DataRow row = t.NewRow();
@@ -200,6 +213,7 @@ namespace FenroNo.Tests
             t.Rows.Add(row);
             using (new DialogAnswerer(DialogResult.Cancel))
                 Assert.True(DataCache.UpdateTable(table, null));
+            saved.Add(new KeyValuePair<string, int>(table, (int)row["ID"]));
             return row;
         }
 
