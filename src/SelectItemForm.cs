@@ -71,8 +71,24 @@ namespace FenroNo
           tips.SetToolTip(clearButton, "Очистить");
         }
 
+        /// <summary>
+        /// Under Mono the closed dialog loses its handles, and a TreeView without a handle reports the
+        /// node selected before its handle was made, not the user's choice. The node selected when the
+        /// dialog closed is given back, so callers read it from TreeView.SelectedNode after the dialog.
+        /// </summary>
+        public new DialogResult ShowDialog(IWin32Window owner)
+        {
+          DialogResult result = base.ShowDialog(owner);
+          if (!treeView.IsHandleCreated)
+            treeView.SelectedNode = closedNode;
+          return result;
+        }
+
+        private TreeNode closedNode;
+
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+          closedNode = treeView.SelectedNode;
           // Stopped and disposed here so a pending tick cannot refresh the tree of a closed form.
           searchTimer.Stop();
           searchTimer.Dispose();

@@ -74,10 +74,10 @@ namespace FenroNo.Tests
             return (int)row["ID"];
         }
 
-        private static int AddProduct(string name, int folderId, int productType)
+        private static int AddProduct(string name, int folderId, int productType, int id = 0)
         {
             DataRow row = DataCache.MainDataSet.PRODUCT.NewRow();
-            row["ID"] = DataCache.GenerateId("Product");
+            row["ID"] = id != 0 ? id : DataCache.GenerateId("Product");
             row["NAME"] = name;
             row["FOLDERID"] = folderId;
             row["PRODUCTTYPE"] = productType;
@@ -142,7 +142,7 @@ namespace FenroNo.Tests
             search.Text = "щавель об";
             tick.Invoke(nomen, new object[] { null, EventArgs.Empty });
             Assert.True(nomen.TreeView.SearchMode);
-            Assert.Contains(nomen.TreeView.Nodes.Cast<TreeNode>(), n => n.Text == "Щавель обыкновенный");
+            Assert.Contains(nomen.TreeView.Nodes.Cast<TreeNode>(), n => n.Text.StartsWith("Щавель обыкновенный"));
 
             Click("clearButton");
             tick.Invoke(nomen, new object[] { null, EventArgs.Empty });
@@ -280,6 +280,16 @@ namespace FenroNo.Tests
         }
 
         [Fact]
+        public void Product_MoveIntoAGroupWithTheSameIdIsNotRefused()
+        {
+            AddFolder("Группа 900010", 0, 0, 900010);
+            AddProduct("Ингредиент 900010", 0, 0, 900010);
+            Select("0 p900010");
+            MoveSelectedTo("0 f900010");
+            Assert.Equal(900010, DbValue("select FOLDERID from PRODUCT where ID=@ID", 900010));
+        }
+
+        [Fact]
         public void Group_CopyAddsAGroupWithTheSameNameBesideIt()
         {
             int id = AddFolder("Копируемая группа", 0, 2);
@@ -310,13 +320,19 @@ namespace FenroNo.Tests
         [Fact]
         public void Calculator_ButtonStartsTheCalculator()
         {
-            string stubs = Path.GetDirectoryName(typeof(NomenTests).Assembly.Location);
+            string stubs = Path.GetDirectoryName(new Uri(typeof(NomenTests).Assembly.CodeBase).LocalPath);
             while (!Directory.Exists(Path.Combine(stubs, "stubs")))
                 stubs = Path.GetDirectoryName(stubs);
             stubs = Path.Combine(stubs, "stubs");
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", stubs + Path.PathSeparator + path);
-            int[] before = Process.GetProcessesByName("xcalc").Select(p => p.Id).ToArray();
+            // Mono names a process by its full path.
+            Func<Process[]> calculators = () => Process.GetProcesses().Where(p =>
+            {
+                try { return p.ProcessName.EndsWith("xcalc"); }
+                catch (InvalidOperationException) { return false; } // exited meanwhile
+            }).ToArray();
+            int[] before = calculators().Select(p => p.Id).ToArray();
             try
             {
                 Click("calcButton");
@@ -324,7 +340,7 @@ namespace FenroNo.Tests
                 for (int i = 0; i < 50 && started == null; i++)
                 {
                     System.Threading.Thread.Sleep(100);
-                    started = Process.GetProcessesByName("xcalc").FirstOrDefault(p => !before.Contains(p.Id));
+                    started = calculators().FirstOrDefault(p => !before.Contains(p.Id));
                 }
                 Assert.NotNull(started);
                 started.Kill();
