@@ -183,7 +183,7 @@ namespace FenroNo
 			greaseCheckBox = addCheckBox(chemicalBox, "Массовая доля жира", 10, 44);
 			sugerCheckBox = addCheckBox(chemicalBox, "Массовая доля сахара", 10, 68);
 			saltCheckBox = addCheckBox(chemicalBox, "Массовая доля соли", 10, 92);
-			dryKTextBox = addTextBox(chemicalBox, "Коэффициент сухих веществ (мин.)", 270, 16, 190, 20);
+			dryKTextBox = addTextBox(chemicalBox, "Коэфф. сухих веществ", 270, 16, 190, 20);
 			gerberTextBox = addTextBox(chemicalBox, "Доля жира по Герберу, %", 470, 16, 185, 20);
 			saltMaxTextBox = addTextBox(chemicalBox, "Соль, не более, %", 270, 66, 190, 20);
 			recipeFieldsPanel.Controls.Add(chemicalBox);
