@@ -351,6 +351,46 @@ namespace FenroNo.Tests
             }
         }
 
+        [Fact]
+        public void MainWindow_LeavingTheSectionOrClosingAsksAboutAnEdit()
+        {
+            int id = AddFolder("Группа в главном окне", 0, 0);
+            MainForm previous = MainForm.Form;
+            MainForm main = new MainForm();
+            try
+            {
+                MethodInfo showSection = typeof(MainForm).GetMethod("ShowSection", BindingFlags.Instance | BindingFlags.NonPublic);
+                showSection.Invoke(main, new object[] { 0 });
+                NomenControl section = (NomenControl)Field<Control[]>(main, "sections")[0];
+                // The main window is not shown (its OnLoad would load the data again): its section
+                // is shown in the test's window.
+                form.Controls.Clear();
+                form.Controls.Add(section);
+                Application.DoEvents();
+                section.TreeView.SelectedNode = section.TreeView.GetNodeByPath("0 f" + id);
+                FolderItemView view = Field<FolderItemView>(section, "folderItemView");
+                ((TextBox)view.Controls.Find("nameTextBox", true)[0]).Text = "Не сохранена";
+                Assert.True(view.Modified);
+
+                FormClosingEventArgs closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                using (DialogAnswerer answerer = new DialogAnswerer(DialogResult.Cancel))
+                {
+                    showSection.Invoke(main, new object[] { 3 });
+                    typeof(MainForm).GetMethod("OnFormClosing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { closing });
+                    Assert.Equal(2, answerer.Seen.Count(s => s.Contains("Сохранить изменения?")));
+                }
+                Assert.Equal(0, Field<int>(main, "currentSection"));
+                Assert.True(closing.Cancel);
+                using (new DialogAnswerer(DialogResult.No))
+                    Assert.True(section.CanClose());
+            }
+            finally
+            {
+                main.Dispose();
+                typeof(MainForm).GetProperty("Form").GetSetMethod(true).Invoke(null, new object[] { previous });
+            }
+        }
+
         [Theory]
         [InlineData(DialogResult.Yes, "Ответ да", true)]
         [InlineData(DialogResult.No, "Ответ нет", true)]
