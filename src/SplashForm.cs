@@ -31,6 +31,7 @@ namespace FenroNo
             if (progressBar.Value < progressBar.Maximum)
                 progressBar.Value++;
             Refresh();
+            Application.DoEvents();
         }
     }
 }
