@@ -279,6 +279,9 @@ namespace FenroNo
 				var height = box.TextBox.PreferredHeight;
 				if (box.Width != target || box.Height != height)
 					box.Size = new Size(target, height);
+				// Mono lays a hosted text box out at its preferred width, which it gives as 0; the
+				// minimum and maximum size make that width the target.
+				box.TextBox.MinimumSize = box.TextBox.MaximumSize = new Size(target, 0);
 			}
 			finally
 			{
