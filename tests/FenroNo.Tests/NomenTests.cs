@@ -134,6 +134,8 @@ namespace FenroNo.Tests
             AddProduct("Щавель обыкновенный", 0, 0);
             ToolStripTextBox search = Field<ToolStripTextBox>(nomen, "mainSearchTextBox");
             MethodInfo tick = typeof(NomenControl).GetMethod("searchTimer_Tick", BindingFlags.Instance | BindingFlags.NonPublic);
+            // The box fills the strip (at least its 60-pixel minimum), so the user can click and type in it.
+            Assert.True(search.TextBox.Width >= 60);
 
             search.Text = "щ";
             tick.Invoke(nomen, new object[] { null, EventArgs.Empty });
