@@ -108,6 +108,8 @@ namespace FenroNo
             {
                 case 0:
                     return new NomenControl();
+                case 2:
+                    return new ReportListControl();
                 default:
                     return new Label { Text = sectionButtons[index].Text, TextAlign = ContentAlignment.MiddleCenter };
             }

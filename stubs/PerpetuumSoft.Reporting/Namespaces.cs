@@ -1,13 +1,14 @@
 // Stand-in for PerpetuumSoft.Reporting (not available): the engine namespaces FenroNo imports
-// but whose types it never names. They only have to exist.
-namespace PerpetuumSoft.Reporting { }
-namespace PerpetuumSoft.Reporting.RDL { }
-namespace PerpetuumSoft.Reporting.Export { }
-namespace PerpetuumSoft.Reporting.Export.Pdf { }
-namespace PerpetuumSoft.Reporting.Export.Excel { }
-namespace PerpetuumSoft.Reporting.Export.ExcelXml { }
-namespace PerpetuumSoft.Reporting.Export.Html { }
-namespace PerpetuumSoft.Reporting.Export.Rtf { }
-namespace PerpetuumSoft.Reporting.Export.Csv { }
-namespace PerpetuumSoft.Reporting.Export.Text { }
-namespace PerpetuumSoft.Framework.Data.DataGrid { }
+// but whose types it never names. A namespace in a referenced assembly exists only through a
+// type in it, so each holds one empty internal marker.
+namespace PerpetuumSoft.Reporting { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.RDL { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.Export { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.Export.Pdf { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.Export.Excel { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.Export.ExcelXml { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.Export.Html { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.Export.Rtf { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.Export.Csv { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Reporting.Export.Text { internal static class NamespaceMarker { } }
+namespace PerpetuumSoft.Framework.Data.DataGrid { internal static class NamespaceMarker { } }

@@ -1,0 +1,97 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+
+namespace FenroNo
+{
+    /// <summary>
+    /// Раздел «Печатные формы»: список печатных форм (REPORT с PLACE 0 в порядке ORDR) и выбранная
+    /// форма, сформированная с параметрами её панели инструментов.
+    /// </summary>
+    public class ReportListControl : UserControl
+    {
+        private readonly BindingSource bindingSource = new BindingSource();
+        private readonly ListView listView = new ListView();
+        private readonly ToolStrip toolStrip = new ToolStrip();
+        private readonly ToolStripButton propertiesButton = new ToolStripButton("Свойства");
+        private readonly SplitContainer splitContainer = new SplitContainer();
+        private ReportControl reportControl;
+
+        public ReportListControl()
+        {
+            bindingSource.DataSource = new DataView(DataCache.MainDataSet.REPORT, "PLACE=0", "ORDR", DataViewRowState.CurrentRows);
+
+            listView.View = System.Windows.Forms.View.Details;
+            listView.HeaderStyle = ColumnHeaderStyle.None;
+            listView.Columns.Add("NAME", UIScaler.Scale(220));
+            listView.FullRowSelect = true;
+            listView.HideSelection = false;
+            listView.MultiSelect = false;
+            listView.Dock = DockStyle.Fill;
+            foreach (DataRowView rowView in (DataView)bindingSource.DataSource)
+            {
+                listView.Items.Add(new ListViewItem((string)rowView["NAME"]) { Tag = rowView.Row });
+            }
+            listView.ItemSelectionChanged += listView_ItemSelectionChanged;
+
+            toolStrip.GripStyle = ToolStripGripStyle.Hidden;
+            propertiesButton.Image = Icons.GetToolbar("cog", Icons.Neutral);
+            propertiesButton.Enabled = false;
+            propertiesButton.Click += propertiesButton_Click;
+            toolStrip.Items.Add(propertiesButton);
+
+            splitContainer.Dock = DockStyle.Fill;
+            splitContainer.FixedPanel = FixedPanel.Panel1;
+            splitContainer.SplitterDistance = UIScaler.Scale(240);
+            splitContainer.Panel1.Controls.Add(listView);
+            splitContainer.Panel1.Controls.Add(toolStrip);
+            Controls.Add(splitContainer);
+        }
+
+        private DataRow SelectedRow
+        {
+            get { return listView.SelectedItems.Count == 0 ? null : (DataRow)listView.SelectedItems[0].Tag; }
+        }
+
+        private void listView_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+        {
+            propertiesButton.Enabled = SelectedRow != null;
+            if (e.IsSelected)
+                ShowReport(SelectedRow);
+        }
+
+        /// <summary>
+        /// Показывает печатную форму строки REPORT и формирует её.
+        /// </summary>
+        private void ShowReport(DataRow row)
+        {
+            if (reportControl != null)
+            {
+                splitContainer.Panel2.Controls.Remove(reportControl);
+                reportControl.Dispose();
+            }
+            reportControl = new ReportControl((int)row["ID"], (int)row["PARAM1"], (int)row["PARAM2"],
+                (int)row["PARAM3"], (int)row["PARAM4"], (int)row["PARAM5"]);
+            reportControl.Dock = DockStyle.Fill;
+            splitContainer.Panel2.Controls.Add(reportControl);
+            reportControl.Generate();
+        }
+
+        // Свойства печатной формы: наименование, параметры, использование изменённого шаблона.
+        private void propertiesButton_Click(object sender, EventArgs e)
+        {
+            DataRow row = SelectedRow;
+            bindingSource.Position = bindingSource.Find("ID", row["ID"]);
+            ReportPropertiesForm form = new ReportPropertiesForm();
+            form.DataBind(bindingSource);
+            if (form.ShowDialog(DialogOwner.For(this)) != DialogResult.OK)
+            {
+                bindingSource.CancelEdit();
+                return;
+            }
+            DataCache.UpdateTable("REPORT", null);
+            listView.SelectedItems[0].Text = (string)row["NAME"];
+            ShowReport(row);
+        }
+    }
+}
