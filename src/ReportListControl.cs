@@ -23,7 +23,7 @@ namespace FenroNo
 
             listView.View = System.Windows.Forms.View.Details;
             listView.HeaderStyle = ColumnHeaderStyle.None;
-            listView.Columns.Add("NAME", UIScaler.Scale(220));
+            listView.Columns.Add("NAME", UIScaler.Scale(190));
             listView.FullRowSelect = true;
             listView.HideSelection = false;
             listView.MultiSelect = false;
@@ -40,9 +40,12 @@ namespace FenroNo
             propertiesButton.Click += propertiesButton_Click;
             toolStrip.Items.Add(propertiesButton);
 
+            // The list keeps its width when the window is resized; the size set first lets the
+            // splitter distance hold before the section is docked.
+            splitContainer.Size = new System.Drawing.Size(UIScaler.Scale(1000), UIScaler.Scale(600));
+            splitContainer.SplitterDistance = UIScaler.Scale(200);
             splitContainer.Dock = DockStyle.Fill;
             splitContainer.FixedPanel = FixedPanel.Panel1;
-            splitContainer.SplitterDistance = UIScaler.Scale(240);
             splitContainer.Panel1.Controls.Add(listView);
             splitContainer.Panel1.Controls.Add(toolStrip);
             Controls.Add(splitContainer);

@@ -17,8 +17,7 @@ namespace PerpetuumSoft.Reporting.View
         private readonly ToolStripButton saveButton = new ToolStripButton("Сохранить");
         private readonly ToolStripButton exportButton = new ToolStripButton("Экспорт");
         private readonly ToolStripButton designerButton = new ToolStripButton("Дизайнер");
-        private readonly Label headerLabel = new Label();
-        private readonly DataGridView grid = new DataGridView();
+        private readonly TextBox textBox = new TextBox();
         private ReportSlot source;
         private Document document;
 
@@ -32,21 +31,14 @@ namespace PerpetuumSoft.Reporting.View
             exportButton.Click += (s, e) => WriteDocument("CSV (*.csv)|*.csv", ".csv", document.ToCsv());
             designerButton.Click += designerButton_Click;
 
-            headerLabel.AutoSize = true;
-            headerLabel.Dock = DockStyle.Top;
-            headerLabel.Padding = new Padding(4);
+            // The prepared document is shown as the text Save writes.
+            textBox.Multiline = true;
+            textBox.ReadOnly = true;
+            textBox.BackColor = SystemColors.Window;
+            textBox.ScrollBars = ScrollBars.Vertical;
+            textBox.Dock = DockStyle.Fill;
 
-            grid.Dock = DockStyle.Fill;
-            grid.ReadOnly = true;
-            grid.AllowUserToAddRows = false;
-            grid.AllowUserToDeleteRows = false;
-            grid.RowHeadersVisible = false;
-            grid.BackgroundColor = SystemColors.Window;
-            grid.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
-            grid.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
-
-            Controls.Add(grid);
-            Controls.Add(headerLabel);
+            Controls.Add(textBox);
             Controls.Add(toolStrip);
         }
 
@@ -93,25 +85,7 @@ namespace PerpetuumSoft.Reporting.View
         private void source_RenderCompleted(object sender, EventArgs e)
         {
             document = source.Document;
-            StringBuilder header = new StringBuilder(document.Title);
-            foreach (var item in document.Header)
-            {
-                header.Append(Environment.NewLine + item.Key + ": " + item.Value);
-            }
-            headerLabel.Text = header.ToString();
-
-            grid.Rows.Clear();
-            grid.Columns.Clear();
-            foreach (string caption in document.Columns)
-            {
-                int index = grid.Columns.Add("c" + grid.Columns.Count, caption);
-                grid.Columns[index].SortMode = DataGridViewColumnSortMode.NotSortable;
-                grid.Columns[index].Width = 150;
-            }
-            foreach (string[] row in document.Rows)
-            {
-                grid.Rows.Add(row);
-            }
+            textBox.Text = document.ToText();
             saveButton.Enabled = true;
             exportButton.Enabled = true;
         }
