@@ -53,6 +53,10 @@ namespace FenroNo
           treeView.Dock = DockStyle.Fill;
           panel1.Controls.Add(treeView);
           treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
+          // Under Mono closing the dialog destroys the tree's handle, after which the tree reports the
+          // node selected before the dialog was shown. Taken out of the closed form, the tree keeps
+          // its handle and the chosen node for the caller.
+          FormClosed += (s, e) => panel1.Controls.Remove(treeView);
 
           initialPath = string.Empty;
           lastNodePath = string.Empty;

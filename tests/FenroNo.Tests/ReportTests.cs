@@ -1,0 +1,184 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using FirebirdSql.Data.FirebirdClient;
+using PerpetuumSoft.Reporting.Designer;
+using Xunit;
+
+namespace FenroNo.Tests
+{
+    [Collection(TestDatabase.Collection)]
+    public class ReportTests
+    {
+        private const string OrgName = "Столовая печатных форм";
+        private static Catalogue cat;
+
+        public ReportTests()
+        {
+            cat = cat ?? new Catalogue();
+        }
+
+        [Theory]
+        [InlineData(30, "Руководитель: И.П. Сидоров|№: 7|Наименование блюда: Картофельная запеканка|Цена: 150", "Соус")]
+        [InlineData(32, "Ингредиент: Картофель|Ингредиент: Масло сливочное|Ингредиент: Соус бешамель|Блюд с ингредиентом: 1", "Мука")]
+        [InlineData(34, "Состав: Картофель, Молоко 3,2%, Масло сливочное, Яйцо куриное, Мука пшеничная|Белки, г: 2.8|Ккал: 123.1|кДж: 515.4|Масса нетто, г: 290|Яйца и продукты их переработки)", "Наименование: Соус")]
+        public void ReportShowsTheRowsOfTheChosenGroupStateAndOrganization(int reportId, string expected, string absent)
+        {
+            ReportControl control = Open(reportId);
+            ReportToolStrip strip = control.Controls.OfType<ReportToolStrip>().Single();
+            using (new DialogAnswerer(Choose))
+            {
+                After(strip, "Группа:").PerformClick();
+                After(strip, "Организация:").PerformClick();
+            }
+            ToolStripItem state = After(strip, "Состояние:");
+            if (state != null)
+                ((ToolStripDropDownButton)state).DropDownItems[2].PerformClick();
+
+            string text = control.ReportViewer.Document.ToText();
+            foreach (string line in expected.Split('|'))
+                Assert.Contains(line, text);
+            Assert.DoesNotContain(absent, text);
+            Assert.Equal("Вторые блюда", After(strip, "Группа:").Text);
+        }
+
+        [Fact]
+        public void SaveAndExportWriteThePreparedReport()
+        {
+            ReportControl control = Open(32);
+            Choose(control, "Организация:");
+            string folder = Path.Combine(TestDatabase.Folder, "saved");
+            Directory.CreateDirectory(folder);
+            // Mono's file dialog: the proposed name goes into the chosen folder, then Save.
+            using (new DialogAnswerer(form =>
+            {
+                ComboBox name = DialogAnswerer.AllControls(form).OfType<ComboBox>().First(c => c.Text.StartsWith("Перечень"));
+                name.Text = Path.Combine(folder, name.Text);
+                DialogAnswerer.AllControls(form).OfType<System.Windows.Forms.Button>().First(b => b.Text == "Save").PerformClick();
+                return DialogResult.OK;
+            }))
+            {
+                Button(control.ReportViewer, "Сохранить").PerformClick();
+                Button(control.ReportViewer, "Экспорт").PerformClick();
+            }
+            string text = File.ReadAllText(Path.Combine(folder, "Перечень ингредиентов.txt"));
+            string csv = File.ReadAllText(Path.Combine(folder, "Перечень ингредиентов.csv"));
+            Assert.Contains("Организация: " + OrgName, text);
+            Assert.Contains("Ингредиент: Соус бешамель", text);
+            Assert.StartsWith("Ингредиент;Ед. изм.;Масса единицы, г;Цена закупки;Блюд с ингредиентом", csv);
+            Assert.Contains("Соус бешамель;кг;500;90;1", csv);
+        }
+
+        private static ReportControl Open(int reportId)
+        {
+            DataRow row = DataCache.GetRowById("REPORT", reportId);
+            var control = new ReportControl(reportId, (int)row["PARAM1"], (int)row["PARAM2"], (int)row["PARAM3"], (int)row["PARAM4"], (int)row["PARAM5"]);
+            control.Generate();
+            return control;
+        }
+
+        private static ToolStripItem After(ToolStrip strip, string label)
+        {
+            int i = strip.Items.Cast<ToolStripItem>().ToList().FindIndex(item => item.Text == label);
+            return i < 0 ? null : strip.Items[i + 1];
+        }
+
+        private static void Choose(ReportControl control, string label)
+        {
+            using (new DialogAnswerer(Choose))
+                After(control.Controls.OfType<ReportToolStrip>().Single(), label).PerformClick();
+        }
+
+        /// <summary>
+        /// Picks the catalogue's dish group in the group picker and its organisation in the
+        /// organisation picker.
+        /// </summary>
+        private static DialogResult Choose(Form form)
+        {
+            if (form is SelectItemForm items)
+            {
+                items.TreeView.SelectedNode = items.TreeView.GetNodeByPath("2 f" + cat.Dishes["ID"]);
+                items.AllGroupsSelected = false;
+            }
+            else if (form is SelectOrgForm)
+            {
+                DialogAnswerer.AllControls(form).OfType<TextBox>().First().Text = OrgName;
+            }
+            return DialogResult.OK;
+        }
+
+        private static ToolStripItem Button(Control control, string text)
+        {
+            return DialogAnswerer.AllControls(control).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Text == text);
+        }
+
+        /// <summary>
+        /// An organisation of its own with groups, ingredients, a semi-finished sauce and a dish
+        /// with default recipes, saved once for all report tests.
+        /// </summary>
+        private class Catalogue
+        {
+            public readonly DataRow Org, Dishes, Egg, Sauce, Dish, DishRecipe;
+
+            public Catalogue()
+            {
+                Org = Add("ORGANIZATION", "NAME", OrgName, "ADDRES1", "г. Тверь, ул. Мира, 1", "ADDRES2", "цех 2",
+                    "NAME1", "Иван", "FATHER1", "Петрович", "FAMILY1", "Сидоров");
+                DataRow ingredients = Add("FOLDER", "NAME", "Бакалея", "PARENTID", 0, "PRODUCTTYPE", 0);
+                DataRow semis = Add("FOLDER", "NAME", "Соусы", "PARENTID", 0, "PRODUCTTYPE", 1);
+                Dishes = Add("FOLDER", "NAME", "Вторые блюда", "PARENTID", 0, "PRODUCTTYPE", 2, "STORECOND", "Хранить при +2..+6 °C");
+                DataRow flour = Product(ingredients, 0, "Мука пшеничная", 1000, 10.3, 1.1, 70, 1 << 12);
+                DataRow milk = Product(ingredients, 0, "Молоко 3,2%", 1000, 2.9, 3.2, 4.7, 1 << 16);
+                DataRow butter = Product(ingredients, 0, "Масло сливочное", 1000, 0.5, 82.5, 0.8, 1 << 16);
+                Egg = Product(ingredients, 0, "Яйцо куриное", 40, 12.7, 11.5, 0.7, 1 << 22);
+                DataRow potato = Product(ingredients, 0, "Картофель", 1000, 2, 0.4, 16.3, 0);
+                Sauce = Product(semis, 1, "Соус бешамель", 500, 4.5, 10, 9, 0);
+                Dish = Product(Dishes, 2, "Картофельная запеканка", 1000, 0, 0, 0, 0);
+                DataRow sauceRecipe = Recipe(Sauce, 6, flour, 50, milk, 400, butter, 40, Egg, 80);
+                DishRecipe = Recipe(Dish, 7, potato, 180, Sauce, 100, butter, 10);
+            }
+
+            private DataRow Product(DataRow folder, int type, string name, double gramm, double white, double grease, double ch, int parts)
+            {
+                return Add("PRODUCT", "NAME", name, "UNIT", "кг", "FOLDERID", folder["ID"], "PRODUCTTYPE", type, "STATE", 1,
+                    "GRAMM", gramm, "BUYPRICE", 90.0, "WHITE", white, "GREASE", grease, "CH", ch, "PARTS", parts);
+            }
+
+            /// <summary>
+            /// A default recipe of this organisation for one part: pairs of product and mass.
+            /// </summary>
+            private DataRow Recipe(DataRow product, int number, params object[] lines)
+            {
+                DataRow recipe = Add("RECIPE", "PRODUCTID", product["ID"], "ORGANIZATIONID", Org["ID"], "ISDEFAULT", (short)1,
+                    "NUMBER", number, "PARTS", 1.0, "PRICE", 150.0, "CONCEPTID", 1);
+                for (int i = 0; i < lines.Length; i += 2)
+                {
+                    double mass = Convert.ToDouble(lines[i + 1]);
+                    Add("RECIPEDETAIL", "RECIPEID", recipe["ID"], "PRODUCTID", ((DataRow)lines[i])["ID"], "PROCESSID", 0,
+                        "BRUTTO", mass, "NETTO", mass, "TOTAL", mass, "NETTOFLAG", (short)1, "TOTALFLAG", (short)1, "ORDERNUMBER", i / 2 + 1);
+                }
+                return recipe;
+            }
+        }
+
+        /// <summary>
+        /// Adds and saves a row: zeros and empty texts where the values do not say otherwise.
+        /// </summary>
+        private static DataRow Add(string table, params object[] values)
+        {
+            DataTable t = DataCache.MainDataSet.Tables[table];
+            DataRow row = t.NewRow();
+            foreach (DataColumn column in t.Columns)
+                row[column] = column.DataType == typeof(string) ? "" : column.DataType == typeof(Guid) ? Guid.NewGuid()
+                    : column.DataType == typeof(DateTime) ? DateTime.Now : Convert.ChangeType(0, column.DataType);
+            row["ID"] = DataCache.GenerateId(table);
+            for (int i = 0; i < values.Length; i += 2)
+                row[(string)values[i]] = values[i + 1];
+            t.Rows.Add(row);
+            Assert.True(DataCache.UpdateTable(table, null));
+            return row;
+        }
+    }
+}
