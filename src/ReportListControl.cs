@@ -16,6 +16,7 @@ namespace FenroNo
         private readonly ToolStripButton propertiesButton = new ToolStripButton("Свойства");
         private readonly SplitContainer splitContainer = new SplitContainer();
         private ReportControl reportControl;
+        private ListViewItem selectedItem;
 
         public ReportListControl()
         {
@@ -51,16 +52,14 @@ namespace FenroNo
             Controls.Add(splitContainer);
         }
 
-        private DataRow SelectedRow
-        {
-            get { return listView.SelectedItems.Count == 0 ? null : (DataRow)listView.SelectedItems[0].Tag; }
-        }
-
         private void listView_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            propertiesButton.Enabled = SelectedRow != null;
+            propertiesButton.Enabled = e.IsSelected;
             if (e.IsSelected)
-                ShowReport(SelectedRow);
+            {
+                selectedItem = e.Item;
+                ShowReport((DataRow)e.Item.Tag);
+            }
         }
 
         /// <summary>
@@ -83,7 +82,7 @@ namespace FenroNo
         // Свойства печатной формы: наименование, параметры, использование изменённого шаблона.
         private void propertiesButton_Click(object sender, EventArgs e)
         {
-            DataRow row = SelectedRow;
+            DataRow row = (DataRow)selectedItem.Tag;
             bindingSource.Position = bindingSource.Find("ID", row["ID"]);
             ReportPropertiesForm form = new ReportPropertiesForm();
             form.DataBind(bindingSource);
@@ -93,7 +92,7 @@ namespace FenroNo
                 return;
             }
             DataCache.UpdateTable("REPORT", null);
-            listView.SelectedItems[0].Text = (string)row["NAME"];
+            selectedItem.Text = (string)row["NAME"];
             ShowReport(row);
         }
     }

@@ -71,6 +71,164 @@ namespace FenroNo.Tests
             Assert.Contains("Соус бешамель;кг;500;90;1", csv);
         }
 
+        [Fact]
+        public void ReportPropertiesChangeTheNameAndParameterKinds()
+        {
+            DataRow report = AddReport("Перечень для кухни");
+            ReportListControl list = new ReportListControl();
+            Select(list, "Перечень для кухни");
+            using (new DialogAnswerer(form =>
+            {
+                var controls = DialogAnswerer.AllControls(form).ToList();
+                controls.OfType<TextBox>().Single().Text = "Перечень для склада";
+                // Параметр 2 (организация) becomes Параметр 3, Параметр 2 a state.
+                ComboBox[] kinds = controls.OfType<ComboBox>().OrderBy(c => c.Top).ToArray();
+                kinds[1].SelectedIndex = (int)ParamType.State;
+                kinds[2].SelectedIndex = (int)ParamType.Org;
+                form.ValidateChildren();
+                controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == "ОК").PerformClick();
+                return DialogResult.OK;
+            }))
+                Button(list, "Свойства").PerformClick();
+
+            Assert.Equal("Перечень для склада;2;9;8", Stored(report, "NAME || ';' || PARAM1 || ';' || PARAM2 || ';' || PARAM3"));
+            Assert.Contains(DialogAnswerer.AllControls(list).OfType<ListView>().Single().Items.Cast<ListViewItem>(), i => i.Text == "Перечень для склада");
+            ReportToolStrip strip = DialogAnswerer.AllControls(list).OfType<ReportToolStrip>().Single();
+            Assert.NotNull(After(strip, "Состояние:"));
+        }
+
+        [Fact]
+        public void TemplateEditedInTheDesignerIsUsedOnceTicked()
+        {
+            DataRow report = AddReport("Перечень со своим заголовком");
+            ReportListControl list = new ReportListControl();
+            Select(list, "Перечень со своим заголовком");
+            ReportControl control = DialogAnswerer.AllControls(list).OfType<ReportControl>().Single();
+
+            Button(control, "Шаблон").PerformClick();
+            DesignerForm designer = Application.OpenForms.OfType<DesignerForm>().Single();
+            TextBox template = DialogAnswerer.AllControls(designer).OfType<TextBox>().Single();
+            template.Text = template.Text.Replace("title: Перечень ингредиентов", "title: Ингредиенты кухни");
+            Button(designer, "Сохранить шаблон").PerformClick();
+            designer.Close();
+            Assert.Contains("title: Ингредиенты кухни", Stored(report, "MSOURCE"));
+            Assert.StartsWith("Перечень ингредиентов", control.ReportViewer.Document.ToText());
+
+            using (new DialogAnswerer(form =>
+            {
+                DialogAnswerer.AllControls(form).OfType<CheckBox>().Single().Checked = true;
+                form.ValidateChildren();
+                DialogAnswerer.AllControls(form).OfType<System.Windows.Forms.Button>().First(b => b.Text == "ОК").PerformClick();
+                return DialogResult.OK;
+            }))
+                Button(list, "Свойства").PerformClick();
+
+            control = DialogAnswerer.AllControls(list).OfType<ReportControl>().Single();
+            Assert.StartsWith("Ингредиенты кухни", control.ReportViewer.Document.ToText());
+            Assert.Equal("1", Stored(report, "USEMODIFIED"));
+        }
+
+        [Theory]
+        [InlineData(ReportControl.NomenclatureReportId, true)]
+        [InlineData(34, false)]
+        public void OnlyTheNomenclatureReportLocksSaveAndExportWhileUnregistered(int reportId, bool locked)
+        {
+            var control = new ReportControl(reportId, 0, 0, 0, 0, 0);
+            Assert.Equal(locked, control.SaveLocked);
+            Assert.Equal(!locked, Button(control.ReportViewer, "Сохранить").Available);
+            Assert.Equal(!locked, Button(control.ReportViewer, "Экспорт").Available);
+        }
+
+        [Theory]
+        [InlineData(69, true)]
+        [InlineData(10, false)]
+        public void LabelFallsBackToTheDirectCompositionWhenTheLongOneDoesNotFit(double textHeight, bool expanded)
+        {
+            var slot = new ReportSlot { Id = 34 };
+            slot.GetReportParameter += (s, e) =>
+            {
+                e.Parameters.Add("PARAM1", cat.Dishes["ID"]);
+                e.Parameters.Add("PARAM2", null);
+                e.Parameters.Add("PARAM3", cat.Org["ID"]);
+            };
+            slot.LoadReport();
+            slot.Prepare();
+            FbTransaction transaction = DataCache.BeginTransaction();
+            var labels = new LabelDataProvider(slot.Document, transaction) { TextHeight = textHeight };
+            labels.Select();
+            DataCache.CommitTransaction(transaction);
+
+            DataRow row = labels.DataTable.Rows.Cast<DataRow>().Single();
+            Assert.Equal(expanded, row["Expanded"]);
+            Assert.Equal(expanded ? "Картофель, Молоко 3,2%, Масло сливочное, Яйцо куриное, Мука пшеничная"
+                : "Картофель, Соус бешамель, Масло сливочное", row["Composition"]);
+        }
+
+        [Fact]
+        public void ProductInfoScalesASemiFinishedCompositionByItsYield()
+        {
+            ReportProductInfo info = Info();
+            // 100 g of a sauce yielding 500 g holds 16 g of egg (80 g in the recipe), not 200 g.
+            Assert.Equal("Картофель, Молоко 3,2%, Масло сливочное, Яйцо куриное, Мука пшеничная", info.ProductList);
+            Assert.Equal("Картофель, Соус бешамель, Масло сливочное", info.DirectProductList);
+            Assert.Equal(290, info.ProductTotal);
+            Assert.Equal(new[] { 2.81, 6.54, 13.25, 123.11 }, new[] { info.White100, info.Grease100, info.Ch100, info.Cal100 });
+        }
+
+        [Theory]
+        [InlineData(1 << 22, "0000", true, "Яйца и продукты их переработки")]
+        [InlineData(1 | 4 | 8 | 1 << 9, "1111", true, "Аспартам или Аспартам-ацесульфама соль")]
+        [InlineData(1 << 23, "0000", true, null)]
+        [InlineData(1 << 31, "0000", false, null)]
+        public void ProductInfoReadsTheAllergenAndAdditiveBits(int eggParts, string gmoColorEthanolAspartam, bool allerg, string listed)
+        {
+            cat.Egg["PARTS"] = eggParts;
+            Assert.True(DataCache.UpdateTable("PRODUCT", null));
+            ReportProductInfo info = Info();
+            cat.Egg["PARTS"] = 1 << 22;
+            Assert.True(DataCache.UpdateTable("PRODUCT", null));
+
+            Assert.Equal(gmoColorEthanolAspartam, string.Concat(new[] { info.GMO, info.Color, info.Ethanol, info.Aspartam }.Select(b => b ? "1" : "0")));
+            Assert.Equal(allerg, info.Allerg);
+            Assert.Contains("Злаки, содержащие глютен, и продукты их переработки, Молоко", info.AllergList);
+            if (listed != null)
+                Assert.Contains(listed, info.AllergList);
+            Assert.Equal(listed == null ? 2 : 3, info.AllergList.Split(new[] { ", " }, StringSplitOptions.None).Count(part => char.IsUpper(part[0])));
+        }
+
+        private static ReportProductInfo Info()
+        {
+            FbTransaction transaction = DataCache.BeginTransaction();
+            var info = new ReportProductInfo(transaction);
+            info.SelectData((int)cat.DishRecipe["ID"], (int)cat.Org["ID"]);
+            DataCache.CommitTransaction(transaction);
+            return info;
+        }
+
+        /// <summary>
+        /// A report of the user's own (ID from 100) printing the ingredient list.
+        /// </summary>
+        private static DataRow AddReport(string name)
+        {
+            return Add("REPORT", "NAME", name, "SOURCE", DataCache.GetRowById("REPORT", 32)["SOURCE"], "MSOURCE", DBNull.Value,
+                "PARAM1", (int)ParamType.RecipeFolder2, "PARAM2", (int)ParamType.Org, "ORDR", 50);
+        }
+
+        private static void Select(ReportListControl list, string name)
+        {
+            DialogAnswerer.AllControls(list).OfType<ListView>().Single().Items.Cast<ListViewItem>().First(i => i.Text == name).Selected = true;
+        }
+
+        private static string Stored(DataRow row, string expression)
+        {
+            using (var connection = new FbConnection(DataCache.ConnectionString))
+            using (var command = new FbCommand("select " + expression + " from " + row.Table.TableName + " where ID=" + row["ID"], connection))
+            {
+                connection.Open();
+                return Convert.ToString(command.ExecuteScalar());
+            }
+        }
+
         private static ReportControl Open(int reportId)
         {
             DataRow row = DataCache.GetRowById("REPORT", reportId);
