@@ -34,6 +34,7 @@ namespace PerpetuumSoft.Reporting.Designer
         {
             toolStrip.GripStyle = ToolStripGripStyle.Hidden;
             toolStrip.Items.Add(saveButton);
+            toolStrip.Items.Add(new ToolStripButton("Закрыть", null, (s, e) => FindForm().Close()));
             saveButton.Enabled = false;
             saveButton.Click += saveButton_Click;
             textBox.Multiline = true;
