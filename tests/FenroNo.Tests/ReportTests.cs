@@ -10,14 +10,14 @@ using Xunit;
 namespace FenroNo.Tests
 {
     [Collection(TestDatabase.Collection)]
-    public class ReportTests
+    public class ReportTests : IClassFixture<ReportTests.Catalogue>
     {
         private const string OrgName = "Столовая печатных форм";
         private static Catalogue cat;
 
-        public ReportTests()
+        public ReportTests(Catalogue catalogue)
         {
-            cat = cat ?? new Catalogue();
+            cat = catalogue;
         }
 
         [Theory]
@@ -210,8 +210,10 @@ namespace FenroNo.Tests
         /// </summary>
         private static DataRow AddReport(string name)
         {
-            return Add("REPORT", "NAME", name, "SOURCE", DataCache.GetRowById("REPORT", 32)["SOURCE"], "MSOURCE", DBNull.Value,
+            DataRow report = Add("REPORT", "NAME", name, "SOURCE", DataCache.GetRowById("REPORT", 32)["SOURCE"], "MSOURCE", DBNull.Value,
                 "PARAM1", (int)ParamType.RecipeFolder2, "PARAM2", (int)ParamType.Org, "ORDR", 50);
+            cat.Reports.Add(report);
+            return report;
         }
 
         private static void Select(ReportListControl list, string name)
@@ -274,11 +276,14 @@ namespace FenroNo.Tests
 
         /// <summary>
         /// An organisation of its own with groups, ingredients, a semi-finished sauce and a dish
-        /// with default recipes, saved once for all report tests.
+        /// with default recipes, saved once for all report tests and removed after them with the
+        /// reports the tests add.
         /// </summary>
-        private class Catalogue
+        public sealed class Catalogue : IDisposable
         {
             public readonly DataRow Org, Dishes, Egg, Sauce, Dish, DishRecipe;
+            private readonly DataRow[] folders;
+            public readonly System.Collections.Generic.List<DataRow> Reports = new System.Collections.Generic.List<DataRow>();
 
             public Catalogue()
             {
@@ -287,6 +292,7 @@ namespace FenroNo.Tests
                 DataRow ingredients = Add("FOLDER", "NAME", "Бакалея", "PARENTID", 0, "PRODUCTTYPE", 0);
                 DataRow semis = Add("FOLDER", "NAME", "Соусы", "PARENTID", 0, "PRODUCTTYPE", 1);
                 Dishes = Add("FOLDER", "NAME", "Вторые блюда", "PARENTID", 0, "PRODUCTTYPE", 2, "STORECOND", "Хранить при +2..+6 °C");
+                folders = new[] { ingredients, semis, Dishes };
                 DataRow flour = Product(ingredients, 0, "Мука пшеничная", 1000, 10.3, 1.1, 70, 1 << 12);
                 DataRow milk = Product(ingredients, 0, "Молоко 3,2%", 1000, 2.9, 3.2, 4.7, 1 << 16);
                 DataRow butter = Product(ingredients, 0, "Масло сливочное", 1000, 0.5, 82.5, 0.8, 1 << 16);
@@ -296,6 +302,16 @@ namespace FenroNo.Tests
                 Dish = Product(Dishes, 2, "Картофельная запеканка", 1000, 0, 0, 0, 0);
                 DataRow sauceRecipe = Recipe(Sauce, 6, flour, 50, milk, 400, butter, 40, Egg, 80);
                 DishRecipe = Recipe(Dish, 7, potato, 180, Sauce, 100, butter, 10);
+            }
+
+            public void Dispose()
+            {
+                foreach (DataRow row in Reports.Concat(folders))
+                    row.Delete();
+                Assert.True(DataCache.UpdateForDelete());
+                Assert.True(DataCache.UpdateTable("REPORT", null));
+                Org.Delete();
+                Assert.True(DataCache.UpdateTable("ORGANIZATION", null));
             }
 
             private DataRow Product(DataRow folder, int type, string name, double gramm, double white, double grease, double ch, int parts)
