@@ -28,13 +28,13 @@ namespace PerpetuumSoft.Reporting.DOM
 
         public ParameterCollection Parameters { get; }
 
-        public string Title { get; private set; } = string.Empty;
+        internal string Title { get; private set; } = string.Empty;
 
-        public List<KeyValuePair<string, string>> Header { get; } = new List<KeyValuePair<string, string>>();
+        internal List<KeyValuePair<string, string>> Header { get; } = new List<KeyValuePair<string, string>>();
 
-        public List<string> Columns { get; } = new List<string>();
+        internal List<string> Columns { get; } = new List<string>();
 
-        public List<string[]> Rows { get; } = new List<string[]>();
+        internal List<string[]> Rows { get; } = new List<string[]>();
 
         /// <summary>
         /// Prints the provider's header values and the rows of its DataTable as the template says.
@@ -144,7 +144,7 @@ namespace PerpetuumSoft.Reporting.DOM
         /// <summary>
         /// Подготовленный документ в CSV: строка заголовков полей, затем по строке на запись.
         /// </summary>
-        public string ToCsv()
+        internal string ToCsv()
         {
             StringBuilder text = new StringBuilder();
             text.AppendLine(CsvLine(Columns.ToArray()));
