@@ -55,8 +55,9 @@ namespace FenroNo
           treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
           // Under Mono closing the dialog destroys the tree's handle, after which the tree reports the
           // node selected before the dialog was shown. Taken out of the closed form, the tree keeps
-          // its handle and the chosen node for the caller.
+          // its handle and the chosen node for the caller, until the form is disposed.
           FormClosed += (s, e) => panel1.Controls.Remove(treeView);
+          Disposed += (s, e) => treeView.Dispose();
 
           initialPath = string.Empty;
           lastNodePath = string.Empty;
