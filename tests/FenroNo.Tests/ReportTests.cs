@@ -218,7 +218,11 @@ namespace FenroNo.Tests
 
         private static void Select(ReportListControl list, string name)
         {
-            DialogAnswerer.AllControls(list).OfType<ListView>().Single().Items.Cast<ListViewItem>().First(i => i.Text == name).Selected = true;
+            using (var answerer = new DialogAnswerer(DialogResult.OK))
+            {
+                DialogAnswerer.AllControls(list).OfType<ListView>().Single().Items.Cast<ListViewItem>().First(i => i.Text == name).Selected = true;
+                Assert.Empty(answerer.Seen);
+            }
         }
 
         private static string Stored(DataRow row, string expression)
@@ -235,7 +239,12 @@ namespace FenroNo.Tests
         {
             DataRow row = DataCache.GetRowById("REPORT", reportId);
             var control = new ReportControl(reportId, (int)row["PARAM1"], (int)row["PARAM2"], (int)row["PARAM3"], (int)row["PARAM4"], (int)row["PARAM5"]);
-            control.Generate();
+            // An error message would fail the test instead of waiting for a user.
+            using (var answerer = new DialogAnswerer(DialogResult.OK))
+            {
+                control.Generate();
+                Assert.Empty(answerer.Seen);
+            }
             return control;
         }
 
