@@ -53,6 +53,11 @@ namespace FenroNo
           treeView.Dock = DockStyle.Fill;
           panel1.Controls.Add(treeView);
           treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
+          // Under Mono closing the dialog destroys the tree's handle, after which the tree reports the
+          // node selected before the dialog was shown. Taken out of the closed form, the tree keeps
+          // its handle and the chosen node for the caller, until the form is disposed.
+          FormClosed += (s, e) => panel1.Controls.Remove(treeView);
+          Disposed += (s, e) => treeView.Dispose();
 
           initialPath = string.Empty;
           lastNodePath = string.Empty;
@@ -71,24 +76,8 @@ namespace FenroNo
           tips.SetToolTip(clearButton, "Очистить");
         }
 
-        /// <summary>
-        /// Under Mono the closed dialog loses its handles, and a TreeView without a handle reports the
-        /// node selected before its handle was made, not the user's choice. The node selected when the
-        /// dialog closed is given back, so callers read it from TreeView.SelectedNode after the dialog.
-        /// </summary>
-        public new DialogResult ShowDialog(IWin32Window owner)
-        {
-          DialogResult result = base.ShowDialog(owner);
-          if (!treeView.IsHandleCreated)
-            treeView.SelectedNode = closedNode;
-          return result;
-        }
-
-        private TreeNode closedNode;
-
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
-          closedNode = treeView.SelectedNode;
           // Stopped and disposed here so a pending tick cannot refresh the tree of a closed form.
           searchTimer.Stop();
           searchTimer.Dispose();
