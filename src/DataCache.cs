@@ -228,6 +228,8 @@ namespace FenroNo
                     backup.BackupFiles.Add(fileToBackup);
                     // Create restores into a new file and fails if the file already exists.
                     backup.Options = FbRestoreFlags.Create;
+                    // Verbose makes Execute return only when the restore has finished.
+                    backup.Verbose = true;
                     backup.Execute();
                     System.Threading.Thread.Sleep(1000);
                 }

@@ -315,7 +315,7 @@ namespace FenroNo.Tests
 
             public void Dispose()
             {
-                foreach (DataRow row in Reports.Concat(folders))
+                foreach (DataRow row in Reports.Concat(folders.Reverse()))
                     row.Delete();
                 Assert.True(DataCache.UpdateForDelete());
                 Assert.True(DataCache.UpdateTable("REPORT", null));
