@@ -305,7 +305,7 @@ namespace FenroNo
 		}
 
         /// <summary>
-        /// Reference written into detail elements. With "Внешние коды" (index 1) it is the
+        /// Reference written into detail elements and a recipe's "org". With "Внешние коды" (index 1) it is the
         /// referenced row's SYNID, so the file can be loaded into a database with different IDs;
         /// with "Внутренние коды" it is the plain ID.
         /// </summary>
@@ -413,7 +413,7 @@ namespace FenroNo
 				xnode = parentNode.AppendChild(xdoc.CreateElement("recipe"));
 				xnode.Attributes.Append(xdoc.CreateAttribute("id")).Value = node.Tag.ToString();
 				xnode.Attributes.Append(xdoc.CreateAttribute("number")).Value = rcRow["NUMBER"].ToString();
-				xnode.Attributes.Append(xdoc.CreateAttribute("org")).Value = rcRow["ORGANIZATIONID"].ToString();
+				xnode.Attributes.Append(xdoc.CreateAttribute("org")).Value = getRefId("ORGANIZATION",(int)rcRow["ORGANIZATIONID"]);
 				// Dates are written with ToShortDateString, so they follow the current culture.
 				// The importer stores the text as is, which means reading them back depends on the
 				// importing machine's culture.
@@ -511,6 +511,7 @@ namespace FenroNo
 				xnode.Attributes.Append(xdoc.CreateAttribute("o4")).Value = pRow["FATHER4"].ToString();
 				xnode.Attributes.Append(xdoc.CreateAttribute("j4")).Value = pRow["JOBTITLE4"].ToString();
 				xnode.Attributes.Append(xdoc.CreateAttribute("fd")).Value = pRow["ISDEFAULT"].ToString();
+				xnode.Attributes.Append(xdoc.CreateAttribute("fid")).Value = getSynid(pRow);
 			}
 			else
 				return;
@@ -604,6 +605,15 @@ namespace FenroNo
 				// items, 2 dishes. The product image is that code plus 1.
 				addFolderToLoadTree(node,prodTreeNode,2);
 			}
+			foreach (XmlNode node in xdoc.SelectNodes("*/products/prod"))
+			{
+				if (prodTreeNode==null)
+				{
+					prodTreeNode = importTree.Nodes.Add("","Блюда",0,0);
+					prodTreeNode.Checked = true;
+				}
+				addProdToLoadTree(node,prodTreeNode,2);
+			}
 			foreach (XmlNode node in xdoc.SelectNodes("*/semiproducts/folder"))
 			{
 				if (semiTreeNode==null)
@@ -612,6 +622,15 @@ namespace FenroNo
 					semiTreeNode.Checked = true;
 				}
 				addFolderToLoadTree(node,semiTreeNode,1);
+			}
+			foreach (XmlNode node in xdoc.SelectNodes("*/semiproducts/prod"))
+			{
+				if (semiTreeNode==null)
+				{
+					semiTreeNode = importTree.Nodes.Add("","Полуфабрикаты",0,0);
+					semiTreeNode.Checked = true;
+				}
+				addProdToLoadTree(node,semiTreeNode,1);
 			}
 			foreach (XmlNode pmNode in xdoc.SelectNodes("*/plans/plan"))
 			{
@@ -658,7 +677,15 @@ namespace FenroNo
 			foreach (XmlNode node in folderNode.SelectNodes("folder"))
 				addFolderToLoadTree(node,fNode,(int)prodType);
 			foreach (XmlNode node in folderNode.SelectNodes("prod"))
-			{
+				addProdToLoadTree(node,fNode,prodType);
+			return fNode;
+		}
+
+		/// <summary>
+		/// Adds a product with its recipes, all ticked, under a folder or a category root.
+		/// </summary>
+		private void addProdToLoadTree(XmlNode node, TreeNode fNode, int prodType)
+		{
 				TreeNode pNode = fNode.Nodes.Add("",node.Attributes["name"].Value,(int)prodType+1,(int)prodType+1);
 				pNode.Tag = node;
 				pNode.Checked = true;
@@ -669,8 +696,6 @@ namespace FenroNo
 					rNode.Tag = rcNode;
 					rNode.Checked = true;
 				}
-			}
-			return fNode;
 		}
 
         /// <summary>
@@ -1200,8 +1225,8 @@ namespace FenroNo
 
 		/// <summary>
 		/// A row counts as "under the same parent" when its parent column equals parentId.
-		/// Organizations have no parent and always compare against 0. For any other table an
-		/// exception is thrown.
+		/// Organizations and plans have no parent and always compare against 0. For any other
+		/// table an exception is thrown.
 		/// </summary>
 		private bool thatIsParent(DataRow row, int parentId)
 		{
@@ -1212,7 +1237,7 @@ namespace FenroNo
 				i = (Int32)row["FOLDERID"];
 			else if (row.Table.TableName=="FOLDER")
 				i = (Int32)row["PARENTID"];
-			else if (row.Table.TableName=="ORGANIZATION")
+			else if (row.Table.TableName=="ORGANIZATION" || row.Table.TableName=="PLANMENU")
 				i = 0;
 			else
 				throw new Exception(
