@@ -106,6 +106,10 @@ namespace FenroNo
         {
             switch (index)
             {
+                case 1:
+                    var exchange = new DataExchangeControl();
+                    exchange.Init();
+                    return exchange;
                 default:
                     return new Label { Text = sectionButtons[index].Text, TextAlign = ContentAlignment.MiddleCenter };
             }
