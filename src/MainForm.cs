@@ -112,10 +112,14 @@ namespace FenroNo
         {
             switch (index)
             {
+                case 0:
+                    return new NomenControl();
                 case 1:
                     var exchange = new DataExchangeControl();
                     exchange.Init();
                     return exchange;
+                case 2:
+                    return new ReportListControl();
                 default:
                     return new Label { Text = sectionButtons[index].Text, TextAlign = ContentAlignment.MiddleCenter };
             }
@@ -126,6 +130,8 @@ namespace FenroNo
         /// </summary>
         private bool CanLeaveSection()
         {
+            if (currentSection == 0 && sections[0] is NomenControl nomenControl)
+                return nomenControl.CanClose();
             return true;
         }
 
