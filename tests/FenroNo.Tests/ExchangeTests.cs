@@ -237,7 +237,7 @@ namespace FenroNo.Tests
             if (seedLog != null)
                 return;
             DataExchangeControl control = NewControl();
-            using (new DialogAnswerer(DialogResult.OK))
+            using (new DialogAnswerer(form => Answer(form, "Похожая запись", "Добавить новую")))
             {
                 Call(control, "OpenV2File", Path.Combine(DataDir, "exchange-v2.json"), true);
                 Call(control, "importV2Click");
