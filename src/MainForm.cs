@@ -114,6 +114,10 @@ namespace FenroNo
             {
                 case 0:
                     return new NomenControl();
+                case 1:
+                    var exchange = new DataExchangeControl();
+                    exchange.Init();
+                    return exchange;
                 case 2:
                     return new ReportListControl();
                 default:
