@@ -240,6 +240,11 @@ namespace FenroNo
 		/// Shows the figures of the current composition. While the recipe is edited the yield
 		/// (TOTAL) and the complex yield text (PRODUCTTOTAL) are written to the recipe.
 		/// </summary>
+		internal string TotalsText
+		{
+			get { return totalsLabel.Text; }
+		}
+
 		private void RefreshTotals()
 		{
 			DataRow recipeRow = RecipeRow;
@@ -359,22 +364,44 @@ namespace FenroNo
 		private void addButton_Click(object sender, EventArgs e)
 		{
 			int productId = SelectProduct();
-			if (productId != 0 && BeginEdit(true))
+			if (productId != 0)
 			{
-				AddDetailRow(productId, DefaultProcessId(productId), null);
-				SelectLastRow();
+				AddProductLine(productId);
 			}
+		}
+
+		/// <summary>
+		/// Adds a line of the product with its default process.
+		/// </summary>
+		internal DataRow AddProductLine(int productId)
+		{
+			if (!BeginEdit(true))
+			{
+				return null;
+			}
+			DataRow row = AddDetailRow(productId, DefaultProcessId(productId), null);
+			SelectLastRow();
+			return row;
 		}
 
 		private void addHeaderButton_Click(object sender, EventArgs e)
 		{
-			if (BeginEdit(true))
+			if (AddHeaderLine("Новый раздел") != null)
 			{
-				AddDetailRow(0, 0, "Новый раздел");
-				SelectLastRow();
 				grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells[ColName];
 				grid.BeginEdit(true);
 			}
+		}
+
+		internal DataRow AddHeaderLine(string text)
+		{
+			if (!BeginEdit(true))
+			{
+				return null;
+			}
+			DataRow row = AddDetailRow(0, 0, text);
+			SelectLastRow();
+			return row;
 		}
 
 		private void SelectLastRow()
@@ -585,6 +612,11 @@ namespace FenroNo
 				}
 				fileName = dialog.FileName;
 			}
+			ImportFile(fileName);
+		}
+
+		internal void ImportFile(string fileName)
+		{
 			ImportedRecipe data;
 			try
 			{
@@ -721,30 +753,44 @@ namespace FenroNo
 			{
 				dialog.Title = "Фото блюда";
 				dialog.Filter = "Изображения (*.jpg; *.png; *.bmp; *.gif)|*.jpg;*.jpeg;*.png;*.bmp;*.gif|Все файлы (*.*)|*.*";
-				if (dialog.ShowDialog(DialogOwner.For(this)) != DialogResult.OK)
+				if (dialog.ShowDialog(DialogOwner.For(this)) == DialogResult.OK)
 				{
-					return;
+					LoadPhoto(dialog.FileName);
 				}
-				Image image;
-				try
-				{
-					image = Image.FromFile(dialog.FileName);
-				}
-				catch (Exception)
-				{
-					MessageBox.Show(DialogOwner.For(this), "Файл «" + Path.GetFileName(dialog.FileName) + "» не является изображением.");
-					return;
-				}
-				using (image)
-				{
-					DataCache.SaveImage(image, (int)RecipeRow["ID"]);
-				}
+			}
+		}
+
+		internal void LoadPhoto(string fileName)
+		{
+			Image image;
+			try
+			{
+				image = Image.FromFile(fileName);
+			}
+			catch (Exception)
+			{
+				MessageBox.Show(DialogOwner.For(this), "Файл «" + Path.GetFileName(fileName) + "» не является изображением.");
+				return;
+			}
+			using (image)
+			{
+				DataCache.SaveImage(image, (int)RecipeRow["ID"]);
 			}
 			UpdatePhoto();
 			ShowPhotoInNomen();
 		}
 
+		internal Image Photo
+		{
+			get { return photoBox.Image; }
+		}
+
 		private void deletePhotoButton_Click(object sender, EventArgs e)
+		{
+			DeletePhoto();
+		}
+
+		internal void DeletePhoto()
 		{
 			if (MessageBox.Show(DialogOwner.For(this), "Удалить фото рецептуры?", "Фото блюда", MessageBoxButtons.YesNo) == DialogResult.Yes)
 			{
@@ -757,6 +803,11 @@ namespace FenroNo
 		#endregion Photo
 
 		private void orgButton_Click(object sender, EventArgs e)
+		{
+			SelectOrganization();
+		}
+
+		internal void SelectOrganization()
 		{
 			using (SelectOrgForm form = new SelectOrgForm())
 			{
