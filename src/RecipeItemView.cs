@@ -57,6 +57,7 @@ namespace FenroNo
 		private Button loadPhotoButton;
 		private Button deletePhotoButton;
 		private bool calculating;
+		private DataView detailView;
 
 		public RecipeItemView()
 		{
@@ -122,9 +123,12 @@ namespace FenroNo
 			};
 			orgTextBox.DataBindings.Add(orgBinding);
 
-			// The composition follows the current recipe through the relation, in line order.
-			DetailBindingSource = new BindingSource(bindingSource, "FK_RECIPE_RECIPEDETAIL");
-			DetailBindingSource.Sort = "ORDERNUMBER";
+			// The composition is the current recipe's lines in line order; the filter follows the
+			// current recipe (Mono's BindingSource takes neither a relation as data member nor
+			// a sort).
+			detailView = new DataView(DataCache.MainDataSet.RECIPEDETAIL, "RECIPEID=-1", "ORDERNUMBER", DataViewRowState.CurrentRows);
+			DetailBindingSource = new BindingSource(detailView, null);
+			FilterDetails();
 			grid.DataSource = DetailBindingSource;
 
 			bindingSource.CurrentChanged += new EventHandler(bindingSource_CurrentChanged);
@@ -173,9 +177,16 @@ namespace FenroNo
 			RefreshTotals();
 		}
 
+		private void FilterDetails()
+		{
+			DataRow recipeRow = RecipeRow;
+			detailView.RowFilter = "RECIPEID=" + (recipeRow != null ? recipeRow["ID"] : -1);
+		}
+
 		private void bindingSource_CurrentChanged(object sender, EventArgs e)
 		{
 			Enabled = (BindingSource.Current != null);
+			FilterDetails();
 			UpdatePhoto();
 			RefreshTotals();
 		}
