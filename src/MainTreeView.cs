@@ -55,6 +55,23 @@ namespace FenroNo
 		}
 
 		//---------------------------------------------------------------------
+		// Mono forgets the selection when a closed dialog's handle is destroyed and answers with
+		// the node set before the handle existed; the dialog's caller gets the last selection.
+		private TreeNode lastSelectedNode;
+
+		public new TreeNode SelectedNode
+		{
+			get { return IsHandleCreated || lastSelectedNode == null ? base.SelectedNode : lastSelectedNode; }
+			set { base.SelectedNode = value; lastSelectedNode = value; }
+		}
+
+		protected override void OnAfterSelect(TreeViewEventArgs e)
+		{
+			lastSelectedNode = e.Node;
+			base.OnAfterSelect(e);
+		}
+
+		//---------------------------------------------------------------------
 		protected override void OnHandleCreated(EventArgs e)
 		{
 			base.OnHandleCreated(e);

@@ -57,6 +57,7 @@ namespace FenroNo
 		private Button loadPhotoButton;
 		private Button deletePhotoButton;
 		private bool calculating;
+		private bool fillingFlags;
 		private DataView detailView;
 
 		public RecipeItemView()
@@ -173,6 +174,8 @@ namespace FenroNo
 		public override void RefreshContent()
 		{
 			base.RefreshContent();
+			Enabled = (BindingSource.Current != null);
+			FilterDetails();
 			UpdatePhoto();
 			RefreshTotals();
 		}
@@ -200,6 +203,10 @@ namespace FenroNo
 		private void DetailBindingSource_ListChanged(object sender, ListChangedEventArgs e)
 		{
 			RefreshTotals();
+			if (!fillingFlags)
+			{
+				FillFlags();
+			}
 		}
 
 		private void RecipeItemView_ItemBeginEdit(object sender, EventArgs e)
@@ -575,10 +582,42 @@ namespace FenroNo
 			}
 		}
 
+		private void FillFlags()
+		{
+			fillingFlags = true;
+			try
+			{
+				for (int i = 0; i < grid.Rows.Count; i++)
+				{
+					DataRow row = GridRow(i);
+					for (int column = ColNettoFlag; column <= ColSemiFlag; column++)
+					{
+						grid.Rows[i].Cells[column].Value = row != null && !IsHeaderRow(row) && (short)row[grid.Columns[column].Name] == 1;
+					}
+				}
+			}
+			finally
+			{
+				fillingFlags = false;
+			}
+		}
+
 		private void grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
 		{
 			DataRow row = GridRow(e.RowIndex);
-			if (row == null || IsHeaderRow(row) || e.ColumnIndex != ColTotal)
+			if (row == null || IsHeaderRow(row))
+			{
+				return;
+			}
+			if (e.ColumnIndex >= ColNettoFlag)
+			{
+				if (!fillingFlags)
+				{
+					row[grid.Columns[e.ColumnIndex].Name] = (short)(Equals(grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value, true) ? 1 : 0);
+				}
+				return;
+			}
+			if (e.ColumnIndex != ColTotal)
 			{
 				return;
 			}
@@ -896,14 +935,17 @@ namespace FenroNo
 			return result;
 		}
 
+		/// <summary>
+		/// The flags are shorts (0/1), which Mono's check box cell does not show; the column is
+		/// unbound, FillFlags shows the rows' values and grid_CellValueChanged writes them back.
+		/// </summary>
 		private static DataGridViewCheckBoxColumn FlagColumn(string header, string column, string toolTip)
 		{
 			DataGridViewCheckBoxColumn result = new DataGridViewCheckBoxColumn();
 			result.HeaderText = header;
 			result.ToolTipText = toolTip;
-			result.DataPropertyName = column;
-			result.TrueValue = (short)1;
-			result.FalseValue = (short)0;
+			result.Name = column;
+			result.ValueType = typeof(bool);
 			result.Width = 60;
 			result.SortMode = DataGridViewColumnSortMode.NotSortable;
 			return result;
@@ -934,8 +976,9 @@ namespace FenroNo
 			headerLabel.Font = new Font(Font.FontFamily, 11f, FontStyle.Bold);
 
 			fieldsPanel = new Panel();
+			// Sized before its children are placed, so their anchors keep the right margins.
+			fieldsPanel.Size = new Size(760, 58);
 			fieldsPanel.Dock = DockStyle.Top;
-			fieldsPanel.Height = 58;
 			AddLabel(fieldsPanel, "№", 8, 4);
 			numberTextBox = AddTextBox(fieldsPanel, 28, 4, 60);
 			AddLabel(fieldsPanel, "от", 96, 4);
@@ -997,7 +1040,7 @@ namespace FenroNo
 			grid.MultiSelect = false;
 			grid.SelectionMode = DataGridViewSelectionMode.CellSelect;
 			grid.BackgroundColor = SystemColors.Window;
-			grid.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
+			grid.EditMode = DataGridViewEditMode.EditOnEnter;
 			DataGridViewTextBoxColumn nameColumn = new DataGridViewTextBoxColumn();
 			nameColumn.HeaderText = "Продукт / заголовок";
 			nameColumn.ToolTipText = "Двойной щелчок — выбрать продукт";
@@ -1023,6 +1066,7 @@ namespace FenroNo
 			grid.CellValueChanged += new DataGridViewCellEventHandler(grid_CellValueChanged);
 			grid.CurrentCellDirtyStateChanged += new EventHandler(grid_CurrentCellDirtyStateChanged);
 			grid.DataError += new DataGridViewDataErrorEventHandler(grid_DataError);
+			grid.DataBindingComplete += delegate { FillFlags(); };
 			processMenu = new ContextMenuStrip();
 
 			totalsLabel = new Label();
