@@ -59,6 +59,11 @@ namespace FenroNo
 		private bool calculating;
 		private bool fillingFlags;
 		private DataView detailView;
+		/// <summary>
+		/// Controls whose edits begin editing; given to AddModifyEventSender once they are bound,
+		/// because Mono pushes a binding's first value before the control lists the binding.
+		/// </summary>
+		private System.Collections.Generic.List<Control> modifyEventSenders = new System.Collections.Generic.List<Control>();
 
 		public RecipeItemView()
 		{
@@ -131,6 +136,11 @@ namespace FenroNo
 			DetailBindingSource = new BindingSource(detailView, null);
 			FilterDetails();
 			grid.DataSource = DetailBindingSource;
+
+			foreach (Control control in modifyEventSenders)
+			{
+				AddModifyEventSender(control);
+			}
 
 			bindingSource.CurrentChanged += new EventHandler(bindingSource_CurrentChanged);
 			bindingSource.CurrentItemChanged += new EventHandler(bindingSource_CurrentItemChanged);
@@ -523,8 +533,14 @@ namespace FenroNo
 		private void grid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
 		{
 			DataRow row = GridRow(e.RowIndex);
-			if (row == null || IsHeaderRow(row) || e.ColumnIndex != ColName)
+			if (row == null || e.ColumnIndex < 0)
 			{
+				return;
+			}
+			if (IsHeaderRow(row) || e.ColumnIndex != ColName)
+			{
+				// A double click opens the cell for typing, as F2 does.
+				grid.BeginEdit(true);
 				return;
 			}
 			int productId = SelectProduct();
@@ -888,7 +904,7 @@ namespace FenroNo
 			textBox.Location = new Point(x, y);
 			textBox.Size = new Size(width, 20);
 			parent.Controls.Add(textBox);
-			AddModifyEventSender(textBox);
+			modifyEventSenders.Add(textBox);
 			return textBox;
 		}
 
@@ -916,7 +932,7 @@ namespace FenroNo
 				boxes[i].ScrollBars = ScrollBars.Vertical;
 				boxes[i].Dock = DockStyle.Fill;
 				table.Controls.Add(boxes[i], 0, i * 2 + 1);
-				AddModifyEventSender(boxes[i]);
+				modifyEventSenders.Add(boxes[i]);
 			}
 			page.Controls.Add(table);
 			tabControl.TabPages.Add(page);
@@ -986,7 +1002,7 @@ namespace FenroNo
 			datePicker.Format = DateTimePickerFormat.Short;
 			datePicker.Bounds = new Rectangle(118, 4, 100, 20);
 			fieldsPanel.Controls.Add(datePicker);
-			AddModifyEventSender(datePicker);
+			modifyEventSenders.Add(datePicker);
 			AddLabel(fieldsPanel, "Организация", 230, 4);
 			orgTextBox = new TextBox();
 			orgTextBox.ReadOnly = true;
@@ -1008,7 +1024,7 @@ namespace FenroNo
 			defaultCheckBox.AutoSize = true;
 			defaultCheckBox.Location = new Point(250, 33);
 			fieldsPanel.Controls.Add(defaultCheckBox);
-			AddModifyEventSender(defaultCheckBox);
+			modifyEventSenders.Add(defaultCheckBox);
 
 			tabControl = new TabControl();
 			tabControl.Dock = DockStyle.Fill;
@@ -1040,7 +1056,7 @@ namespace FenroNo
 			grid.MultiSelect = false;
 			grid.SelectionMode = DataGridViewSelectionMode.CellSelect;
 			grid.BackgroundColor = SystemColors.Window;
-			grid.EditMode = DataGridViewEditMode.EditOnEnter;
+			grid.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
 			DataGridViewTextBoxColumn nameColumn = new DataGridViewTextBoxColumn();
 			nameColumn.HeaderText = "Продукт / заголовок";
 			nameColumn.ToolTipText = "Двойной щелчок — выбрать продукт";
@@ -1113,7 +1129,7 @@ namespace FenroNo
 			photoPage.Controls.Add(photoButtons);
 			tabControl.TabPages.Add(photoPage);
 
-			AddModifyEventSender(grid);
+			modifyEventSenders.Add(grid);
 
 			// Docking runs from the last control to the first: heading, fields, then the tabs fill
 			// the rest.
