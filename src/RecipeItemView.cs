@@ -58,6 +58,7 @@ namespace FenroNo
 		private Button deletePhotoButton;
 		private bool calculating;
 		private bool fillingFlags;
+		private Font headerFont;
 		private DataView detailView;
 		/// <summary>
 		/// Controls whose edits begin editing; given to AddModifyEventSender once they are bound,
@@ -500,7 +501,11 @@ namespace FenroNo
 					e.Value = e.ColumnIndex >= ColNettoFlag ? (object)false : string.Empty;
 					e.FormattingApplied = true;
 				}
-				e.CellStyle.Font = new Font(grid.Font, FontStyle.Bold);
+				if (headerFont == null)
+				{
+					headerFont = new Font(grid.Font, FontStyle.Bold);
+				}
+				e.CellStyle.Font = headerFont;
 				e.CellStyle.BackColor = SystemColors.ControlLight;
 				return;
 			}

@@ -78,11 +78,13 @@ namespace FenroNo.Tests
         private readonly int dishId;
         private readonly int potatoId;
         private readonly int carrotId;
+        private readonly int semiId;
 
         public RecipeTests(TestDatabase database)
         {
             string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
             dishId = AddProduct("Рагу " + suffix, 2, 0, 0, 0, 0);
+            semiId = AddProduct("Пюре " + suffix, 1, 0, 0, 0, 0);
             potatoId = AddProduct("Картофель " + suffix, 0, 40, 2, 0.4, 16.3);
             carrotId = AddProduct("Морковь " + suffix, 0, 50, 1.3, 0.1, 6.9);
             AddProcess(potatoId, "Очистка и варка", 25, 3);
@@ -168,10 +170,10 @@ namespace FenroNo.Tests
             get { return DialogAnswerer.AllControls(View).OfType<DataGridView>().Single(); }
         }
 
-        /// <summary>Selects the dish and presses the toolbar's new-recipe button.</summary>
-        private int NewRecipe()
+        /// <summary>Selects the dish (or another product) and presses the toolbar's new-recipe button.</summary>
+        private int NewRecipe(int productId = 0)
         {
-            nomen.TreeView.SelectedNode = nomen.TreeView.EnsureProductNode(dishId);
+            nomen.TreeView.SelectedNode = nomen.TreeView.EnsureProductNode(productId != 0 ? productId : dishId);
             Field<ToolStripButton>(nomen, "addRecipeButton").PerformClick();
             Application.DoEvents();
             Assert.True(View.IsNew);
@@ -324,6 +326,18 @@ namespace FenroNo.Tests
             Assert.Equal("Тушить.", Recipe["TECH"]);
             Save();
             Assert.Equal(3L, DbValue("select count(*) from RECIPEDETAIL where RECIPEID=@ID", recipeId));
+        }
+
+        [Fact]
+        public void SemiFinishedGood_TakesCostAndNutritionFromItsDefaultRecipe()
+        {
+            NewRecipe(semiId);
+            View.AddProductLine(potatoId);
+            Grid.Rows[0].Cells[4].Value = 100.0;
+            Save();
+            // Net 103 g of potato (2 g protein per 100 g) for 100 g of output; gross 137 g at 40 a kg.
+            Assert.Equal(2.06, DbValue("select WHITE from PRODUCT where ID=@ID", semiId));
+            Assert.Equal(5.48, DbValue("select BUYPRICE from PRODUCT where ID=@ID", semiId));
         }
 
         [Fact]
