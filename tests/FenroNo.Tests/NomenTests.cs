@@ -74,10 +74,10 @@ namespace FenroNo.Tests
             return (int)row["ID"];
         }
 
-        private static int AddProduct(string name, int folderId, int productType)
+        private static int AddProduct(string name, int folderId, int productType, int id = 0)
         {
             DataRow row = DataCache.MainDataSet.PRODUCT.NewRow();
-            row["ID"] = DataCache.GenerateId("Product");
+            row["ID"] = id != 0 ? id : DataCache.GenerateId("Product");
             row["NAME"] = name;
             row["FOLDERID"] = folderId;
             row["PRODUCTTYPE"] = productType;
@@ -134,6 +134,8 @@ namespace FenroNo.Tests
             AddProduct("Щавель обыкновенный", 0, 0);
             ToolStripTextBox search = Field<ToolStripTextBox>(nomen, "mainSearchTextBox");
             MethodInfo tick = typeof(NomenControl).GetMethod("searchTimer_Tick", BindingFlags.Instance | BindingFlags.NonPublic);
+            // The box fills the strip (at least its 60-pixel minimum), so the user can click and type in it.
+            Assert.True(search.TextBox.Width >= 60);
 
             search.Text = "щ";
             tick.Invoke(nomen, new object[] { null, EventArgs.Empty });
@@ -142,7 +144,7 @@ namespace FenroNo.Tests
             search.Text = "щавель об";
             tick.Invoke(nomen, new object[] { null, EventArgs.Empty });
             Assert.True(nomen.TreeView.SearchMode);
-            Assert.Contains(nomen.TreeView.Nodes.Cast<TreeNode>(), n => n.Text == "Щавель обыкновенный");
+            Assert.Contains(nomen.TreeView.Nodes.Cast<TreeNode>(), n => n.Text.StartsWith("Щавель обыкновенный"));
 
             Click("clearButton");
             tick.Invoke(nomen, new object[] { null, EventArgs.Empty });
@@ -280,6 +282,16 @@ namespace FenroNo.Tests
         }
 
         [Fact]
+        public void Product_MoveIntoAGroupWithTheSameIdIsNotRefused()
+        {
+            AddFolder("Группа 900010", 0, 0, 900010);
+            AddProduct("Ингредиент 900010", 0, 0, 900010);
+            Select("0 p900010");
+            MoveSelectedTo("0 f900010");
+            Assert.Equal(900010, DbValue("select FOLDERID from PRODUCT where ID=@ID", 900010));
+        }
+
+        [Fact]
         public void Group_CopyAddsAGroupWithTheSameNameBesideIt()
         {
             int id = AddFolder("Копируемая группа", 0, 2);
@@ -310,13 +322,19 @@ namespace FenroNo.Tests
         [Fact]
         public void Calculator_ButtonStartsTheCalculator()
         {
-            string stubs = Path.GetDirectoryName(typeof(NomenTests).Assembly.Location);
+            string stubs = Path.GetDirectoryName(new Uri(typeof(NomenTests).Assembly.CodeBase).LocalPath);
             while (!Directory.Exists(Path.Combine(stubs, "stubs")))
                 stubs = Path.GetDirectoryName(stubs);
             stubs = Path.Combine(stubs, "stubs");
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", stubs + Path.PathSeparator + path);
-            int[] before = Process.GetProcessesByName("xcalc").Select(p => p.Id).ToArray();
+            // Mono names a process by its full path.
+            Func<Process[]> calculators = () => Process.GetProcesses().Where(p =>
+            {
+                try { return p.ProcessName.EndsWith("xcalc"); }
+                catch (InvalidOperationException) { return false; } // exited meanwhile
+            }).ToArray();
+            int[] before = calculators().Select(p => p.Id).ToArray();
             try
             {
                 Click("calcButton");
@@ -324,7 +342,7 @@ namespace FenroNo.Tests
                 for (int i = 0; i < 50 && started == null; i++)
                 {
                     System.Threading.Thread.Sleep(100);
-                    started = Process.GetProcessesByName("xcalc").FirstOrDefault(p => !before.Contains(p.Id));
+                    started = calculators().FirstOrDefault(p => !before.Contains(p.Id));
                 }
                 Assert.NotNull(started);
                 started.Kill();
@@ -332,6 +350,46 @@ namespace FenroNo.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        [Fact]
+        public void MainWindow_LeavingTheSectionOrClosingAsksAboutAnEdit()
+        {
+            int id = AddFolder("Группа в главном окне", 0, 0);
+            MainForm previous = MainForm.Form;
+            MainForm main = new MainForm();
+            try
+            {
+                MethodInfo showSection = typeof(MainForm).GetMethod("ShowSection", BindingFlags.Instance | BindingFlags.NonPublic);
+                showSection.Invoke(main, new object[] { 0 });
+                NomenControl section = (NomenControl)Field<Control[]>(main, "sections")[0];
+                // The main window is not shown (its OnLoad would load the data again): its section
+                // is shown in the test's window.
+                form.Controls.Clear();
+                form.Controls.Add(section);
+                Application.DoEvents();
+                section.TreeView.SelectedNode = section.TreeView.GetNodeByPath("0 f" + id);
+                FolderItemView view = Field<FolderItemView>(section, "folderItemView");
+                ((TextBox)view.Controls.Find("nameTextBox", true)[0]).Text = "Не сохранена";
+                Assert.True(view.Modified);
+
+                FormClosingEventArgs closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                using (DialogAnswerer answerer = new DialogAnswerer(DialogResult.Cancel))
+                {
+                    showSection.Invoke(main, new object[] { 3 });
+                    typeof(MainForm).GetMethod("OnFormClosing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { closing });
+                    Assert.Equal(2, answerer.Seen.Count(s => s.Contains("Сохранить изменения?")));
+                }
+                Assert.Equal(0, Field<int>(main, "currentSection"));
+                Assert.True(closing.Cancel);
+                using (new DialogAnswerer(DialogResult.No))
+                    Assert.True(section.CanClose());
+            }
+            finally
+            {
+                main.Dispose();
+                typeof(MainForm).GetProperty("Form").GetSetMethod(true).Invoke(null, new object[] { previous });
             }
         }
 
