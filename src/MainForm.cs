@@ -106,9 +106,34 @@ namespace FenroNo
         {
             switch (index)
             {
+                case 3:
+                    return CreateUsersSection();
                 default:
                     return new Label { Text = sectionButtons[index].Text, TextAlign = ContentAlignment.MiddleCenter };
             }
+        }
+
+        /// <summary>
+        /// Раздел «Пользователи»: список пользователей слева, карточка пользователя справа.
+        /// Список лежит пятым уровнем под SplitContainer, как ждёт ListGridView.closeButton_Click.
+        /// </summary>
+        private Control CreateUsersSection()
+        {
+            var list = new UserListView { Dock = DockStyle.Fill };
+            var view = new UserItemView { Dock = DockStyle.Fill };
+            view.DataBind(list.BindingSource);
+            list.ItemView = view;
+            var listPanel = new Panel { Dock = DockStyle.Fill, Padding = new Padding(3) };
+            listPanel.Controls.Add(list);
+            var listPage = new TabPage("Пользователи");
+            listPage.Controls.Add(listPanel);
+            var listTabs = new TabControl { Dock = DockStyle.Fill };
+            listTabs.TabPages.Add(listPage);
+            var split = new SplitContainer { Size = sectionPanel.ClientSize, FixedPanel = FixedPanel.Panel1 };
+            split.SplitterDistance = UIScaler.Scale(330);
+            split.Panel1.Controls.Add(listTabs);
+            split.Panel2.Controls.Add(view);
+            return split;
         }
 
         /// <summary>

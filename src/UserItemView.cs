@@ -178,7 +178,14 @@ namespace FenroNo
 
 		private void addButton_Click(object sender, System.EventArgs e)
 		{
-			
+			// A new rights row of the current user, as DeleteRow removes one: BeginEdit must
+			// grant editing first; the relation fills the user key.
+			if (BindingSource.Current != null && BeginEdit(true))
+			{
+				DataRowView rightsRow = DetailBindingSource.AddNew() as DataRowView;
+				rightsRow["Id"] = DataCache.GenerateId("Rights");
+				DetailBindingSource.EndEdit();
+			}
 		}
 
 		private void grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
@@ -335,6 +342,7 @@ namespace FenroNo
             addButton.Size = new Size(110, 22);
             addButton.Text = "Добавить право";
             addButton.ToolTipText = "Добавить строку (Insert)";
+            addButton.Click += addButton_Click;
             // 
             // toolStripSeparator1
             // 

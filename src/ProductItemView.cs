@@ -1,0 +1,449 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace FenroNo
+{
+	/// <summary>
+	/// Edits one PRODUCT row: an ingredient (type 0), a semi-finished good (1) or a dish (2).
+	/// A dish has only its name, state and remark; ingredients and semi-finished goods also have
+	/// units, price, nutrition per 100 g, the PARTS bit set and their processes (PROCESS rows
+	/// through FK_PRODUCT_PROCESS), which are saved with the product.
+	/// </summary>
+	public class ProductItemView : ItemView
+	{
+		#region Declarations
+
+		private System.ComponentModel.IContainer components;
+
+		private Label nameLabel;
+		private TextBox nameTextBox;
+		private Label stateLabel;
+		private ComboBox stateComboBox;
+		private Label remarkLabel;
+		private TextBox remarkTextBox;
+		private Panel detailPanel;
+		private Label unitLabel;
+		private TextBox unitTextBox;
+		private Label grammLabel;
+		private TextBox grammTextBox;
+		private Label buyPriceLabel;
+		private TextBox buyPriceTextBox;
+		private Label per100Label;
+		private Label whiteLabel;
+		private TextBox whiteTextBox;
+		private Label greaseLabel;
+		private TextBox greaseTextBox;
+		private Label chLabel;
+		private TextBox chTextBox;
+		private Label dryLabel;
+		private TextBox dryTextBox;
+		private Label sugerLabel;
+		private TextBox sugerTextBox;
+		private Label fatLabel;
+		private TextBox fatTextBox;
+		private Label saltLabel;
+		private TextBox saltTextBox;
+		private Label alkoLabel;
+		private TextBox alkoTextBox;
+		private Label partsLabel;
+		private CheckedListBox partsListBox;
+		private ToolStrip processToolStrip;
+		private ToolStripButton addProcessButton;
+		private ToolStripSeparator toolStripSeparator1;
+		private ToolStripButton deleteProcessButton;
+		private DataGridView processGrid;
+		private DataGridViewTextBoxColumn processNameColumn;
+		private DataGridViewTextBoxColumn coldProcColumn;
+		private DataGridViewTextBoxColumn hotProcColumn;
+		private DataGridViewTextBoxColumn finalProcColumn;
+		private DataGridViewTextBoxColumn processWhiteColumn;
+		private DataGridViewTextBoxColumn processGreaseColumn;
+		private DataGridViewTextBoxColumn processChColumn;
+		private DataGridViewCheckBoxColumn isDefaultColumn;
+
+		#endregion
+
+		/// <summary>
+		/// PARTS bit numbers in the order of partsListBox items.
+		/// </summary>
+		private List<int> partsBits;
+
+		/// <summary>
+		/// Set while the check boxes are filled from the row, so those checks are not edits.
+		/// </summary>
+		private bool loadingParts;
+
+		public ProductItemView()
+		{
+			InitializeComponent();
+			applyIcons();
+
+			GridLayout.Attach(processGrid, "ProductItemView");
+
+			// Состояние технологической карты: 0 в разработке, 1 в производстве, 2 не производится.
+			DataTable stateTable = new DataTable();
+			stateTable.Columns.Add("Id", typeof(int));
+			stateTable.Columns.Add("Name", typeof(string));
+			stateTable.Rows.Add(new object[] { 0, "В разработке" });
+			stateTable.Rows.Add(new object[] { 1, "В производстве" });
+			stateTable.Rows.Add(new object[] { 2, "Не производится" });
+			stateComboBox.DataSource = stateTable;
+
+			partsBits = new List<int>(DataCache.PartsShortNames.Keys);
+			partsBits.Sort();
+			foreach (int bit in partsBits)
+				partsListBox.Items.Add(DataCache.PartsShortNames[bit]);
+			processGrid.AutoGenerateColumns = false;
+
+			AddModifyEventSender(nameTextBox);
+			AddModifyEventSender(stateComboBox);
+			AddModifyEventSender(remarkTextBox);
+			AddModifyEventSender(unitTextBox);
+			AddModifyEventSender(grammTextBox);
+			AddModifyEventSender(buyPriceTextBox);
+			AddModifyEventSender(whiteTextBox);
+			AddModifyEventSender(greaseTextBox);
+			AddModifyEventSender(chTextBox);
+			AddModifyEventSender(dryTextBox);
+			AddModifyEventSender(sugerTextBox);
+			AddModifyEventSender(fatTextBox);
+			AddModifyEventSender(saltTextBox);
+			AddModifyEventSender(alkoTextBox);
+			AddModifyEventSender(processGrid);
+
+			BeforeAcceptChanges += new ItemViewBeforeAcceptChangesEventHandler(ProductItemView_BeforeAcceptChanges);
+			CancelChanges += new ItemViewCancelChangesEventHandler(ProductItemView_CancelChanges);
+		}
+
+		private void applyIcons()
+		{
+			UIScaler.ApplyIconSize(processToolStrip);
+			addProcessButton.Image = Icons.GetToolbar("add", Icons.Add);
+			deleteProcessButton.Image = Icons.GetToolbar("delete", Icons.Delete);
+		}
+
+		public override void DataBind(BindingSource bindingSource)
+		{
+			base.DataBind(bindingSource);
+
+			nameTextBox.DataBindings.Add("Text", bindingSource, "Name");
+			stateComboBox.DataBindings.Add("SelectedValue", bindingSource, "State");
+			remarkTextBox.DataBindings.Add("Text", bindingSource, "Remark");
+			unitTextBox.DataBindings.Add("Text", bindingSource, "Unit");
+			grammTextBox.DataBindings.Add("Text", bindingSource, "Gramm", true);
+			buyPriceTextBox.DataBindings.Add("Text", bindingSource, "BuyPrice", true);
+			whiteTextBox.DataBindings.Add("Text", bindingSource, "White", true);
+			greaseTextBox.DataBindings.Add("Text", bindingSource, "Grease", true);
+			chTextBox.DataBindings.Add("Text", bindingSource, "Ch", true);
+			dryTextBox.DataBindings.Add("Text", bindingSource, "Dry", true);
+			sugerTextBox.DataBindings.Add("Text", bindingSource, "Suger", true);
+			fatTextBox.DataBindings.Add("Text", bindingSource, "Fat", true);
+			saltTextBox.DataBindings.Add("Text", bindingSource, "Salt", true);
+			alkoTextBox.DataBindings.Add("Text", bindingSource, "Alko", true);
+
+			// The process grid follows the current product through the relation.
+			DetailBindingSource = new BindingSource(bindingSource, "FK_PRODUCT_PROCESS");
+			processGrid.DataSource = DetailBindingSource;
+		}
+
+		/// <summary>
+		/// Shows the fields of the current product's type and its PARTS check boxes.
+		/// </summary>
+		public override void RefreshContent()
+		{
+			base.RefreshContent();
+			showProductFields();
+		}
+
+		private void showProductFields()
+		{
+			DataRowView productRow = BindingSource.Current as DataRowView;
+			if (productRow == null)
+				return;
+			// A dish has only its name, state and remark.
+			detailPanel.Visible = (int)productRow["ProductType"] != 2;
+
+			loadingParts = true;
+			int parts = (int)productRow["Parts"];
+			for (int i = 0; i < partsBits.Count; i++)
+				partsListBox.SetItemChecked(i, (parts & (1 << partsBits[i])) != 0);
+			loadingParts = false;
+		}
+
+		private void ProductItemView_CancelChanges(object sender, EventArgs e)
+		{
+			// The discarded edits may have changed PARTS; the check boxes show the row again.
+			showProductFields();
+		}
+
+		private void partsListBox_ItemCheck(object sender, ItemCheckEventArgs e)
+		{
+			if (loadingParts)
+				return;
+			DataRowView productRow = BindingSource.Current as DataRowView;
+			if (productRow == null || !BeginEdit(true))
+			{
+				e.NewValue = e.CurrentValue;
+				return;
+			}
+			// Each item is one bit of PARTS: bit 0 GMO, 1 dietary supplements, 2 dyes,
+			// 3 ethanol, 8-22 allergens.
+			int bit = 1 << partsBits[e.Index];
+			int parts = (int)productRow["Parts"];
+			productRow["Parts"] = e.NewValue == CheckState.Checked ? parts | bit : parts & ~bit;
+		}
+
+		/// <summary>
+		/// Before an ingredient is saved, the semi-finished goods whose default recipes use it
+		/// are recomputed; they are in the PRODUCT table, which is saved as a whole with it.
+		/// </summary>
+		private void ProductItemView_BeforeAcceptChanges(object sender, CancelEventArgs e)
+		{
+			DataRow productRow = (BindingSource.Current as DataRowView).Row;
+			if ((int)productRow["ProductType"] == 0)
+				DataCache.UpdateSemiproducts(productRow);
+		}
+
+		private void addProcessButton_Click(object sender, EventArgs e)
+		{
+			if (BindingSource.Current != null && BeginEdit(true))
+			{
+				DataRowView processRow = DetailBindingSource.AddNew() as DataRowView;
+				processRow["Id"] = DataCache.GenerateId("Process");
+				DataCache.EnsureUid(processRow.Row);
+				// The first process of a product is its default one.
+				processRow["IsDefault"] = (short)(DetailBindingSource.Count == 1 ? 1 : 0);
+				DetailBindingSource.EndEdit();
+			}
+		}
+
+		private void deleteProcessButton_Click(object sender, EventArgs e)
+		{
+			if (DetailBindingSource.Current != null && BeginEdit(true))
+			{
+				try
+				{
+					DetailBindingSource.RemoveCurrent();
+				}
+				catch (Exception)
+				{
+					// A process used in a recipe stays.
+					MessageBox.Show(DialogOwner.For(this), "Не возможно удалить данную строку. Так как существует одна или несколько ссылок на нее.");
+				}
+			}
+		}
+
+		private void processGrid_DataError(object sender, DataGridViewDataErrorEventArgs e)
+		{
+			MessageBox.Show(DialogOwner.For(this), "Вы ввели недопустимое значение в столбце '" + processGrid.Columns[e.ColumnIndex].HeaderText + "'.");
+		}
+
+		#region Component Designer generated code
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		private Label addLabel(Control parent, string text, int x, int y)
+		{
+			Label label = new Label();
+			label.AutoSize = true;
+			label.Location = new Point(x, y);
+			label.Text = text;
+			parent.Controls.Add(label);
+			return label;
+		}
+
+		private TextBox addTextBox(Control parent, int x, int y, int width)
+		{
+			TextBox textBox = new TextBox();
+			textBox.Location = new Point(x, y);
+			textBox.Size = new Size(width, 20);
+			parent.Controls.Add(textBox);
+			return textBox;
+		}
+
+		private DataGridViewTextBoxColumn addProcessColumn(string dataPropertyName, string headerText, int width)
+		{
+			DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
+			column.DataPropertyName = dataPropertyName;
+			column.HeaderText = headerText;
+			column.Name = dataPropertyName + "Column";
+			column.Width = width;
+			processGrid.Columns.Add(column);
+			return column;
+		}
+
+		private void InitializeComponent()
+		{
+			SuspendLayout();
+			// 
+			// name, state, remark: every product type
+			// 
+			nameLabel = addLabel(this, "Наименование", 7, 33);
+			nameTextBox = addTextBox(this, 10, 49, 480);
+			nameTextBox.Name = "nameTextBox";
+			nameTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			nameTextBox.MaxLength = 255;
+			stateLabel = addLabel(this, "Состояние", 493, 33);
+			stateLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			stateComboBox = new ComboBox();
+			stateComboBox.Name = "stateComboBox";
+			stateComboBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			stateComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+			stateComboBox.DisplayMember = "Name";
+			stateComboBox.ValueMember = "Id";
+			stateComboBox.Location = new Point(496, 49);
+			stateComboBox.Size = new Size(192, 21);
+			Controls.Add(stateComboBox);
+			remarkLabel = addLabel(this, "Примечание", 7, 75);
+			remarkTextBox = addTextBox(this, 10, 91, 678);
+			remarkTextBox.Name = "remarkTextBox";
+			remarkTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			remarkTextBox.Multiline = true;
+			remarkTextBox.ScrollBars = ScrollBars.Vertical;
+			remarkTextBox.Height = 46;
+			// 
+			// detailPanel: ingredients and semi-finished goods only
+			// 
+			detailPanel = new Panel();
+			detailPanel.Name = "detailPanel";
+			detailPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			detailPanel.Location = new Point(0, 143);
+			detailPanel.Size = new Size(694, 477);
+			Controls.Add(detailPanel);
+
+			unitLabel = addLabel(detailPanel, "Единица измерения", 7, 3);
+			unitTextBox = addTextBox(detailPanel, 10, 19, 110);
+			unitTextBox.Name = "unitTextBox";
+			unitTextBox.MaxLength = 15;
+			grammLabel = addLabel(detailPanel, "Грамм в единице", 127, 3);
+			grammTextBox = addTextBox(detailPanel, 130, 19, 110);
+			grammTextBox.Name = "grammTextBox";
+			buyPriceLabel = addLabel(detailPanel, "Цена закупки, руб.", 247, 3);
+			buyPriceTextBox = addTextBox(detailPanel, 250, 19, 110);
+			buyPriceTextBox.Name = "buyPriceTextBox";
+
+			per100Label = addLabel(detailPanel, "Содержание в 100 г продукта, г:", 7, 47);
+			whiteLabel = addLabel(detailPanel, "Белки", 7, 63);
+			whiteTextBox = addTextBox(detailPanel, 10, 79, 78);
+			whiteTextBox.Name = "whiteTextBox";
+			greaseLabel = addLabel(detailPanel, "Жиры", 92, 63);
+			greaseTextBox = addTextBox(detailPanel, 95, 79, 78);
+			greaseTextBox.Name = "greaseTextBox";
+			chLabel = addLabel(detailPanel, "Углеводы", 177, 63);
+			chTextBox = addTextBox(detailPanel, 180, 79, 78);
+			chTextBox.Name = "chTextBox";
+			dryLabel = addLabel(detailPanel, "Сухие в-ва", 262, 63);
+			dryTextBox = addTextBox(detailPanel, 265, 79, 78);
+			dryTextBox.Name = "dryTextBox";
+			sugerLabel = addLabel(detailPanel, "Сахара", 347, 63);
+			sugerTextBox = addTextBox(detailPanel, 350, 79, 78);
+			sugerTextBox.Name = "sugerTextBox";
+			fatLabel = addLabel(detailPanel, "Трансжиры", 432, 63);
+			fatTextBox = addTextBox(detailPanel, 435, 79, 78);
+			fatTextBox.Name = "fatTextBox";
+			saltLabel = addLabel(detailPanel, "Соль", 517, 63);
+			saltTextBox = addTextBox(detailPanel, 520, 79, 78);
+			saltTextBox.Name = "saltTextBox";
+			alkoLabel = addLabel(detailPanel, "Алкоголь", 602, 63);
+			alkoTextBox = addTextBox(detailPanel, 605, 79, 78);
+			alkoTextBox.Name = "alkoTextBox";
+
+			partsLabel = addLabel(detailPanel, "Содержит (ГМО, добавки, аллергены)", 7, 107);
+			partsListBox = new CheckedListBox();
+			partsListBox.Name = "partsListBox";
+			partsListBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			partsListBox.CheckOnClick = true;
+			partsListBox.MultiColumn = true;
+			partsListBox.ColumnWidth = 335;
+			partsListBox.IntegralHeight = false;
+			partsListBox.Location = new Point(10, 123);
+			partsListBox.Size = new Size(678, 124);
+			partsListBox.ItemCheck += new ItemCheckEventHandler(partsListBox_ItemCheck);
+			detailPanel.Controls.Add(partsListBox);
+			// 
+			// processToolStrip
+			// 
+			processToolStrip = new ToolStrip();
+			addProcessButton = new ToolStripButton();
+			toolStripSeparator1 = new ToolStripSeparator();
+			deleteProcessButton = new ToolStripButton();
+			processToolStrip.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			processToolStrip.AutoSize = false;
+			processToolStrip.Dock = DockStyle.None;
+			processToolStrip.GripStyle = ToolStripGripStyle.Hidden;
+			processToolStrip.Items.AddRange(new ToolStripItem[] { addProcessButton, toolStripSeparator1, deleteProcessButton });
+			processToolStrip.Location = new Point(10, 253);
+			processToolStrip.Name = "processToolStrip";
+			processToolStrip.Size = new Size(678, 25);
+			addProcessButton.Name = "addProcessButton";
+			addProcessButton.Text = "Добавить обработку";
+			addProcessButton.ToolTipText = "Добавить способ обработки";
+			addProcessButton.Click += new EventHandler(addProcessButton_Click);
+			deleteProcessButton.Name = "deleteProcessButton";
+			deleteProcessButton.Text = "Удалить";
+			deleteProcessButton.ToolTipText = "Удалить способ обработки";
+			deleteProcessButton.Click += new EventHandler(deleteProcessButton_Click);
+			detailPanel.Controls.Add(processToolStrip);
+			// 
+			// processGrid
+			// 
+			processGrid = new DataGridView();
+			((System.ComponentModel.ISupportInitialize)processGrid).BeginInit();
+			processGrid.Name = "processGrid";
+			processGrid.AllowUserToAddRows = false;
+			processGrid.AllowUserToDeleteRows = false;
+			processGrid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			processGrid.BackgroundColor = SystemColors.Window;
+			processGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+			processGrid.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.True;
+			processGrid.EnableHeadersVisualStyles = false;
+			processGrid.Location = new Point(10, 281);
+			processGrid.MultiSelect = false;
+			processGrid.RowHeadersWidth = 30;
+			processGrid.Size = new Size(678, 190);
+			processGrid.DataError += new DataGridViewDataErrorEventHandler(processGrid_DataError);
+			processNameColumn = addProcessColumn("Name", "Обработка", 150);
+			processNameColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+			coldProcColumn = addProcessColumn("ColdProc", "Потери при холодной обработке, %", 75);
+			hotProcColumn = addProcessColumn("HotProc", "Потери при тепловой обработке, %", 75);
+			finalProcColumn = addProcessColumn("FinalProc", "Итоговые потери, %", 70);
+			processWhiteColumn = addProcessColumn("White", "Потери белков, %", 60);
+			processGreaseColumn = addProcessColumn("Grease", "Потери жиров, %", 60);
+			processChColumn = addProcessColumn("Ch", "Потери углеводов, %", 70);
+			isDefaultColumn = new DataGridViewCheckBoxColumn();
+			isDefaultColumn.DataPropertyName = "IsDefault";
+			isDefaultColumn.HeaderText = "По умолчанию";
+			isDefaultColumn.Name = "IsDefaultColumn";
+			isDefaultColumn.TrueValue = (short)1;
+			isDefaultColumn.FalseValue = (short)0;
+			isDefaultColumn.Width = 70;
+			processGrid.Columns.Add(isDefaultColumn);
+			((System.ComponentModel.ISupportInitialize)processGrid).EndInit();
+			detailPanel.Controls.Add(processGrid);
+			// 
+			// ProductItemView
+			// 
+			AutoScaleDimensions = new SizeF(6F, 13F);
+			AutoScaleMode = AutoScaleMode.Font;
+			AutoScroll = true;
+			AutoScrollMinSize = new Size(694, 620);
+			Name = "ProductItemView";
+			Size = new Size(694, 620);
+			ResumeLayout(false);
+			PerformLayout();
+		}
+
+		#endregion
+	}
+}
