@@ -106,6 +106,8 @@ namespace FenroNo
         {
             switch (index)
             {
+                case 0:
+                    return new NomenControl();
                 case 3:
                     return CreateUsersSection();
                 default:
@@ -141,6 +143,8 @@ namespace FenroNo
         /// </summary>
         private bool CanLeaveSection()
         {
+            if (currentSection == 0 && sections[0] is NomenControl nomenControl)
+                return nomenControl.CanClose();
             return true;
         }
 
