@@ -151,6 +151,25 @@ namespace FenroNo
 		}
 
 		/// <summary>
+		/// A new product starts in production, 1000 g to its unit "кг" and its figures and PARTS
+		/// 0: the reports, the export and the calculator read them as numbers.
+		/// </summary>
+		public override bool AddNew()
+		{
+			if (!base.AddNew())
+				return false;
+			DataRow productRow = (BindingSource.Current as DataRowView).Row;
+			productRow["Name"] = string.Empty;
+			productRow["State"] = 1;
+			productRow["Unit"] = "кг";
+			productRow["Gramm"] = 1000.0;
+			foreach (string column in new string[] { "BuyPrice", "White", "Grease", "Ch", "Dry", "Suger", "Fat", "Salt", "Alko" })
+				productRow[column] = 0.0;
+			productRow["Parts"] = 0;
+			return true;
+		}
+
+		/// <summary>
 		/// Shows the fields of the current product's type and its PARTS check boxes.
 		/// </summary>
 		public override void RefreshContent()
@@ -215,6 +234,9 @@ namespace FenroNo
 				DataRowView processRow = DetailBindingSource.AddNew() as DataRowView;
 				processRow["Id"] = DataCache.GenerateId("Process");
 				DataCache.EnsureUid(processRow.Row);
+				processRow["Name"] = "Новая обработка";
+				foreach (string column in new string[] { "ColdProc", "HotProc", "FinalProc", "White", "Grease", "Ch" })
+					processRow[column] = 0.0;
 				// The first process of a product is its default one.
 				processRow["IsDefault"] = (short)(DetailBindingSource.Count == 1 ? 1 : 0);
 				DetailBindingSource.EndEdit();
