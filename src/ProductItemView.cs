@@ -63,7 +63,7 @@ namespace FenroNo
 		private DataGridViewTextBoxColumn processWhiteColumn;
 		private DataGridViewTextBoxColumn processGreaseColumn;
 		private DataGridViewTextBoxColumn processChColumn;
-		private DataGridViewCheckBoxColumn isDefaultColumn;
+		private DataGridViewTextBoxColumn isDefaultColumn;
 
 		#endregion
 
@@ -148,6 +148,15 @@ namespace FenroNo
 			// The process grid follows the current product through the relation.
 			DetailBindingSource = new BindingSource(bindingSource, "FK_PRODUCT_PROCESS");
 			processGrid.DataSource = DetailBindingSource;
+			bindingSource.CurrentChanged += new EventHandler(bindingSource_CurrentChanged);
+		}
+
+		private void bindingSource_CurrentChanged(object sender, EventArgs e)
+		{
+			// Under Mono a BindingSource over a relation keeps the child rows of the product it
+			// was first given; setting its DataMember again takes the current product's rows.
+			DetailBindingSource.DataMember = string.Empty;
+			DetailBindingSource.DataMember = "FK_PRODUCT_PROCESS";
 		}
 
 		/// <summary>
@@ -240,6 +249,10 @@ namespace FenroNo
 				// The first process of a product is its default one.
 				processRow["IsDefault"] = (short)(DetailBindingSource.Count == 1 ? 1 : 0);
 				DetailBindingSource.EndEdit();
+				// Mono's grid shows a blank extra row after a second AddNew; the rows are read
+				// again.
+				DetailBindingSource.ResetBindings(false);
+				DetailBindingSource.Position = DetailBindingSource.Find("Id", processRow["Id"]);
 			}
 		}
 
@@ -257,6 +270,29 @@ namespace FenroNo
 					MessageBox.Show(DialogOwner.For(this), "Не возможно удалить данную строку. Так как существует одна или несколько ссылок на нее.");
 				}
 			}
+		}
+
+		private void processGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			if (e.ColumnIndex == isDefaultColumn.Index && e.Value is short)
+			{
+				e.Value = (short)e.Value == 1 ? "Да" : "Нет";
+				e.FormattingApplied = true;
+			}
+		}
+
+		/// <summary>
+		/// A double click in the Основная column makes that process the product's default one.
+		/// </summary>
+		private void processGrid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+		{
+			if (e.RowIndex < 0 || e.ColumnIndex != isDefaultColumn.Index || !BeginEdit(true))
+				return;
+			DataRowView defaultRow = processGrid.Rows[e.RowIndex].DataBoundItem as DataRowView;
+			foreach (DataRowView processRow in DetailBindingSource.List)
+				processRow["IsDefault"] = (short)(processRow.Row == defaultRow.Row ? 1 : 0);
+			DetailBindingSource.EndEdit();
+			processGrid.Invalidate();
 		}
 
 		private void processGrid_DataError(object sender, DataGridViewDataErrorEventArgs e)
@@ -357,28 +393,28 @@ namespace FenroNo
 
 			per100Label = addLabel(detailPanel, "Содержание в 100 г продукта, г:", 7, 47);
 			whiteLabel = addLabel(detailPanel, "Белки", 7, 63);
-			whiteTextBox = addTextBox(detailPanel, 10, 79, 78);
+			whiteTextBox = addTextBox(detailPanel, 10, 79, 70);
 			whiteTextBox.Name = "whiteTextBox";
-			greaseLabel = addLabel(detailPanel, "Жиры", 92, 63);
-			greaseTextBox = addTextBox(detailPanel, 95, 79, 78);
+			greaseLabel = addLabel(detailPanel, "Жиры", 85, 63);
+			greaseTextBox = addTextBox(detailPanel, 88, 79, 70);
 			greaseTextBox.Name = "greaseTextBox";
-			chLabel = addLabel(detailPanel, "Углеводы", 177, 63);
-			chTextBox = addTextBox(detailPanel, 180, 79, 78);
+			chLabel = addLabel(detailPanel, "Углеводы", 163, 63);
+			chTextBox = addTextBox(detailPanel, 166, 79, 70);
 			chTextBox.Name = "chTextBox";
-			dryLabel = addLabel(detailPanel, "Сухие в-ва", 262, 63);
-			dryTextBox = addTextBox(detailPanel, 265, 79, 78);
+			dryLabel = addLabel(detailPanel, "Сухие в-ва", 241, 63);
+			dryTextBox = addTextBox(detailPanel, 244, 79, 70);
 			dryTextBox.Name = "dryTextBox";
-			sugerLabel = addLabel(detailPanel, "Сахара", 347, 63);
-			sugerTextBox = addTextBox(detailPanel, 350, 79, 78);
+			sugerLabel = addLabel(detailPanel, "Сахара", 319, 63);
+			sugerTextBox = addTextBox(detailPanel, 322, 79, 70);
 			sugerTextBox.Name = "sugerTextBox";
-			fatLabel = addLabel(detailPanel, "Трансжиры", 432, 63);
-			fatTextBox = addTextBox(detailPanel, 435, 79, 78);
+			fatLabel = addLabel(detailPanel, "Трансжиры", 397, 63);
+			fatTextBox = addTextBox(detailPanel, 400, 79, 70);
 			fatTextBox.Name = "fatTextBox";
-			saltLabel = addLabel(detailPanel, "Соль", 517, 63);
-			saltTextBox = addTextBox(detailPanel, 520, 79, 78);
+			saltLabel = addLabel(detailPanel, "Соль", 475, 63);
+			saltTextBox = addTextBox(detailPanel, 478, 79, 70);
 			saltTextBox.Name = "saltTextBox";
-			alkoLabel = addLabel(detailPanel, "Алкоголь", 602, 63);
-			alkoTextBox = addTextBox(detailPanel, 605, 79, 78);
+			alkoLabel = addLabel(detailPanel, "Алкоголь", 553, 63);
+			alkoTextBox = addTextBox(detailPanel, 556, 79, 70);
 			alkoTextBox.Name = "alkoTextBox";
 
 			partsLabel = addLabel(detailPanel, "Содержит (ГМО, добавки, аллергены)", 7, 107);
@@ -390,7 +426,7 @@ namespace FenroNo
 			partsListBox.ColumnWidth = 335;
 			partsListBox.IntegralHeight = false;
 			partsListBox.Location = new Point(10, 123);
-			partsListBox.Size = new Size(678, 124);
+			partsListBox.Size = new Size(678, 150);
 			partsListBox.ItemCheck += new ItemCheckEventHandler(partsListBox_ItemCheck);
 			detailPanel.Controls.Add(partsListBox);
 			// 
@@ -405,7 +441,7 @@ namespace FenroNo
 			processToolStrip.Dock = DockStyle.None;
 			processToolStrip.GripStyle = ToolStripGripStyle.Hidden;
 			processToolStrip.Items.AddRange(new ToolStripItem[] { addProcessButton, toolStripSeparator1, deleteProcessButton });
-			processToolStrip.Location = new Point(10, 253);
+			processToolStrip.Location = new Point(10, 279);
 			processToolStrip.Name = "processToolStrip";
 			processToolStrip.Size = new Size(678, 25);
 			addProcessButton.Name = "addProcessButton";
@@ -430,27 +466,32 @@ namespace FenroNo
 			processGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			processGrid.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.True;
 			processGrid.EnableHeadersVisualStyles = false;
-			processGrid.Location = new Point(10, 281);
+			processGrid.Location = new Point(10, 307);
 			processGrid.MultiSelect = false;
 			processGrid.RowHeadersWidth = 30;
-			processGrid.Size = new Size(678, 190);
+			processGrid.Size = new Size(678, 164);
 			processGrid.DataError += new DataGridViewDataErrorEventHandler(processGrid_DataError);
+			processGrid.CellFormatting += new DataGridViewCellFormattingEventHandler(processGrid_CellFormatting);
+			processGrid.CellDoubleClick += new DataGridViewCellEventHandler(processGrid_CellDoubleClick);
 			processNameColumn = addProcessColumn("Name", "Обработка", 150);
 			processNameColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-			coldProcColumn = addProcessColumn("ColdProc", "Потери при холодной обработке, %", 75);
-			hotProcColumn = addProcessColumn("HotProc", "Потери при тепловой обработке, %", 75);
-			finalProcColumn = addProcessColumn("FinalProc", "Итоговые потери, %", 70);
-			processWhiteColumn = addProcessColumn("White", "Потери белков, %", 60);
-			processGreaseColumn = addProcessColumn("Grease", "Потери жиров, %", 60);
-			processChColumn = addProcessColumn("Ch", "Потери углеводов, %", 70);
-			isDefaultColumn = new DataGridViewCheckBoxColumn();
-			isDefaultColumn.DataPropertyName = "IsDefault";
-			isDefaultColumn.HeaderText = "По умолчанию";
-			isDefaultColumn.Name = "IsDefaultColumn";
-			isDefaultColumn.TrueValue = (short)1;
-			isDefaultColumn.FalseValue = (short)0;
-			isDefaultColumn.Width = 70;
-			processGrid.Columns.Add(isDefaultColumn);
+			coldProcColumn = addProcessColumn("ColdProc", "Хол. обработка, %", 85);
+			coldProcColumn.ToolTipText = "Потери при холодной обработке, %";
+			hotProcColumn = addProcessColumn("HotProc", "Тепл. обработка, %", 85);
+			hotProcColumn.ToolTipText = "Потери при тепловой обработке, %";
+			finalProcColumn = addProcessColumn("FinalProc", "Итог. потери, %", 80);
+			finalProcColumn.ToolTipText = "Итоговые потери, %";
+			processWhiteColumn = addProcessColumn("White", "Белки, %", 60);
+			processWhiteColumn.ToolTipText = "Потери белков, %";
+			processGreaseColumn = addProcessColumn("Grease", "Жиры, %", 60);
+			processGreaseColumn.ToolTipText = "Потери жиров, %";
+			processChColumn = addProcessColumn("Ch", "Углеводы, %", 70);
+			processChColumn.ToolTipText = "Потери углеводов, %";
+			// ISDEFAULT is a SMALLINT flag (1 = the default process), shown as Да / Нет: Mono
+			// draws check box and combo box cells over such values as plain numbers.
+			isDefaultColumn = addProcessColumn("IsDefault", "Основная", 70);
+			isDefaultColumn.ReadOnly = true;
+			isDefaultColumn.ToolTipText = "Обработка по умолчанию (двойной щелчок - сделать основной)";
 			((System.ComponentModel.ISupportInitialize)processGrid).EndInit();
 			detailPanel.Controls.Add(processGrid);
 			// 

@@ -118,6 +118,10 @@ namespace FenroNo
 
 		private void bindingSource_CurrentChanged(object sender, EventArgs e)
 		{
+			// Under Mono a BindingSource over a relation keeps the child rows of the user it was
+			// first given; setting its DataMember again takes the current user's rights.
+			DetailBindingSource.DataMember = string.Empty;
+			DetailBindingSource.DataMember = "FK_RESU_RIGHTS";
 			Enabled = (BindingSource.Current != null);
 		}
 
@@ -185,6 +189,9 @@ namespace FenroNo
 				DataRowView rightsRow = DetailBindingSource.AddNew() as DataRowView;
 				rightsRow["Id"] = DataCache.GenerateId("Rights");
 				DetailBindingSource.EndEdit();
+				// Mono's grid shows a blank extra row after a second AddNew; the rows are read
+				// again.
+				DetailBindingSource.ResetBindings(false);
 			}
 		}
 

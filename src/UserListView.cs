@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Windows.Forms;
 
 namespace FenroNo
@@ -9,7 +10,7 @@ namespace FenroNo
 	public class UserListView : ListGridView
 	{
 		private DataGridViewTextBoxColumn nameColumn;
-		private DataGridViewComboBoxColumn roleColumn;
+		private DataGridViewTextBoxColumn roleColumn;
 
 		public UserListView()
 		{
@@ -19,20 +20,33 @@ namespace FenroNo
 			nameColumn.Name = "nameColumn";
 			nameColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 
-			roleColumn = new DataGridViewComboBoxColumn();
+			roleColumn = new DataGridViewTextBoxColumn();
 			roleColumn.DataPropertyName = "Rol";
 			roleColumn.HeaderText = "Роль";
 			roleColumn.Name = "roleColumn";
-			roleColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-			roleColumn.DataSource = DataCache.RoleTable;
-			roleColumn.DisplayMember = "Name";
-			roleColumn.ValueMember = "Id";
 			roleColumn.Width = 120;
 
 			Grid.Columns.AddRange(new DataGridViewColumn[] { nameColumn, roleColumn });
+			Grid.CellFormatting += new DataGridViewCellFormattingEventHandler(grid_CellFormatting);
 			BindingSource.DataSource = DataCache.MainDataSet;
 			BindingSource.DataMember = "RESU";
 			ApplyGridLayout();
+		}
+
+		/// <summary>
+		/// The role is shown by its name from DataCache.RoleTable.
+		/// </summary>
+		private void grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			if (e.ColumnIndex == roleColumn.Index && e.Value is short)
+			{
+				DataRow[] roleRows = DataCache.RoleTable.Select("Id=" + e.Value);
+				if (roleRows.Length > 0)
+				{
+					e.Value = roleRows[0]["Name"];
+					e.FormattingApplied = true;
+				}
+			}
 		}
 	}
 }
