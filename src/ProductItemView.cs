@@ -240,18 +240,20 @@ namespace FenroNo
 		{
 			if (BindingSource.Current != null && BeginEdit(true))
 			{
-				DataRowView processRow = DetailBindingSource.AddNew() as DataRowView;
+				// The row goes straight into PROCESS under the current product: under Mono a
+				// second AddNew through the relation's BindingSource never reaches the table.
+				DataRow productRow = (BindingSource.Current as DataRowView).Row;
+				DataTable processTable = DataCache.MainDataSet.PROCESS;
+				DataRow processRow = processTable.NewRow();
 				processRow["Id"] = DataCache.GenerateId("Process");
-				DataCache.EnsureUid(processRow.Row);
+				DataCache.EnsureUid(processRow);
+				processRow.SetParentRow(productRow, processTable.ParentRelations["FK_PRODUCT_PROCESS"]);
 				processRow["Name"] = "Новая обработка";
 				foreach (string column in new string[] { "ColdProc", "HotProc", "FinalProc", "White", "Grease", "Ch" })
 					processRow[column] = 0.0;
 				// The first process of a product is its default one.
-				processRow["IsDefault"] = (short)(DetailBindingSource.Count == 1 ? 1 : 0);
-				DetailBindingSource.EndEdit();
-				// Mono's grid shows a blank extra row after a second AddNew; the rows are read
-				// again.
-				DetailBindingSource.ResetBindings(false);
+				processRow["IsDefault"] = (short)(DetailBindingSource.Count == 0 ? 1 : 0);
+				processTable.Rows.Add(processRow);
 				DetailBindingSource.Position = DetailBindingSource.Find("Id", processRow["Id"]);
 			}
 		}

@@ -183,15 +183,17 @@ namespace FenroNo
 		private void addButton_Click(object sender, System.EventArgs e)
 		{
 			// A new rights row of the current user, as DeleteRow removes one: BeginEdit must
-			// grant editing first; the relation fills the user key.
+			// grant editing first.
 			if (BindingSource.Current != null && BeginEdit(true))
 			{
-				DataRowView rightsRow = DetailBindingSource.AddNew() as DataRowView;
+				// Under Mono a second AddNew through the relation's BindingSource never reaches
+				// the table, so the row goes straight into RIGHTS under the current user.
+				DataRow userRow = (BindingSource.Current as DataRowView).Row;
+				DataTable rightsTable = DataCache.MainDataSet.RIGHTS;
+				DataRow rightsRow = rightsTable.NewRow();
 				rightsRow["Id"] = DataCache.GenerateId("Rights");
-				DetailBindingSource.EndEdit();
-				// Mono's grid shows a blank extra row after a second AddNew; the rows are read
-				// again.
-				DetailBindingSource.ResetBindings(false);
+				rightsRow.SetParentRow(userRow, rightsTable.ParentRelations["FK_RESU_RIGHTS"]);
+				rightsTable.Rows.Add(rightsRow);
 			}
 		}
 
