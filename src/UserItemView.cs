@@ -108,9 +108,14 @@ namespace FenroNo
 			// user swaps the grid rows without rebinding.
 			DetailBindingSource = new BindingSource(bindingSource, "FK_RESU_RIGHTS");
 			grid.DataSource = DetailBindingSource;
-			DetailBindingSource.Sort = "Entity";
+			// Under Mono the rights can be sorted only while there is a current user, and the sort
+			// names the column as the table spells it.
+			if (BindingSource.Current != null)
+				DetailBindingSource.Sort = "ENTITY";
 
 			bindingSource.CurrentChanged += new EventHandler(bindingSource_CurrentChanged);
+			// Under Mono the first user added to an empty list changes only the position.
+			bindingSource.PositionChanged += new EventHandler(bindingSource_CurrentChanged);
 			// The view starts disabled and stays disabled while the list has no current record, so
 			// no field can be edited against a null row.
 			Enabled = (BindingSource.Current != null);
@@ -122,6 +127,8 @@ namespace FenroNo
 			// first given; setting its DataMember again takes the current user's rights.
 			DetailBindingSource.DataMember = string.Empty;
 			DetailBindingSource.DataMember = "FK_RESU_RIGHTS";
+			if (BindingSource.Current != null)
+				DetailBindingSource.Sort = "ENTITY";
 			Enabled = (BindingSource.Current != null);
 		}
 
