@@ -137,10 +137,20 @@ namespace FenroNo
             listPage.Controls.Add(listPanel);
             var listTabs = new TabControl { Dock = DockStyle.Fill };
             listTabs.TabPages.Add(listPage);
-            var split = new SplitContainer { Size = sectionPanel.ClientSize, FixedPanel = FixedPanel.Panel1 };
-            split.SplitterDistance = UIScaler.Scale(330);
+            var split = new SplitContainer { FixedPanel = FixedPanel.Panel1 };
             split.Panel1.Controls.Add(listTabs);
             split.Panel2.Controls.Add(view);
+            // The list's width is set once the section has its size: Mono clamps it to a smaller
+            // split, and a larger one would scale the card's fields past its right edge.
+            bool listSized = false;
+            split.SizeChanged += (s, e) =>
+            {
+                if (!listSized && split.Width > UIScaler.Scale(700))
+                {
+                    listSized = true;
+                    split.SplitterDistance = UIScaler.Scale(390);
+                }
+            };
             return split;
         }
 

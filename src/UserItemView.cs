@@ -62,6 +62,9 @@ namespace FenroNo
 			AddModifyEventSender(grid);
 
 			grid.CellMouseClick += new DataGridViewCellMouseEventHandler(grid_CellMouseClick);
+			grid.CurrentCellDirtyStateChanged += new EventHandler(grid_CurrentCellDirtyStateChanged);
+			grid.CellFormatting += new DataGridViewCellFormattingEventHandler(grid_CellFormatting);
+			grid.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(grid_EditingControlShowing);
 			AcceptChanges += new ItemViewAcceptChangesEventHandler(UserItemView_AcceptChanges);
 		}
 
@@ -92,6 +95,62 @@ namespace FenroNo
 		private void grid_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
 		{
 
+		}
+
+		/// <summary>
+		/// A ticked check box is written to its RIGHTS flag at once, not only when the cell is left.
+		/// </summary>
+		private void grid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
+		{
+			if (grid.IsCurrentCellDirty && grid.CurrentCell is DataGridViewCheckBoxCell)
+				grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+		}
+
+		/// <summary>
+		/// Mono's combo box cell shows the stored key; the object and section are shown by name.
+		/// </summary>
+		private void grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			DataGridViewComboBoxColumn column = grid.Columns[e.ColumnIndex] as DataGridViewComboBoxColumn;
+			if (column != null && e.Value != null && e.Value != DBNull.Value)
+			{
+				DataRow[] rows = ((DataTable)column.DataSource).Select("Id=" + e.Value);
+				if (rows.Length > 0)
+				{
+					e.Value = rows[0]["Name"];
+					e.FormattingApplied = true;
+				}
+			}
+		}
+
+		private void grid_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+		{
+			ComboBox comboBox = e.Control as ComboBox;
+			if (comboBox != null)
+			{
+				comboBox.SelectionChangeCommitted -= new EventHandler(comboBox_SelectionChangeCommitted);
+				comboBox.SelectionChangeCommitted += new EventHandler(comboBox_SelectionChangeCommitted);
+			}
+		}
+
+		/// <summary>
+		/// Mono's combo box cell cannot turn the chosen name back into its key, so the key goes to
+		/// the rights row itself and the cell's own edit is dropped.
+		/// </summary>
+		private void comboBox_SelectionChangeCommitted(object sender, EventArgs e)
+		{
+			object key = ((ComboBox)sender).SelectedValue;
+			DataRowView rightsRow = grid.CurrentRow.DataBoundItem as DataRowView;
+			string column = grid.Columns[grid.CurrentCell.ColumnIndex].DataPropertyName;
+			if (rightsRow != null && key != null)
+			{
+				grid.CancelEdit();
+				grid.EndEdit();
+				rightsRow[column] = key;
+				rightsRow.EndEdit();
+				// The rights are sorted by object; the grid shows the rows in their new order.
+				DetailBindingSource.ResetBindings(false);
+			}
 		}
 
 		public override void DataBind(BindingSource bindingSource)

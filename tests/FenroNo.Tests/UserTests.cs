@@ -128,9 +128,19 @@ namespace FenroNo.Tests
 			grid.NotifyCurrentCellDirty(true);
 			grid.EndEdit();
 			Assert.False(dataError);
+
+			// The object is chosen by name in the combo box and stored as its key.
+			grid.CurrentCell = grid.Rows[1].Cells["entityColumn"];
+			grid.BeginEdit(false);
+			ComboBox combo = (ComboBox)grid.EditingControl;
+			combo.SelectedIndex = 3;
+			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(combo, new object[] { EventArgs.Empty });
+			Assert.Equal("Полуфабрикат", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["entityColumn"].FormattedValue).Last());
 			ClickBar("saveButton");
 			Assert.Equal(2, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID", id)));
 			Assert.Equal(1, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID and RNEW", id)));
+			Assert.Equal(1, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID and ENTITY=4", id)));
 
 			view.DetailBindingSource.Position = 0;
 			Field<ToolStripButton>(view, "deleteButton").PerformClick();
