@@ -114,6 +114,8 @@ namespace FenroNo
             {
                 case 0:
                     return new NomenControl();
+                case 2:
+                    return new ReportListControl();
                 case 3:
                     return CreateUsersSection();
                 default:
