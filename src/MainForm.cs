@@ -120,9 +120,44 @@ namespace FenroNo
                     return exchange;
                 case 2:
                     return new ReportListControl();
+                case 3:
+                    return CreateUsersSection();
                 default:
                     return new Label { Text = sectionButtons[index].Text, TextAlign = ContentAlignment.MiddleCenter };
             }
+        }
+
+        /// <summary>
+        /// Раздел «Пользователи»: список пользователей слева, карточка пользователя справа.
+        /// Список лежит пятым уровнем под SplitContainer, как ждёт ListGridView.closeButton_Click.
+        /// </summary>
+        private Control CreateUsersSection()
+        {
+            var list = new UserListView { Dock = DockStyle.Fill };
+            var view = new UserItemView { Dock = DockStyle.Fill };
+            view.DataBind(list.BindingSource);
+            list.ItemView = view;
+            var listPanel = new Panel { Dock = DockStyle.Fill, Padding = new Padding(3) };
+            listPanel.Controls.Add(list);
+            var listPage = new TabPage("Пользователи");
+            listPage.Controls.Add(listPanel);
+            var listTabs = new TabControl { Dock = DockStyle.Fill };
+            listTabs.TabPages.Add(listPage);
+            var split = new SplitContainer { FixedPanel = FixedPanel.Panel1 };
+            split.Panel1.Controls.Add(listTabs);
+            split.Panel2.Controls.Add(view);
+            // The list's width is set once the section has its size: Mono clamps it to a smaller
+            // split, and a larger one would scale the card's fields past its right edge.
+            bool listSized = false;
+            split.SizeChanged += (s, e) =>
+            {
+                if (!listSized && split.Width > UIScaler.Scale(700))
+                {
+                    listSized = true;
+                    split.SplitterDistance = UIScaler.Scale(390);
+                }
+            };
+            return split;
         }
 
         /// <summary>

@@ -62,6 +62,9 @@ namespace FenroNo
 			AddModifyEventSender(grid);
 
 			grid.CellMouseClick += new DataGridViewCellMouseEventHandler(grid_CellMouseClick);
+			grid.CurrentCellDirtyStateChanged += new EventHandler(grid_CurrentCellDirtyStateChanged);
+			grid.CellFormatting += new DataGridViewCellFormattingEventHandler(grid_CellFormatting);
+			grid.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(grid_EditingControlShowing);
 			AcceptChanges += new ItemViewAcceptChangesEventHandler(UserItemView_AcceptChanges);
 		}
 
@@ -94,6 +97,62 @@ namespace FenroNo
 
 		}
 
+		/// <summary>
+		/// A ticked check box is written to its RIGHTS flag at once, not only when the cell is left.
+		/// </summary>
+		private void grid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
+		{
+			if (grid.IsCurrentCellDirty && grid.CurrentCell is DataGridViewCheckBoxCell)
+				grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+		}
+
+		/// <summary>
+		/// Mono's combo box cell shows the stored key; the object and section are shown by name.
+		/// </summary>
+		private void grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			DataGridViewComboBoxColumn column = grid.Columns[e.ColumnIndex] as DataGridViewComboBoxColumn;
+			if (column != null && e.Value != null && e.Value != DBNull.Value)
+			{
+				DataRow[] rows = ((DataTable)column.DataSource).Select("Id=" + e.Value);
+				if (rows.Length > 0)
+				{
+					e.Value = rows[0]["Name"];
+					e.FormattingApplied = true;
+				}
+			}
+		}
+
+		private void grid_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+		{
+			ComboBox comboBox = e.Control as ComboBox;
+			if (comboBox != null)
+			{
+				comboBox.SelectionChangeCommitted -= new EventHandler(comboBox_SelectionChangeCommitted);
+				comboBox.SelectionChangeCommitted += new EventHandler(comboBox_SelectionChangeCommitted);
+			}
+		}
+
+		/// <summary>
+		/// Mono's combo box cell cannot turn the chosen name back into its key, so the key goes to
+		/// the rights row itself and the cell's own edit is dropped.
+		/// </summary>
+		private void comboBox_SelectionChangeCommitted(object sender, EventArgs e)
+		{
+			object key = ((ComboBox)sender).SelectedValue;
+			DataRowView rightsRow = grid.CurrentRow.DataBoundItem as DataRowView;
+			string column = grid.Columns[grid.CurrentCell.ColumnIndex].DataPropertyName;
+			if (rightsRow != null && key != null)
+			{
+				grid.CancelEdit();
+				grid.EndEdit();
+				rightsRow[column] = key;
+				rightsRow.EndEdit();
+				// The rights are sorted by object; the grid shows the rows in their new order.
+				DetailBindingSource.ResetBindings(false);
+			}
+		}
+
 		public override void DataBind(BindingSource bindingSource)
 		{
 			base.DataBind(bindingSource);
@@ -108,9 +167,14 @@ namespace FenroNo
 			// user swaps the grid rows without rebinding.
 			DetailBindingSource = new BindingSource(bindingSource, "FK_RESU_RIGHTS");
 			grid.DataSource = DetailBindingSource;
-			DetailBindingSource.Sort = "Entity";
+			// Under Mono the rights can be sorted only while there is a current user, and the sort
+			// names the column as the table spells it.
+			if (BindingSource.Current != null)
+				DetailBindingSource.Sort = "ENTITY";
 
 			bindingSource.CurrentChanged += new EventHandler(bindingSource_CurrentChanged);
+			// Under Mono the first user added to an empty list changes only the position.
+			bindingSource.PositionChanged += new EventHandler(bindingSource_CurrentChanged);
 			// The view starts disabled and stays disabled while the list has no current record, so
 			// no field can be edited against a null row.
 			Enabled = (BindingSource.Current != null);
@@ -118,6 +182,12 @@ namespace FenroNo
 
 		private void bindingSource_CurrentChanged(object sender, EventArgs e)
 		{
+			// Under Mono a BindingSource over a relation keeps the child rows of the user it was
+			// first given; setting its DataMember again takes the current user's rights.
+			DetailBindingSource.DataMember = string.Empty;
+			DetailBindingSource.DataMember = "FK_RESU_RIGHTS";
+			if (BindingSource.Current != null)
+				DetailBindingSource.Sort = "ENTITY";
 			Enabled = (BindingSource.Current != null);
 		}
 
@@ -178,7 +248,19 @@ namespace FenroNo
 
 		private void addButton_Click(object sender, System.EventArgs e)
 		{
-			
+			// A new rights row of the current user, as DeleteRow removes one: BeginEdit must
+			// grant editing first.
+			if (BindingSource.Current != null && BeginEdit(true))
+			{
+				// Under Mono a second AddNew through the relation's BindingSource never reaches
+				// the table, so the row goes straight into RIGHTS under the current user.
+				DataRow userRow = (BindingSource.Current as DataRowView).Row;
+				DataTable rightsTable = DataCache.MainDataSet.RIGHTS;
+				DataRow rightsRow = rightsTable.NewRow();
+				rightsRow["Id"] = DataCache.GenerateId("Rights");
+				rightsRow.SetParentRow(userRow, rightsTable.ParentRelations["FK_RESU_RIGHTS"]);
+				rightsTable.Rows.Add(rightsRow);
+			}
 		}
 
 		private void grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
@@ -335,6 +417,7 @@ namespace FenroNo
             addButton.Size = new Size(110, 22);
             addButton.Text = "Добавить право";
             addButton.ToolTipText = "Добавить строку (Insert)";
+            addButton.Click += addButton_Click;
             // 
             // toolStripSeparator1
             // 
