@@ -123,7 +123,7 @@ namespace FenroNo
                 case 3:
                     return CreateUsersSection();
                 default:
-                    return new Label { Text = sectionButtons[index].Text, TextAlign = ContentAlignment.MiddleCenter };
+                    throw new ArgumentOutOfRangeException(nameof(index));
             }
         }
 
