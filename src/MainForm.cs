@@ -73,6 +73,50 @@ namespace FenroNo
             ShowSection(0);
         }
 
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            UpdateForm.CleanupDownloadedSetup();
+            CheckForUpdate();
+        }
+
+        /// <summary>
+        /// Проверка обновления при запуске: update.json читается в фоне, окно обновления
+        /// показывается в потоке интерфейса. Нет сети или ответа — ничего не показывается.
+        /// </summary>
+        private void CheckForUpdate()
+        {
+            string currentVersion = typeof(MainForm).Assembly.GetName().Version.ToString();
+            string url = Properties.Settings.Default.UpdateServerUrl + "/update.json";
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                try
+                {
+                    var package = Newtonsoft.Json.JsonConvert.DeserializeObject<UpdatePackage>(UpdateForm.Download(url) ?? "");
+                    if (package != null && UpdateWanted(package.Version, currentVersion))
+                        BeginInvoke(new Action(() => ShowUpdateForm(package.Version, currentVersion)));
+                }
+                catch { }
+            });
+        }
+
+        /// <summary>
+        /// Предлагать ли версию newVersion: она новее текущей, и пользователь не выбрал
+        /// «Не напоминать» для неё, а «Напомнить позже» — не сегодня.
+        /// </summary>
+        internal bool UpdateWanted(string newVersion, string currentVersion)
+        {
+            return !string.IsNullOrEmpty(newVersion) && VersionIsLast(newVersion, currentVersion)
+                && Properties.Settings.Default.DontRemVer != newVersion
+                && Properties.Settings.Default.DontRemDate != DateTime.Today.ToShortDateString();
+        }
+
+        private void ShowUpdateForm(string newVersion, string currentVersion)
+        {
+            using (var form = new UpdateForm { NewVersion = newVersion, CurrentVersion = currentVersion })
+                form.ShowDialog(this);
+        }
+
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             if (!CanLeaveSection())

@@ -106,8 +106,8 @@ public partial class UpdateForm: Form {
 		textBox1.Text = "Загрузка списка изменений ...";
 		setupButton.Enabled = false;
 		Task.Run(() => {
-			string whatNew = Download("http://fenrono.example/whatsnew.json");
-			string package = Download("http://fenrono.example/update.json");
+			string whatNew = Download(Settings.Default.UpdateServerUrl + "/whatsnew.json");
+			string package = Download(Settings.Default.UpdateServerUrl + "/update.json");
 			RunOnUI(() => {
 				ShowWhatNew(whatNew);
 				ShowUpdatePackage(package);
@@ -124,7 +124,7 @@ public partial class UpdateForm: Form {
 	
 	// Безопасное скачивание (синхронное): таймаут и отсутствие исключений,
 	// чтобы не подвешивать UI и не ронять приложение
-	private static string Download(string url) {
+	internal static string Download(string url) {
 		try {
 			var req = WebRequest.Create(url);
 			req.Timeout = 5000;

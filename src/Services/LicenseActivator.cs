@@ -17,8 +17,8 @@ namespace FenroNo.Services
 
     public static class LicenseActivator
     {
-        // URL сервера лицензирования
-        public static readonly string ServerUrl = "https://licensing.example";
+        // URL сервера лицензирования (настройка LicenseServerUrl, по умолчанию https://licensing.example)
+        public static string ServerUrl => Properties.Settings.Default.LicenseServerUrl;
 
         /// <summary>
         /// Отправляет запрос активации лицензии на сервер лицензирования.
