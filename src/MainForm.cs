@@ -114,7 +114,8 @@ namespace FenroNo
         private void ShowUpdateForm(string newVersion, string currentVersion)
         {
             using (var form = new UpdateForm { NewVersion = newVersion, CurrentVersion = currentVersion })
-                form.ShowDialog(this);
+                if (form.ShowDialog(this) == DialogResult.OK)
+                    Close();
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

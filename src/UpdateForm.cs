@@ -242,6 +242,7 @@ public partial class UpdateForm: Form {
 		try {
 			System.Diagnostics.Process.Start(fileName, "/SILENT"); // установка в фоновом режиме
 			MainForm.Form.Close();
+			DialogResult = DialogResult.OK; // Mono не закрывает главное окно под модальным диалогом: его закрывает вызвавший после диалога
 		} catch (Exception ex) {
 			log.AppendText("Ошибка запуска установщика: " + ex.Message + Environment.NewLine);
 			EnableButtons();
