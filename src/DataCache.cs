@@ -103,7 +103,7 @@ namespace FenroNo
             {
                 if (Properties.Settings.Default.DBName == string.Empty || !Directory.Exists(Path.GetDirectoryName(Properties.Settings.Default.DBName)))
                 {
-                    Properties.Settings.Default.DBName = MainForm.Form.AppDataPath + @"\fenrono.fdb";
+                    Properties.Settings.Default.DBName = Path.Combine(MainForm.Form.AppDataPath, "fenrono.fdb");
                     Properties.Settings.Default.Save();
                 }
             }
@@ -166,12 +166,12 @@ namespace FenroNo
                     // fenrono.fbk is the normal blank. empty.fbk replaces it when legacy data is
                     // imported, so the imported rows do not collide with rows already in the
                     // blank.
-                    var backupFile = Application.StartupPath + @"\fenrono.fbk";
+                    var backupFile = Path.Combine(Application.StartupPath, "fenrono.fbk");
                     if (File.Exists(Application.StartupPath + @"\ttk.mdb"))
                     {
                         if (MessageBox.Show(DialogOwner.Current, "Обнаружена база данных более ранней версии. Желаете загрузить данные из неё?", "Импорт данных", MessageBoxButtons.YesNo) == DialogResult.Yes)
                         {
-                            backupFile = Application.StartupPath + @"\empty.fbk";
+                            backupFile = Path.Combine(Application.StartupPath, "empty.fbk");
                             // Загрузить таблицы из старой версии базы
                             oldDataSet = new MainDataSet();
                             OleDbConnection oldConnection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Application.StartupPath + @"\ttk.mdb");
@@ -692,7 +692,7 @@ namespace FenroNo
                         tRow.UDATE = DateTime.Now;
                         tRow.NAME = cutString(orgRow["Name"].ToString(), 254);
                         tRow.ADDRES1 = orgRow["Addres1"] is System.DBNull ? string.Empty : cutString((string)orgRow["Addres1"], 254);
-                        tRow.ADDRES1 = orgRow["Addres2"] is System.DBNull ? string.Empty : cutString((string)orgRow["Addres2"], 254);
+                        tRow.ADDRES2 = orgRow["Addres2"] is System.DBNull ? string.Empty : cutString((string)orgRow["Addres2"], 254);
                         tRow.BRANCH = orgRow["Branch"] is System.DBNull ? string.Empty : cutString((string)orgRow["Branch"], 254);
                         tRow.FAMILY1 = orgRow["Family1"] is System.DBNull ? string.Empty : cutString((string)orgRow["Family1"], 254);
                         tRow.FAMILY2 = orgRow["Family2"] is System.DBNull ? string.Empty : cutString((string)orgRow["Family2"], 254);
