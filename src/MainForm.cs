@@ -90,7 +90,7 @@ namespace FenroNo
         /// Проверка обновления при запуске: update.json читается в фоне, окно обновления
         /// показывается в потоке интерфейса. Нет сети или ответа — ничего не показывается.
         /// </summary>
-        private void CheckForUpdate()
+        internal void CheckForUpdate()
         {
             string currentVersion = typeof(MainForm).Assembly.GetName().Version.ToString();
             string url = Properties.Settings.Default.UpdateServerUrl + "/update.json";
