@@ -30,56 +30,56 @@ namespace FenroNo
             MinimizeBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(UIScaler.Scale(540), UIScaler.Scale(440));
+            ClientSize = new Size(UIScaler.Scale(540), UIScaler.Scale(456));
 
             var infoLabel = new Label
             {
                 Text = "Программа не активирована и работает как ознакомительная версия: обмен данными недоступен." +
                     Environment.NewLine + "Для активации нужна лицензия, выданная для этого компьютера, или лицензионный ключ.",
-                Location = At(12, 12), Size = Extent(516, 48)
+                Location = At(12, 12), Size = Extent(516, 64)
             };
-            var hardwareIdLabel = new Label { Text = "Идентификатор оборудования:", Location = At(12, 70), Size = Extent(200, 20) };
+            var hardwareIdLabel = new Label { Text = "Идентификатор оборудования:", Location = At(12, 86), Size = Extent(200, 20) };
             hardwareIdTextBox.Name = "hardwareIdTextBox";
             hardwareIdTextBox.ReadOnly = true;
-            hardwareIdTextBox.Location = At(215, 67);
+            hardwareIdTextBox.Location = At(215, 83);
             hardwareIdTextBox.Size = Extent(313, 24);
             hardwareIdTextBox.Text = HardwareIdProvider.GetHardwareId();
 
             activateRadioButton.Name = "activateRadioButton";
             activateRadioButton.Text = "Лицензия из файла .lic или из текста (вставьте полный текст лицензии)";
-            activateRadioButton.Location = At(12, 104);
+            activateRadioButton.Location = At(12, 120);
             activateRadioButton.Size = Extent(516, 22);
             activateRadioButton.CheckedChanged += (s, e) => UpdateMode();
             licenseTextBox.Name = "licenseTextBox";
             licenseTextBox.Multiline = true;
             licenseTextBox.ScrollBars = ScrollBars.Vertical;
-            licenseTextBox.Location = At(30, 130);
+            licenseTextBox.Location = At(30, 146);
             licenseTextBox.Size = Extent(498, 140);
             openFileButton.Name = "openFileButton";
             openFileButton.Text = "Открыть файл .lic...";
-            openFileButton.Location = At(30, 276);
+            openFileButton.Location = At(30, 292);
             openFileButton.Size = Extent(180, 28);
             openFileButton.Click += openFileButton_Click;
 
             webActivateRadioButton.Name = "webActivateRadioButton";
             webActivateRadioButton.Text = "Активация через интернет по лицензионному ключу";
-            webActivateRadioButton.Location = At(12, 318);
+            webActivateRadioButton.Location = At(12, 334);
             webActivateRadioButton.Size = Extent(516, 22);
             webActivateRadioButton.CheckedChanged += (s, e) => UpdateMode();
-            var keyLabel = new Label { Text = "Лицензионный ключ:", Location = At(30, 349), Size = Extent(150, 20) };
+            var keyLabel = new Label { Text = "Лицензионный ключ:", Location = At(30, 365), Size = Extent(150, 20) };
             keyTextBox.Name = "keyTextBox";
-            keyTextBox.Location = At(185, 346);
+            keyTextBox.Location = At(185, 362);
             keyTextBox.Size = Extent(343, 24);
 
             activateButton.Name = "activateButton";
             activateButton.Text = "Активировать";
-            activateButton.Location = At(288, 398);
+            activateButton.Location = At(288, 414);
             activateButton.Size = Extent(120, 30);
             activateButton.Click += activateButton_Click;
             closeButton.Name = "closeButton";
             closeButton.Text = "Закрыть";
             closeButton.DialogResult = DialogResult.Cancel;
-            closeButton.Location = At(414, 398);
+            closeButton.Location = At(414, 414);
             closeButton.Size = Extent(114, 30);
 
             Controls.AddRange(new Control[] { infoLabel, hardwareIdLabel, hardwareIdTextBox, activateRadioButton, licenseTextBox,
@@ -87,6 +87,7 @@ namespace FenroNo
             AcceptButton = activateButton;
             CancelButton = closeButton;
             Mode = NagFormMode.Activate;
+            ActiveControl = licenseTextBox;
         }
 
         private static Point At(int x, int y)
