@@ -196,7 +196,7 @@ namespace FenroNo
 			detailPanel.Visible = (int)productRow["ProductType"] != 2;
 
 			loadingParts = true;
-			int parts = (int)productRow["Parts"];
+			int parts = productRow["Parts"] as int? ?? 0;
 			for (int i = 0; i < partsBits.Count; i++)
 				partsListBox.SetItemChecked(i, (parts & (1 << partsBits[i])) != 0);
 			loadingParts = false;
@@ -221,7 +221,7 @@ namespace FenroNo
 			// Each item is one bit of PARTS: bit 0 GMO, 1 dietary supplements, 2 dyes,
 			// 3 ethanol, 8-22 allergens.
 			int bit = 1 << partsBits[e.Index];
-			int parts = (int)productRow["Parts"];
+			int parts = productRow["Parts"] as int? ?? 0;
 			productRow["Parts"] = e.NewValue == CheckState.Checked ? parts | bit : parts & ~bit;
 		}
 

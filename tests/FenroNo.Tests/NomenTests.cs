@@ -81,6 +81,7 @@ namespace FenroNo.Tests
             row["NAME"] = name;
             row["FOLDERID"] = folderId;
             row["PRODUCTTYPE"] = productType;
+            row["STATE"] = 1;
             DataCache.EnsureUid(row);
             DataCache.MainDataSet.PRODUCT.Rows.Add(row);
             Assert.True(DataCache.UpdateTable("Product", null));
