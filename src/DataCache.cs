@@ -1041,7 +1041,7 @@ namespace FenroNo
                     ";password=" +
                     (Properties.Settings.Default.DBType && Properties.Settings.Default.SpecSec ? Properties.Settings.Default.Pswd : "masterkey") +
                     ";character set=WIN1251;" +
-                    (Properties.Settings.Default.DBType ? string.Empty : "server type=1;");
+                    (Properties.Settings.Default.DBType ? string.Empty : "server type=1;pooling=false;");
             }
         }
 

@@ -18,8 +18,6 @@ namespace FenroNo
             Application.ThreadException += (s, e) => ShowError(e.Exception, "Application.ThreadException");
             AppDomain.CurrentDomain.UnhandledException += (s, e) => ErrorLog.Write(e.ExceptionObject as Exception, "AppDomain.UnhandledException");
             Application.Run(new MainForm());
-            // Открытые в пуле подключения не дают встроенному Firebird завершиться при выходе.
-            FirebirdSql.Data.FirebirdClient.FbConnection.ClearAllPools();
         }
 
         private static void ShowError(Exception exception, string context)
