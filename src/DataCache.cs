@@ -1028,7 +1028,8 @@ namespace FenroNo
         {
             // DBType true means a networked server at Host. Custom credentials are used only when
             // SpecSec is also set. Otherwise the fixed local account is used, and server type=1
-            // selects the embedded server.
+            // selects the embedded server. Its attachments are not pooled: the pool detaches them
+            // from other threads at exit, where the embedded engine may hang and the process never ends.
             get
             {
                 return
@@ -1539,7 +1540,7 @@ namespace FenroNo
         /// Recomputes every default semi-product recipe that uses this ingredient, then recurses
         /// upward.
         /// </summary>
-        internal static void UpdateSemiproducts(DataRow ingrRow)
+        internal static void UpdateSemiproducts(DataRow ingrRow, int depth = 0)
         {
             foreach (DataRow detRow in ingrRow.GetChildRows("FK_PRODUCT_RECIPEDETAIL", DataRowVersion.Current))
             {
@@ -1551,17 +1552,10 @@ namespace FenroNo
                     {
                         Calculator calc = new Calculator(new DataView(mainDataSet.RECIPEDETAIL, "RecipeId=" + recipeRow["Id"], string.Empty, DataViewRowState.CurrentRows), 0, (double)recipeRow["Parts"]);
                         SetSemiproductData(prodOfRecipe, calc);
-                        // usCounter is shared across calls and resets only when it reaches 10.
-                        // Recursion therefore stops after 10 updates in total, and a later call
-                        // may start part-way through the count.
-                        ++usCounter;
-                        if (usCounter < 10) // не более 10-ти циклов
-                            UpdateSemiproducts(prodOfRecipe);
-                        else
-                        {
-                            usCounter = 0;
-                            break;
-                        }
+                        // depth bounds one recomputation: the semi-finished goods made of this one
+                        // are recomputed no more than 10 levels down.
+                        if (depth < 10) // не более 10-ти уровней
+                            UpdateSemiproducts(prodOfRecipe, depth + 1);
                     }
                 }
             }
@@ -1724,8 +1718,6 @@ namespace FenroNo
         // ReSharper disable once InconsistentNaming
         private static Dictionary<string, OleDbDataAdapter> oldTableAdapters;
         private static MainDataSet oldDataSet;
-
-        private static int usCounter = 0; // счетчик вызова updateSemiproducts в 10 раз
 
         #endregion Локальные поля
     }

@@ -800,6 +800,11 @@ namespace FenroNo
 					}
 					catch (Exception)
 					{
+						// Каскад успел удалить подчинённые строки (обработки, рецептуры) до отказа связи
+						// с составом чужих рецептур: они возвращаются.
+						foreach (string table in new[] { "FOLDER", "PRODUCT", "PROCESS", "RECIPE", "RECIPEDETAIL" })
+							foreach (DataRow row in DataCache.MainDataSet.Tables[table].Select(null, null, DataViewRowState.Deleted))
+								row.RejectChanges();
 						MessageBox.Show(DialogOwner.For(this), "Не возможно удалить данный элемент. Так как существует одна или несколько ссылок на него.");
 						return;
 					}

@@ -155,6 +155,8 @@ namespace FenroNo
 		{
 			// Under Mono a BindingSource over a relation keeps the child rows of the product it
 			// was first given; setting its DataMember again takes the current product's rows.
+			// The list keeps its position through that: it starts again at the first process.
+			DetailBindingSource.Position = 0;
 			DetailBindingSource.DataMember = string.Empty;
 			DetailBindingSource.DataMember = "FK_PRODUCT_PROCESS";
 		}

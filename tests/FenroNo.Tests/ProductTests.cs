@@ -221,6 +221,41 @@ namespace FenroNo.Tests
 		}
 
 		[Fact]
+		public void Delete_RefusedForAnIngredientInARecipeKeepsItsProcesses()
+		{
+			DataRow ingredient = AddProduct("Горчица", 0, 0);
+			DataRow process = AddProcess(ingredient, "Без обработки");
+			AddRecipe(AddProduct("Заправка", AddFolder("Отказ в удалении", 1), 1), ingredient, process);
+			Select("0 p" + ingredient["ID"]);
+			using (DialogAnswerer answerer = new DialogAnswerer(DialogResult.Yes))
+			{
+				Click("deleteNodeButton");
+				Assert.Contains(answerer.Seen, s => s.Contains("Не возможно удалить"));
+				// The next save writes the whole PROCESS table.
+				Find("whiteTextBox").Text = "3";
+				ClickView("saveButton");
+			}
+			Assert.Equal(1, Convert.ToInt32(DbValue("select count(*) from PROCESS where PRODUCTID=@ID", (int)ingredient["ID"])));
+		}
+
+		[Fact]
+		public void Switch_FromASecondProcessShowsTheNextProductWithItsProcess()
+		{
+			int groupId = AddFolder("Переход", 0);
+			DataRow carrot = AddProduct("Морковь", groupId, 0, 1.3);
+			AddProcess(carrot, "Очистка");
+			AddProcess(carrot, "Варка");
+			DataRow potato = AddProduct("Картофель", groupId, 0, 2.0);
+			AddProcess(potato, "Мойка");
+			Select("0 f" + groupId + " p" + carrot["ID"]);
+			View.DetailBindingSource.Position = 1;
+			Select("0 f" + groupId + " p" + potato["ID"]);
+
+			Assert.Equal("2", Find("whiteTextBox").Text);
+			Assert.Equal("Мойка", ((DataRowView)View.DetailBindingSource.Current)["Name"]);
+		}
+
+		[Fact]
 		public void Move_PutsTheProductIntoAnotherGroup()
 		{
 			int groupId = AddFolder("Откуда", 0);
@@ -281,6 +316,23 @@ namespace FenroNo.Tests
 
 			Assert.Equal(expectedWhite, DbValue("select WHITE from PRODUCT where ID=@ID", (int)semi["ID"]));
 			Assert.Equal(30.0, DbValue("select WHITE from PRODUCT where ID=@ID", (int)ingredient["ID"]));
+		}
+
+		/// <summary>Every semi-finished good made of the ingredient is recomputed, however many there are.</summary>
+		[Fact]
+		public void IngredientSave_RecomputesEachOfManySemiproducts()
+		{
+			int groupId = AddFolder("Пересчёт всех", 1);
+			DataRow ingredient = AddProduct("Сметана", 0, 0, 5.0);
+			DataRow process = AddProcess(ingredient, "Без обработки");
+			DataRow[] semis = Enumerable.Range(1, 11).Select(i => AddProduct("Соус " + i, groupId, 1, 5.0)).ToArray();
+			foreach (DataRow semi in semis)
+				AddRecipe(semi, ingredient, process);
+			Select("0 p" + ingredient["ID"]);
+			Find("whiteTextBox").Text = "30";
+			ClickView("saveButton");
+
+			Assert.All(semis, semi => Assert.Equal(30.0, DbValue("select WHITE from PRODUCT where ID=@ID", (int)semi["ID"])));
 		}
 	}
 }
