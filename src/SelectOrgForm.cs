@@ -248,14 +248,16 @@ namespace FenroNo
       searchTextBox.Focus();
     }
 
-    protected override void OnFormClosed(FormClosedEventArgs e)
+    protected override void Dispose(bool disposing)
     {
-      if (defaultOrgFont != null)
+      base.Dispose(disposing);
+      // Not at FormClosed: under Mono a DialogResult set in a grid handler closes the form at once,
+      // and the grid still measures its rows with this font.
+      if (disposing && defaultOrgFont != null)
       {
         defaultOrgFont.Dispose();
         defaultOrgFont = null;
       }
-      base.OnFormClosed(e);
     }
 
     protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
@@ -386,7 +388,7 @@ namespace FenroNo
       {
         return;
       }
-      // One bold font is shared by all default rows. It is disposed in OnFormClosed.
+      // One bold font is shared by all default rows. It is disposed with the form.
       if (defaultOrgFont == null)
       {
         defaultOrgFont = new Font(grid.Font, FontStyle.Bold);
