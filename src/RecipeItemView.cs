@@ -750,6 +750,8 @@ namespace FenroNo
 			if (technology != null)
 			{
 				recipeRow["TECH"] = technology;
+				// The box does not follow a change made to the row, and the save writes the box back.
+				techTextBox.DataBindings[0].ReadValue();
 			}
 			RefreshTotals();
 			if (skipped != string.Empty)

@@ -329,6 +329,32 @@ namespace FenroNo.Tests
         }
 
         [Fact]
+        public void Import_TechnologyOfASecondImportIsShownAndSaved()
+        {
+            int recipeId = NewRecipe();
+            string path = Path.Combine(Path.GetTempPath(), "recipe-tech-" + recipeId + ".txt");
+            foreach (string tech in new[] { "Варить.", "Тушить." })
+            {
+                File.WriteAllText(path, "Технология:\n" + tech + "\n");
+                bool clicked = false;
+                using (new DialogAnswerer(dialog =>
+                {
+                    if (!clicked)
+                    {
+                        clicked = true;
+                        dialog.BeginInvoke((Action)delegate { DialogAnswerer.AllControls(dialog).OfType<Button>().Single(b => b.Text == "Загрузить").PerformClick(); });
+                    }
+                    return DialogResult.None;
+                }))
+                    View.ImportFile(path);
+                Save();
+            }
+            File.Delete(path);
+            Assert.Equal("Тушить.", Field<TextBox>(View, "techTextBox").Text);
+            Assert.Equal("Тушить.", DbValue("select TECH from RECIPE where ID=@ID", recipeId));
+        }
+
+        [Fact]
         public void SemiFinishedGood_TakesCostAndNutritionFromItsDefaultRecipe()
         {
             NewRecipe(semiId);
