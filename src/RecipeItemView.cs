@@ -145,6 +145,9 @@ namespace FenroNo
 
 			bindingSource.CurrentChanged += new EventHandler(bindingSource_CurrentChanged);
 			bindingSource.CurrentItemChanged += new EventHandler(bindingSource_CurrentItemChanged);
+			// PARTS changes every per-portion figure; the typed portions reach the row when the box is
+			// validated, which CurrentItemChanged does not follow while the recipe is edited.
+			partsTextBox.Validated += delegate { RefreshTotals(); };
 			DetailBindingSource.ListChanged += new ListChangedEventHandler(DetailBindingSource_ListChanged);
 			Enabled = (BindingSource.Current != null);
 		}
@@ -207,7 +210,6 @@ namespace FenroNo
 
 		private void bindingSource_CurrentItemChanged(object sender, EventArgs e)
 		{
-			// PARTS changes every per-portion figure.
 			RefreshTotals();
 		}
 

@@ -355,6 +355,20 @@ namespace FenroNo.Tests
         }
 
         [Fact]
+        public void Portions_ChangeTheTotalsAtOnce()
+        {
+            NewRecipe();
+            View.AddProductLine(potatoId);
+            Grid.Rows[0].Cells[4].Value = 100.0;
+            TextBox parts = Field<TextBox>(View, "partsTextBox");
+            parts.Focus();
+            parts.Text = "2";
+            // Leaving the box validates it, as Tab does.
+            Grid.Focus();
+            Assert.StartsWith("Выход порции: 50 г (50)", View.TotalsText);
+        }
+
+        [Fact]
         public void SemiFinishedGood_TakesCostAndNutritionFromItsDefaultRecipe()
         {
             NewRecipe(semiId);
