@@ -133,10 +133,10 @@ namespace FenroNo
                     continue;
 
                 double semiParts = semiReader.GetDouble(7);
-                double semiSemiTotal = (double)DataCache.GetRowById("Product", semiId)["Gramm"];
-                // This scales the ingredient from the recipe's yield (the semi-finished product's
-                // Gramm) to the required mass, per recipe part. For example, 50 g in a recipe with
-                // Gramm 500 and Parts 1, with 200 g required, gives 20 g.
+                double semiSemiTotal = (double)DataCache.GetRowById("Recipe", semiRecipeId)["Total"];
+                // This scales the ingredient from the recipe's yield per part (its Total) to the
+                // required mass, per recipe part. For example, 50 g in a recipe yielding 500 g with
+                // Parts 1, with 200 g required, gives 20 g.
                 double ingrTotal = (semiReader.GetDouble(2) * semiTotal) / semiSemiTotal / semiParts;
                 bool ingrSemi = semiReader.GetInt32(5) != 0;
                 int ingrParts = semiReader.GetInt32(3);

@@ -168,7 +168,7 @@ namespace FenroNo.Tests
         public void ProductInfoScalesASemiFinishedCompositionByItsYield()
         {
             ReportProductInfo info = Info();
-            // 100 g of a sauce yielding 500 g holds 16 g of egg (80 g in the recipe), not 200 g.
+            // 100 g of a sauce yielding 570 g holds 14 g of egg (80 g in the recipe), not 200 g.
             Assert.Equal("Картофель, Молоко 3,2%, Масло сливочное, Яйцо куриное, Мука пшеничная", info.ProductList);
             Assert.Equal("Картофель, Соус бешамель, Масло сливочное", info.DirectProductList);
             Assert.Equal(290, info.ProductTotal);
@@ -194,6 +194,16 @@ namespace FenroNo.Tests
             if (listed != null)
                 Assert.Contains(listed, info.AllergList);
             Assert.Equal(listed == null ? 2 : 3, info.AllergList.Split(new[] { ", " }, StringSplitOptions.None).Count(part => char.IsUpper(part[0])));
+        }
+
+        [Fact]
+        public void LabelCompositionScalesASemiByItsRecipeYieldNotItsGramm()
+        {
+            // «Грамм в единице» 200 against a yield of 570 g: 100 g of sauce holds 70 g of milk, not 200 g.
+            cat.Sauce["GRAMM"] = 200.0;
+            ReportProductInfo info = Info();
+            cat.Sauce["GRAMM"] = 500.0;
+            Assert.Equal("Картофель, Молоко 3,2%, Масло сливочное, Яйцо куриное, Мука пшеничная", info.ProductList);
         }
 
         private static ReportProductInfo Info()
@@ -330,12 +340,13 @@ namespace FenroNo.Tests
             }
 
             /// <summary>
-            /// A default recipe of this organisation for one part: pairs of product and mass.
+            /// A default recipe of this organisation for one part: pairs of product and mass; the
+            /// yield is their sum.
             /// </summary>
             private DataRow Recipe(DataRow product, int number, params object[] lines)
             {
                 DataRow recipe = Add("RECIPE", "PRODUCTID", product["ID"], "ORGANIZATIONID", Org["ID"], "ISDEFAULT", (short)1,
-                    "NUMBER", number, "PARTS", 1.0, "PRICE", 150.0, "CONCEPTID", 1);
+                    "NUMBER", number, "PARTS", 1.0, "PRICE", 150.0, "CONCEPTID", 1, "TOTAL", (double)lines.OfType<int>().Sum());
                 for (int i = 0; i < lines.Length; i += 2)
                 {
                     double mass = Convert.ToDouble(lines[i + 1]);
