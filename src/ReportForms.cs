@@ -108,7 +108,8 @@ namespace FenroNo
         {
             // Для поддержки стандартных функций BindingSource.
             bindingSource.CancelEdit();
-            // CancelEdit reverts the bound fields of the current row before the dialog closes.
+            // Under Mono CancelEdit does not revert what the bound controls have already written;
+            // the caller rejects the row's changes.
             DialogResult = DialogResult.Cancel;
         }
         protected override void Dispose(bool disposing)

@@ -88,7 +88,8 @@ namespace FenroNo
             form.DataBind(bindingSource);
             if (form.ShowDialog(DialogOwner.For(this)) != DialogResult.OK)
             {
-                bindingSource.CancelEdit();
+                // Под Mono CancelEdit не отменяет уже записанное привязкой, поэтому отменяются изменения строки.
+                row.RejectChanges();
                 return;
             }
             DataCache.UpdateTable("REPORT", null);

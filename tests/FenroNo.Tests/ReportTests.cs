@@ -98,6 +98,25 @@ namespace FenroNo.Tests
         }
 
         [Fact]
+        public void CancelInReportPropertiesLeavesTheName()
+        {
+            DataRow report = AddReport("Перечень для зала");
+            ReportListControl list = new ReportListControl();
+            Select(list, "Перечень для зала");
+            using (new DialogAnswerer(form =>
+            {
+                DialogAnswerer.AllControls(form).OfType<TextBox>().Single().Text = "Перечень для бара";
+                form.ValidateChildren();
+                DialogAnswerer.AllControls(form).OfType<System.Windows.Forms.Button>().First(b => b.Text == "Отмена").PerformClick();
+                return DialogResult.Cancel;
+            }))
+                Button(list, "Свойства").PerformClick();
+
+            Assert.True(DataCache.UpdateTable("REPORT", null));
+            Assert.Equal("Перечень для зала", Stored(report, "NAME"));
+        }
+
+        [Fact]
         public void TemplateEditedInTheDesignerIsUsedOnceTicked()
         {
             DataRow report = AddReport("Перечень со своим заголовком");
