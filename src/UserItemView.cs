@@ -166,11 +166,15 @@ namespace FenroNo
 			// The rights grid follows the current user through the relation, so moving to another
 			// user swaps the grid rows without rebinding.
 			DetailBindingSource = new BindingSource(bindingSource, "FK_RESU_RIGHTS");
-			grid.DataSource = DetailBindingSource;
 			// Under Mono the rights can be sorted only while there is a current user, and the sort
-			// names the column as the table spells it.
+			// names the column as the table spells it. The grid finds its columns' fields only when
+			// it is bound, so it is bound once there is a current user (on a new database the list
+			// starts empty).
 			if (BindingSource.Current != null)
+			{
 				DetailBindingSource.Sort = "ENTITY";
+				grid.DataSource = DetailBindingSource;
+			}
 
 			bindingSource.CurrentChanged += new EventHandler(bindingSource_CurrentChanged);
 			// Under Mono the first user added to an empty list changes only the position.
@@ -187,7 +191,10 @@ namespace FenroNo
 			DetailBindingSource.DataMember = string.Empty;
 			DetailBindingSource.DataMember = "FK_RESU_RIGHTS";
 			if (BindingSource.Current != null)
+			{
 				DetailBindingSource.Sort = "ENTITY";
+				grid.DataSource = DetailBindingSource;
+			}
 			Enabled = (BindingSource.Current != null);
 		}
 

@@ -77,6 +77,14 @@ namespace FenroNo.Tests
 			return (int)user["ID"];
 		}
 
+		/// <summary>A tick in a check box cell of the rights grid, as a click makes it: the cell stays in edit.</summary>
+		private static void Tick(DataGridView grid, int row, string column)
+		{
+			grid.CurrentCell = grid.Rows[row].Cells[column];
+			grid.BeginEdit(false);
+			((IDataGridViewEditingCell)grid.CurrentCell).EditingCellFormattedValue = true;
+		}
+
 		private static object DbValue(string sql, int id)
 		{
 			FbTransaction tran = DataCache.BeginTransaction();
@@ -146,6 +154,30 @@ namespace FenroNo.Tests
 			Field<ToolStripButton>(view, "deleteButton").PerformClick();
 			ClickBar("saveButton");
 			Assert.Equal(1, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID", id)));
+		}
+
+		[Fact]
+		public void Rights_OfTheFirstUserAreStored()
+		{
+			// As on a new database: no users, and the section is built on the empty list.
+			using (new DialogAnswerer(DialogResult.Yes))
+				for (int i = list.BindingSource.Count; i > 0; i--)
+					list.DeleteButton.PerformClick();
+			using (UserTests empty = new UserTests(null))
+			{
+				empty.list.AddButton.PerformClick();
+				empty.view.Controls.Find("nameTextBox", true)[0].Text = "Первый";
+				((ComboBox)empty.view.Controls.Find("roleComboBox", true)[0]).SelectedValue = (short)2;
+				empty.ClickBar("saveButton");
+				Field<ToolStripButton>(empty.view, "addButton").PerformClick();
+				DataGridView grid = Field<DataGridView>(empty.view, "grid");
+				Tick(grid, 0, "newColumn");
+				grid.EndEdit();
+				empty.ClickBar("saveButton");
+				Assert.Equal(1, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID and RNEW", empty.CurrentId)));
+			}
+			// The emptied first section began an edit when the new user came in without a role: it is let go.
+			ClickBar("cancelButton");
 		}
 
 		[Fact]
