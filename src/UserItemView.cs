@@ -259,6 +259,9 @@ namespace FenroNo
 			// grant editing first.
 			if (BindingSource.Current != null && BeginEdit(true))
 			{
+				// A tick still in edit goes to its own right first: the new row re-sorts the rows by
+				// object under the edited cell.
+				grid.EndEdit();
 				// Under Mono a second AddNew through the relation's BindingSource never reaches
 				// the table, so the row goes straight into RIGHTS under the current user.
 				DataRow userRow = (BindingSource.Current as DataRowView).Row;

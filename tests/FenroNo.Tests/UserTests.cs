@@ -181,6 +181,20 @@ namespace FenroNo.Tests
 		}
 
 		[Fact]
+		public void Rights_AddAfterATickKeepsTheTick()
+		{
+			// The right is added while the tick on the first one is still in edit.
+			int id = AddUser("Кассир", 1);
+			DataGridView grid = Field<DataGridView>(view, "grid");
+			Tick(grid, 0, "printColumn");
+			Field<ToolStripButton>(view, "addButton").PerformClick();
+			grid.EndEdit();
+			ClickBar("saveButton");
+			Assert.Equal(1, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID and RPRINT and ENTITY=1", id)));
+			Assert.Equal(0, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID and RPRINT and ENTITY is null", id)));
+		}
+
+		[Fact]
 		public void Copy_BringsTheUsersRights()
 		{
 			int id = AddUser("Технолог", 2);
