@@ -65,6 +65,7 @@ namespace FenroNo
 			grid.CurrentCellDirtyStateChanged += new EventHandler(grid_CurrentCellDirtyStateChanged);
 			grid.CellFormatting += new DataGridViewCellFormattingEventHandler(grid_CellFormatting);
 			grid.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(grid_EditingControlShowing);
+			grid.KeyDown += new KeyEventHandler(grid_KeyDown);
 			AcceptChanges += new ItemViewAcceptChangesEventHandler(UserItemView_AcceptChanges);
 		}
 
