@@ -65,6 +65,7 @@ namespace FenroNo
 			grid.CurrentCellDirtyStateChanged += new EventHandler(grid_CurrentCellDirtyStateChanged);
 			grid.CellFormatting += new DataGridViewCellFormattingEventHandler(grid_CellFormatting);
 			grid.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(grid_EditingControlShowing);
+			grid.KeyDown += new KeyEventHandler(grid_KeyDown);
 			AcceptChanges += new ItemViewAcceptChangesEventHandler(UserItemView_AcceptChanges);
 		}
 
@@ -166,11 +167,15 @@ namespace FenroNo
 			// The rights grid follows the current user through the relation, so moving to another
 			// user swaps the grid rows without rebinding.
 			DetailBindingSource = new BindingSource(bindingSource, "FK_RESU_RIGHTS");
-			grid.DataSource = DetailBindingSource;
 			// Under Mono the rights can be sorted only while there is a current user, and the sort
-			// names the column as the table spells it.
+			// names the column as the table spells it. The grid finds its columns' fields only when
+			// it is bound, so it is bound once there is a current user (on a new database the list
+			// starts empty).
 			if (BindingSource.Current != null)
+			{
 				DetailBindingSource.Sort = "ENTITY";
+				grid.DataSource = DetailBindingSource;
+			}
 
 			bindingSource.CurrentChanged += new EventHandler(bindingSource_CurrentChanged);
 			// Under Mono the first user added to an empty list changes only the position.
@@ -187,7 +192,10 @@ namespace FenroNo
 			DetailBindingSource.DataMember = string.Empty;
 			DetailBindingSource.DataMember = "FK_RESU_RIGHTS";
 			if (BindingSource.Current != null)
+			{
 				DetailBindingSource.Sort = "ENTITY";
+				grid.DataSource = DetailBindingSource;
+			}
 			Enabled = (BindingSource.Current != null);
 		}
 
@@ -252,6 +260,9 @@ namespace FenroNo
 			// grant editing first.
 			if (BindingSource.Current != null && BeginEdit(true))
 			{
+				// A tick still in edit goes to its own right first: the new row re-sorts the rows by
+				// object under the edited cell.
+				grid.EndEdit();
 				// Under Mono a second AddNew through the relation's BindingSource never reaches
 				// the table, so the row goes straight into RIGHTS under the current user.
 				DataRow userRow = (BindingSource.Current as DataRowView).Row;
