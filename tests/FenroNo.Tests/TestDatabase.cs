@@ -33,6 +33,11 @@ namespace FenroNo.Tests
             {
                 if (Folder != null)
                     return;
+                // Mono's file dialogs open in the folder they last used (~/.mono/mwf_config). A test folder
+                // deleted since then sends them to a missing Desktop that refuses every name with a message
+                // box, so the tests' dialogs start in the temp folder.
+                typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig")?.GetMethod("SetValue")
+                    ?.Invoke(null, new object[] { "FileDialog", "LastFolder", Path.GetTempPath() });
                 // DataCache reads MainForm.Form (AppDataPath, dialog owner); the window is never shown.
                 if (MainForm.Form == null)
                     new MainForm();
