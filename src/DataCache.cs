@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Data;
 using FirebirdSql.Data.FirebirdClient;
@@ -1333,13 +1333,14 @@ namespace FenroNo
             string tableName = tableNameCS.ToUpper();
             while (true)
             {
+                FbTransaction own = null;
                 try
                 {
                     if (transaction is null)
                     {
-                        transaction = BeginTransaction();
-                        tableAdapters[tableName].UpdateTable(mainDataSet.Tables[tableName], transaction);
-                        CommitTransaction(transaction);
+                        own = BeginTransaction();
+                        tableAdapters[tableName].UpdateTable(mainDataSet.Tables[tableName], own);
+                        CommitTransaction(own);
                     }
                     else
                     {
@@ -1348,6 +1349,10 @@ namespace FenroNo
                 }
                 catch (Exception ex)
                 {
+                    // A retry starts a new transaction of its own; the failed one is undone and its
+                    // connection closed.
+                    if (own != null)
+                        RollbackTransaction(own);
                     if (MessageBox.Show(DialogOwner.Current, "Не удалось сохранить данные." + Environment.NewLine + "Повторите попытку позже. " + ex.Message, "Неудачная попытка сохранения данных", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
                         continue;
                     return false;

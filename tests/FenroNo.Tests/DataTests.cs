@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -93,6 +93,29 @@ namespace FenroNo.Tests
             if (!released)
                 DataCache.RollbackTransaction(holder);
             Assert.Equal(holderLetsGo, locked);
+        }
+
+        [Fact]
+        public void UpdateTableRetriedAfterALockConflictSavesTheRow()
+        {
+            DataRow folder = AddSavedRow("FOLDER");
+            FbTransaction holder = DataCache.BeginTransaction();
+            Assert.True(DataCache.LockRow(holder, "FOLDER", (int)folder["ID"]));
+            folder["NAME"] = "Повтор";
+            bool saved, released = false;
+            using (var answerer = new DialogAnswerer(form =>
+            {
+                if (!released)
+                    DataCache.RollbackTransaction(holder);
+                released = true;
+                return DialogResult.Retry;
+            }))
+            {
+                saved = DataCache.UpdateTable("FOLDER", null);
+                Assert.Single(answerer.Seen);
+            }
+            Assert.True(saved);
+            Assert.Equal(1, Count("FOLDER where NAME='Повтор' and ID=" + folder["ID"]));
         }
 
         [Fact]
