@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
@@ -1102,7 +1102,7 @@ namespace FenroNo
             if (uid != Guid.Empty)
                 uidToId[uid] = (int)row["ID"];
             // IsNew tells ImportProcess it need not look for existing processes of this product by
-            // name.
+            // UID or by name.
             return new Resolution { Row = row, ApplyFields = true, IsNew = true };
         }
 
@@ -1113,9 +1113,10 @@ namespace FenroNo
 
         private void ImportProcess(Models.Process process, int productId, bool productIsNew)
         {
-            var row = FindByUid("PROCESS", process.Id);
-            // For an existing product, a process without a UID match is matched by exact
-            // case-insensitive name among that product's processes.
+            // A new product takes no existing process, not even one with the file's UID: that one
+            // belongs to another product. For an existing product, a process without a UID match is
+            // matched by exact case-insensitive name among that product's processes.
+            var row = productIsNew ? null : FindByUid("PROCESS", process.Id);
             if (row == null && !productIsNew)
             {
                 var rows = DataCache.MainDataSet.PROCESS.Select("PRODUCTID=" + productId);

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -65,6 +65,29 @@ namespace FenroNo.Tests
                 Assert.Single(DataCache.MainDataSet.PRODUCT.Select(), r => r["UID"].Equals(uid));
             Assert.Single(DataCache.MainDataSet.RECIPE.Select(), r => r["UID"].Equals(RecipeUid));
             Assert.Equal(detailsBefore, DataCache.MainDataSet.RECIPEDETAIL.Select("RECIPEID=" + ByUid("RECIPE", RecipeUid)["ID"]).Length);
+        }
+
+        [Fact]
+        public void V2AddNewModeGivesTheNewIngredientsTheirOwnProcesses()
+        {
+            Seed();
+            DataExchangeControl control = NewControl();
+            Call(control, "OpenV2File", Path.Combine(DataDir, "exchange-v2.json"), true);
+            Call(control, "checkAllRightButton_Click", null, EventArgs.Empty);
+            var selected = new System.Collections.Generic.HashSet<object>();
+            Call(control, "CollectCheckedDom", Field<TreeView>(control, "importTree").Nodes, selected);
+            try
+            {
+                using (new DialogAnswerer(DialogResult.OK))
+                    Assert.True(Field<FenroNoDOM>(control, "importDom").SaveToDB(selected, 2));
+                DataRow[] lines = DataCache.MainDataSet.RECIPEDETAIL.Select("", "", DataViewRowState.Added);
+                Assert.Equal(2, lines.Length);
+                Assert.All(lines, l => Assert.Equal((int)l["PRODUCTID"], (int)DataCache.GetRowById("PROCESS", (int)l["PROCESSID"])["PRODUCTID"]));
+            }
+            finally
+            {
+                DataCache.MainDataSet.RejectChanges();
+            }
         }
 
         [Fact]
