@@ -1,4 +1,4 @@
-﻿using System;
+using System;
 using System.Collections.Generic;
 using System.Data;
 using FirebirdSql.Data.FirebirdClient;
@@ -218,6 +218,8 @@ namespace FenroNo
                                 MessageBox.Show(DialogOwner.Current, "Не удалось открыть базу. Для импорта данных программа должна быть запущена под управлением 32-разрядной Windows.");
                                 throw ex;
                             }
+                            // Jet's connection was opened above and the fills left it open.
+                            oldConnection.Close();
                             LogForm.WriteLine("Таблицы для импорта успешно загружены...");
                         }
                     }
@@ -563,7 +565,12 @@ namespace FenroNo
                 // A folder is added only once its parent exists. Passes repeat until the new table
                 // has as many rows as the old one; for example, a child listed before its parent
                 // goes in on the next pass. Id 0 is skipped because the root comes from the blank.
-                while (oldDataSet.FolderTable.Rows.Count != mainDataSet.FOLDER.Rows.Count)
+                // A pass that adds no folder ends the loop: the folders left have no parent to go
+                // under, or cannot be converted.
+                int foldersBefore = -1;
+                while (oldDataSet.FolderTable.Rows.Count != mainDataSet.FOLDER.Rows.Count && foldersBefore != mainDataSet.FOLDER.Rows.Count)
+                {
+                    foldersBefore = mainDataSet.FOLDER.Rows.Count;
                     foreach (DataRow folRow in oldDataSet.FolderTable.Select("Id<>0"))
                     {
                         if ((mainDataSet.FOLDER.Select("Id=" + folRow["Id"])).Length == 0)
@@ -619,6 +626,7 @@ namespace FenroNo
                                     LogForm.WriteLine("Запись FOLDER ID=" + (int)folRow["Id"] + " не удалось перенести.");
                                 }
                     }
+                }
                 // BeginLoadData suspends notifications, index upkeep and constraints during the
                 // bulk add; EndLoadData checks them again.
                 mainDataSet.PRODUCT.BeginLoadData();
@@ -1207,7 +1215,7 @@ namespace FenroNo
                     fbCommand2.Parameters[0].Value = s[1];
                     fbCommand2.Parameters[1].Value = int.Parse(s[0]);
                     if (fbCommand2.ExecuteNonQuery() == 0)
-                        LogForm.WriteLine("Пропуск по коду " + s[1]);
+                        LogForm.WriteLine("Пропуск по коду " + s[0]);
                 }
                 sr.Close();
             }
@@ -1275,8 +1283,14 @@ namespace FenroNo
             if (clearBeforeFill)
                 mainDataSet.Tables[tableName].Clear();
             var trans = BeginTransaction();
-            tableAdapters[tableName].FillTable(mainDataSet.Tables[tableName], trans);
-            trans.Connection.Close();
+            try
+            {
+                tableAdapters[tableName].FillTable(mainDataSet.Tables[tableName], trans);
+            }
+            finally
+            {
+                trans.Connection.Close();
+            }
             mainDataSet.Tables[tableName].EndLoadData();
         }
 
@@ -1575,9 +1589,10 @@ namespace FenroNo
         {
             MemoryStream ms = new MemoryStream();
             image.Save(ms, ImageFormat.Jpeg);
+            FbTransaction fbTransaction = null;
             try
             {
-                var fbTransaction = BeginTransaction();
+                fbTransaction = BeginTransaction();
                 var cmd = fbTransaction.Connection.CreateCommand();
                 cmd.Transaction = fbTransaction;
                 cmd.CommandText = "update RECIPE set IMAGE=@IMAGE where ID=@ID";
@@ -1588,6 +1603,8 @@ namespace FenroNo
             }
             catch
             {
+                if (fbTransaction?.Connection != null)
+                    RollbackTransaction(fbTransaction);
                 MessageBox.Show(DialogOwner.Current, "Не удалось загрузить фото." + Environment.NewLine + "Рецептура редактируется другим пользователем или отсутствует связь базой данных.");
                 return false;
             }
@@ -1596,9 +1613,10 @@ namespace FenroNo
 
         internal static bool DeleteImage(int recipeId)
         {
+            FbTransaction fbTransaction = null;
             try
             {
-                var fbTransaction = BeginTransaction();
+                fbTransaction = BeginTransaction();
                 var cmd = fbTransaction.Connection.CreateCommand();
                 cmd.Transaction = fbTransaction;
                 cmd.CommandText = "update RECIPE set IMAGE=NULL where ID=@ID";
@@ -1608,6 +1626,8 @@ namespace FenroNo
             }
             catch
             {
+                if (fbTransaction?.Connection != null)
+                    RollbackTransaction(fbTransaction);
                 MessageBox.Show(DialogOwner.Current, "Не удалось удалить фото." + Environment.NewLine + "Рецептура редактируется другим пользователем или отсутствует связь базой данных.");
                 return false;
             }
@@ -1617,9 +1637,10 @@ namespace FenroNo
         // копировать image из одной рецептуры в другую
         internal static bool CopyImage(int sourceRecipeId, int targetRecipeId)
         {
+            FbTransaction fbTransaction = null;
             try
             {
-                var fbTransaction = BeginTransaction();
+                fbTransaction = BeginTransaction();
                 var cmd = fbTransaction.Connection.CreateCommand();
                 cmd.Transaction = fbTransaction;
                 cmd.CommandText = "select IMAGE from RECIPE where ID=@ID";
@@ -1642,6 +1663,8 @@ namespace FenroNo
             }
             catch
             {
+                if (fbTransaction?.Connection != null)
+                    RollbackTransaction(fbTransaction);
                 MessageBox.Show(DialogOwner.Current, "Не удалось скопировать фото рецептуры." + Environment.NewLine + "Рецептура редактируется другим пользователем или отсутствует связь базой данных.");
                 return false;
             }

@@ -1029,29 +1029,40 @@ namespace FenroNo
 			}
 			detailIdDict = new Dictionary<int,string>();
 
-			// Organizations go first so recipe "org" references given as SYNID can find
-			// organizations from the same file. Plans go last, after the products their details
-			// point to.
-			if (orgTreeNode!=null && orgTreeNode.Checked)
-				foreach (TreeNode node in orgTreeNode.Nodes)
-					if (node.Checked)
-						importItem(node,null,0);
-			if (ingrTreeNode!=null && ingrTreeNode.Checked)
-				foreach (TreeNode node in ingrTreeNode.Nodes)
-					if (node.Checked)
-						importItem(node,null,0);
-			if (prodTreeNode!=null && prodTreeNode.Checked)
-				foreach (TreeNode node in prodTreeNode.Nodes)
-					if (node.Checked)
-						importItem(node,null,2);
-			if (semiTreeNode!=null && semiTreeNode.Checked)
-				foreach (TreeNode node in semiTreeNode.Nodes)
-					if (node.Checked)
-						importItem(node,null,1);
-			if (planTreeNode!=null && planTreeNode.Checked)
-				foreach (TreeNode node in planTreeNode.Nodes)
-					if (node.Checked)
-						importItem(node,null,0);
+			string[] affectedTables = { "ORGANIZATION", "FOLDER", "PRODUCT", "PROCESS", "RECIPE", "RECIPEDETAIL", "PLANMENU", "PLANDETAIL" };
+			try
+			{
+				// Organizations go first so recipe "org" references given as SYNID can find
+				// organizations from the same file. Plans go last, after the products their details
+				// point to.
+				if (orgTreeNode!=null && orgTreeNode.Checked)
+					foreach (TreeNode node in orgTreeNode.Nodes)
+						if (node.Checked)
+							importItem(node,null,0);
+				if (ingrTreeNode!=null && ingrTreeNode.Checked)
+					foreach (TreeNode node in ingrTreeNode.Nodes)
+						if (node.Checked)
+							importItem(node,null,0);
+				if (prodTreeNode!=null && prodTreeNode.Checked)
+					foreach (TreeNode node in prodTreeNode.Nodes)
+						if (node.Checked)
+							importItem(node,null,2);
+				if (semiTreeNode!=null && semiTreeNode.Checked)
+					foreach (TreeNode node in semiTreeNode.Nodes)
+						if (node.Checked)
+							importItem(node,null,1);
+				if (planTreeNode!=null && planTreeNode.Checked)
+					foreach (TreeNode node in planTreeNode.Nodes)
+						if (node.Checked)
+							importItem(node,null,0);
+			}
+			catch (Exception err)
+			{
+				// Rows already changed by this import are undone, so none of them is saved later.
+				RejectImportChanges(affectedTables);
+				MessageBox.Show(DialogOwner.For(this), "Не удалось загрузить данные." + Environment.NewLine + err.Message);
+				return;
+			}
 
 			FirebirdSql.Data.FirebirdClient.FbTransaction fbt = DataCache.BeginTransaction();
 			// Parent tables are written before child tables (folders before products, recipes
@@ -1072,6 +1083,9 @@ namespace FenroNo
 			else
 			{
 				DataCache.RollbackTransaction(fbt);
+				// Rows sent before the failure were accepted in memory, so the tables are read
+				// again from the database.
+				DataCache.ReloadTables(affectedTables);
 				MessageBox.Show(DialogOwner.For(this), "Загрузка отменена!");
 			}
 			detailIdDict.Clear();
