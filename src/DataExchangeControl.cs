@@ -1618,12 +1618,12 @@ namespace FenroNo
 			XmlAttribute prodAttr = xmlNode.Attributes["prod"];
 			if (prodAttr!=null)
 			{
-				// In fid mode the product must exist by SYNID. Otherwise the import is stopped
-				// with a message and an exception.
+				// In fid mode exactly one product must have the SYNID. Otherwise the import is
+				// stopped with a message and an exception.
 				if(refMode)
 				{
 					DataRow[] rows = DataCache.MainDataSet.PRODUCT.Select("SYNID='"+prodAttr.Value.Replace("'","''")+"'");
-					if (rows.Length != 0)
+					if (rows.Length == 1)
 						newProductId = (Int32)rows[0]["ID"];
 					else
 					{
