@@ -263,7 +263,8 @@ namespace FenroNo {
          recipeTable_ProductId = recipeTable.Columns.Add("ProductId", typeof(int));
          System.Data.DataColumn recipeTable_OrganizationId;
          recipeTable_OrganizationId = recipeTable.Columns.Add("OrganizationId", typeof(int));
-         recipeTable_OrganizationId.AllowDBNull = false;
+         // Null once the referenced row is deleted: the relation's delete rule is SetNull.
+         recipeTable_OrganizationId.AllowDBNull = true;
          // OrganizationId defaults to 1. Once FK_Organization_Recipe exists, adding a recipe
          // without an explicit OrganizationId requires an Organization row with Id 1. Because
          // organization Ids start at 0, the second organization added gets Id 1. The same applies
@@ -295,11 +296,13 @@ namespace FenroNo {
          // Product with Id 0 and a Process with Id 0, or the foreign key constraints reject the
          // row. With seed 0, those are the first product and the first process ever added.
          recipeDetailTable_ProductId.DefaultValue = 0;
-         recipeDetailTable_ProductId.AllowDBNull = false;
+         // Null once the referenced row is deleted: the relation's delete rule is SetNull.
+         recipeDetailTable_ProductId.AllowDBNull = true;
          System.Data.DataColumn recipeDetailTable_ProcessId;
          recipeDetailTable_ProcessId = recipeDetailTable.Columns.Add("ProcessId", typeof(int));
          recipeDetailTable_ProcessId.DefaultValue = 0;
-         recipeDetailTable_ProcessId.AllowDBNull = false;
+         // Null once the referenced row is deleted: the relation's delete rule is SetNull.
+         recipeDetailTable_ProcessId.AllowDBNull = true;
          System.Data.DataColumn recipeDetailTable_NettoFlag;
          recipeDetailTable_NettoFlag = recipeDetailTable.Columns.Add("NettoFlag", typeof(bool));
          recipeDetailTable_NettoFlag.DefaultValue = true;
@@ -354,7 +357,8 @@ namespace FenroNo {
          planMenuTable_Amount.DefaultValue = 0D;
          System.Data.DataColumn planMenuTable_OrganizationId;
          planMenuTable_OrganizationId = planMenuTable.Columns.Add("OrganizationId", typeof(int));
-         planMenuTable_OrganizationId.AllowDBNull = false;
+         // Null once the referenced row is deleted: the relation's delete rule is SetNull.
+         planMenuTable_OrganizationId.AllowDBNull = true;
          planMenuTable_OrganizationId.DefaultValue = 1;
          this.Tables.Add(planMenuTable);
          
@@ -369,7 +373,8 @@ namespace FenroNo {
          System.Data.DataColumn planDetailTable_ProductId;
          planDetailTable_ProductId = planDetailTable.Columns.Add("ProductId", typeof(int));
          planDetailTable_ProductId.DefaultValue = 0;
-         planDetailTable_ProductId.AllowDBNull = false;
+         // Null once the referenced row is deleted: the relation's delete rule is SetNull.
+         planDetailTable_ProductId.AllowDBNull = true;
          System.Data.DataColumn planDetailTable_Cost;
          planDetailTable_Cost = planDetailTable.Columns.Add("Cost", typeof(double));
          planDetailTable_Cost.DefaultValue = 0D;

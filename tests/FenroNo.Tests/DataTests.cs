@@ -211,6 +211,30 @@ namespace FenroNo.Tests
             }
         }
 
+        [Theory]
+        [InlineData("Organization", "Recipe", "OrganizationId")]
+        [InlineData("Organization", "PlanMenu", "OrganizationId")]
+        [InlineData("Product", "PlanDetail", "ProductId")]
+        [InlineData("Process", "RecipeDetail", "ProcessId")]
+        public void LegacyDataSetClearsTheReferencesToADeletedRow(string parent, string child, string column)
+        {
+            // One row a table, every key 1, so each reference points at a row.
+            var set = new MainDataSet();
+            set.EnforceConstraints = false;
+            foreach (DataTable t in set.Tables)
+            {
+                DataRow row = t.NewRow();
+                foreach (DataColumn c in t.Columns)
+                    row[c] = c.DataType == typeof(int) ? 1 : Sample(c.DataType);
+                t.Rows.Add(row);
+            }
+            set.EnforceConstraints = true;
+
+            set.Tables[parent].Rows[0].Delete();
+
+            Assert.Equal(DBNull.Value, set.Tables[child].Rows[0][column]);
+        }
+
         /// <summary>
         /// Adds a row with a value in every column and saves it. A reference to another table that
         /// the caller does not set points to the blank's row with ID 0, or to a saved row made the
