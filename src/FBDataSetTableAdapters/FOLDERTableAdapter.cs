@@ -581,8 +581,8 @@ FROM     FOLDER";
         [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
         [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Fill, true)]
         public virtual int Fill(FBDataSet.FOLDERDataTable dataTable) {
-            // Rebinds the SELECT on every call, because FillTable may have left the shared command
-            // on another connection and transaction.
+            // Rebinds the SELECT on every call. FillTable puts the shared command back on the
+            // adapter's own connection when it ends.
             this.Adapter.SelectCommand = this.CommandCollection[0];
             // With ClearBeforeFill false, the loaded rows are added to those already in the table
             // instead of replacing them.
@@ -635,15 +635,24 @@ FROM     FOLDER";
         /// </summary>
         public override void FillTable(System.Data.DataTable table, FirebirdSql.Data.FirebirdClient.FbTransaction transaction) {
             FirebirdSql.Data.FirebirdClient.FbConnection cnn = ((transaction != null) ? transaction.Connection : new FirebirdSql.Data.FirebirdClient.FbConnection(DataCache.ConnectionString));
-            // The SELECT command object is shared, so this connection and transaction stay on it
-            // and are used by later Fill calls too. Passing null resets the transaction left by an
-            // earlier call.
+            // The SELECT command object is shared, so this connection and transaction are set on
+            // it for this fill only.
             CommandCollection[0].Connection = cnn;  
             CommandCollection[0].Transaction = transaction;  
             Adapter.SelectCommand = CommandCollection[0];
             // DataAdapter.Fill opens a closed connection itself and closes it again afterwards. A
             // connection taken from an open transaction is already open and stays open.
-            Adapter.Fill(table);
+            try {
+                Adapter.Fill(table);
+            }
+            finally {
+                // The SELECT goes back to the adapter's own connection, so a later Fill does not
+                // run in a transaction that has ended. A connection made here is released.
+                CommandCollection[0].Connection = Connection;
+                CommandCollection[0].Transaction = null;
+                if (transaction == null)
+                    cnn.Dispose();
+            }
         }
         
         /// <summary>
@@ -655,7 +664,7 @@ FROM     FOLDER";
             FirebirdSql.Data.FirebirdClient.FbConnection cnn = ((transaction != null) ? transaction.Connection : new FirebirdSql.Data.FirebirdClient.FbConnection(DataCache.ConnectionString));
             // All three commands are rebound because DataAdapter.Update picks one per row by its
             // RowState. A command left on another connection or transaction would run outside the
-            // caller's work. They stay rebound for later Update calls.
+            // caller's work. They are rebound for this call only.
             Adapter.UpdateCommand.Connection = cnn; Adapter.UpdateCommand.Transaction = transaction;
             Adapter.InsertCommand.Connection = cnn; Adapter.InsertCommand.Transaction = transaction;
             Adapter.DeleteCommand.Connection = cnn; Adapter.DeleteCommand.Transaction = transaction;
@@ -663,7 +672,21 @@ FROM     FOLDER";
             // longer in FOLDER, makes the adapter throw a DBConcurrencyException. Rows already
             // sent before it are not undone here. Only the caller's transaction can roll them
             // back.
-            Adapter.Update(table); 
+            try {
+                Adapter.Update(table);
+            }
+            finally {
+                // The commands go back to the adapter's own connection, so a later Update does not
+                // run in a transaction that has ended. A connection made here is released.
+                Adapter.UpdateCommand.Connection = Connection;
+                Adapter.UpdateCommand.Transaction = null;
+                Adapter.InsertCommand.Connection = Connection;
+                Adapter.InsertCommand.Transaction = null;
+                Adapter.DeleteCommand.Connection = Connection;
+                Adapter.DeleteCommand.Transaction = null;
+                if (transaction == null)
+                    cnn.Dispose();
+            }
         }
     }
 }

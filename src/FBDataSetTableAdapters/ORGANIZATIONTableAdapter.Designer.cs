@@ -664,7 +664,19 @@ FROM     ORGANIZATION";
             CommandCollection[0].Connection = conn;
             CommandCollection[0].Transaction = transaction;
             Adapter.SelectCommand = CommandCollection[0];
-            Adapter.Fill(table);
+            try
+            {
+                Adapter.Fill(table);
+            }
+            finally
+            {
+                // The SELECT goes back to the adapter's own connection, so a later Fill does not
+                // run in a transaction that has ended. A connection made here is released.
+                CommandCollection[0].Connection = Connection;
+                CommandCollection[0].Transaction = null;
+                if (transaction == null)
+                    conn.Dispose();
+            }
         }
         
         public override void UpdateTable(System.Data.DataTable table, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
@@ -676,7 +688,23 @@ FROM     ORGANIZATION";
             Adapter.InsertCommand.Transaction = transaction;
             Adapter.DeleteCommand.Connection = conn;
             Adapter.DeleteCommand.Transaction = transaction;
-            Adapter.Update(table);
+            try
+            {
+                Adapter.Update(table);
+            }
+            finally
+            {
+                // The commands go back to the adapter's own connection, so a later Update does not
+                // run in a transaction that has ended. A connection made here is released.
+                Adapter.UpdateCommand.Connection = Connection;
+                Adapter.UpdateCommand.Transaction = null;
+                Adapter.InsertCommand.Connection = Connection;
+                Adapter.InsertCommand.Transaction = null;
+                Adapter.DeleteCommand.Connection = Connection;
+                Adapter.DeleteCommand.Transaction = null;
+                if (transaction == null)
+                    conn.Dispose();
+            }
         }
     }
 }

@@ -359,7 +359,17 @@ WHERE     (ID = @Original_ID)";
             this.CommandCollection[0].Transaction = transaction;
             this.Adapter.SelectCommand = this.CommandCollection[0];
 
-            this.Adapter.Fill(table);
+            try {
+                this.Adapter.Fill(table);
+            }
+            finally {
+                // The SELECT goes back to the adapter's own connection, so a later Fill does not
+                // run in a transaction that has ended. A connection made here is released.
+                this.CommandCollection[0].Connection = this.Connection;
+                this.CommandCollection[0].Transaction = null;
+                if (transaction == null)
+                    connection.Dispose();
+            }
         }
 
         public override void UpdateTable(System.Data.DataTable table, FirebirdSql.Data.FirebirdClient.FbTransaction transaction) {
@@ -375,7 +385,21 @@ WHERE     (ID = @Original_ID)";
             this.Adapter.InsertCommand.Transaction = transaction;
             this.Adapter.DeleteCommand.Transaction = transaction;
 
-            this.Adapter.Update(table);
+            try {
+                this.Adapter.Update(table);
+            }
+            finally {
+                // The commands go back to the adapter's own connection, so a later Update does not
+                // run in a transaction that has ended. A connection made here is released.
+                this.Adapter.UpdateCommand.Connection = this.Connection;
+                this.Adapter.UpdateCommand.Transaction = null;
+                this.Adapter.InsertCommand.Connection = this.Connection;
+                this.Adapter.InsertCommand.Transaction = null;
+                this.Adapter.DeleteCommand.Connection = this.Connection;
+                this.Adapter.DeleteCommand.Transaction = null;
+                if (transaction == null)
+                    connection.Dispose();
+            }
         }
     }
 }

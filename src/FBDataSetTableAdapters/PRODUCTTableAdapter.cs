@@ -812,9 +812,8 @@ FROM     PRODUCT";
             // opens and closes a closed connection around the fill itself. With a transaction,
             // that transaction's own connection is used.
             var connection = transaction != null ? transaction.Connection : new FirebirdSql.Data.FirebirdClient.FbConnection(DataCache.ConnectionString);
-            // The connection and transaction are stored on the shared select command and stay
-            // there. A later Fill call therefore runs on this connection and within this
-            // transaction too, not on the one from the Connection property.
+            // The connection and transaction are stored on the shared select command for this
+            // fill only; a later Fill call runs on the one from the Connection property.
             this.CommandCollection[0].Connection = connection;
             this.CommandCollection[0].Transaction = transaction;
             this.Adapter.SelectCommand = this.CommandCollection[0];
@@ -822,7 +821,19 @@ FROM     PRODUCT";
             // Unlike Fill, this ignores ClearBeforeFill and never clears the table. Rows already
             // in it stay, and fetched rows are added to them or, where the table has a primary
             // key, merged with rows of the same key.
-            this.Adapter.Fill(table);
+            try
+            {
+                this.Adapter.Fill(table);
+            }
+            finally
+            {
+                // The SELECT goes back to the adapter's own connection, so a later Fill does not
+                // run in a transaction that has ended. A connection made here is released.
+                this.CommandCollection[0].Connection = this.Connection;
+                this.CommandCollection[0].Transaction = null;
+                if (transaction == null)
+                    connection.Dispose();
+            }
         }
 
         public override void UpdateTable(System.Data.DataTable table, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
@@ -833,8 +844,8 @@ FROM     PRODUCT";
             // new connection from DataCache.ConnectionString, which the data adapter opens for the
             // update.
             var connection = transaction != null ? transaction.Connection : new FirebirdSql.Data.FirebirdClient.FbConnection(DataCache.ConnectionString);
-            // These assignments remain on the commands after this returns, so later Update calls
-            // reuse this connection and transaction.
+            // These assignments are undone when this returns, so later Update calls do not reuse
+            // this connection and transaction.
             this.Adapter.UpdateCommand.Connection = connection;
             this.Adapter.UpdateCommand.Transaction = transaction;
             this.Adapter.InsertCommand.Connection = connection;
@@ -844,7 +855,23 @@ FROM     PRODUCT";
             // Rows are sent by RowState: Added goes to the insert, Modified to the update, Deleted
             // to the delete, and Unchanged rows are skipped. A command that affects zero rows
             // raises DBConcurrencyException.
-            this.Adapter.Update(table);
+            try
+            {
+                this.Adapter.Update(table);
+            }
+            finally
+            {
+                // The commands go back to the adapter's own connection, so a later Update does not
+                // run in a transaction that has ended. A connection made here is released.
+                this.Adapter.UpdateCommand.Connection = this.Connection;
+                this.Adapter.UpdateCommand.Transaction = null;
+                this.Adapter.InsertCommand.Connection = this.Connection;
+                this.Adapter.InsertCommand.Transaction = null;
+                this.Adapter.DeleteCommand.Connection = this.Connection;
+                this.Adapter.DeleteCommand.Transaction = null;
+                if (transaction == null)
+                    connection.Dispose();
+            }
         }
     }
 }

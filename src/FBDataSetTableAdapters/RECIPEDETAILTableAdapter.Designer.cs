@@ -376,7 +376,17 @@ WHERE     (ID = @Original_ID)";
             this.CommandCollection[0].Connection = c;
             this.CommandCollection[0].Transaction = transaction;
             this.Adapter.SelectCommand = this.CommandCollection[0];
-            this.Adapter.Fill(table);
+            try {
+                this.Adapter.Fill(table);
+            }
+            finally {
+                // The SELECT goes back to the adapter's own connection, so a later Fill does not
+                // run in a transaction that has ended. A connection made here is released.
+                this.CommandCollection[0].Connection = this.Connection;
+                this.CommandCollection[0].Transaction = null;
+                if (transaction == null)
+                    c.Dispose();
+            }
         }
         public override void UpdateTable(global::System.Data.DataTable table, global::FirebirdSql.Data.FirebirdClient.FbTransaction transaction) {
             global::FirebirdSql.Data.FirebirdClient.FbConnection c = transaction != null ? transaction.Connection : new global::FirebirdSql.Data.FirebirdClient.FbConnection(DataCache.ConnectionString);
@@ -386,7 +396,21 @@ WHERE     (ID = @Original_ID)";
             this.Adapter.InsertCommand.Transaction = transaction;
             this.Adapter.DeleteCommand.Connection = c;
             this.Adapter.DeleteCommand.Transaction = transaction;
-            this.Adapter.Update(table);
+            try {
+                this.Adapter.Update(table);
+            }
+            finally {
+                // The commands go back to the adapter's own connection, so a later Update does not
+                // run in a transaction that has ended. A connection made here is released.
+                this.Adapter.UpdateCommand.Connection = this.Connection;
+                this.Adapter.UpdateCommand.Transaction = null;
+                this.Adapter.InsertCommand.Connection = this.Connection;
+                this.Adapter.InsertCommand.Transaction = null;
+                this.Adapter.DeleteCommand.Connection = this.Connection;
+                this.Adapter.DeleteCommand.Transaction = null;
+                if (transaction == null)
+                    c.Dispose();
+            }
         }
     }
 }

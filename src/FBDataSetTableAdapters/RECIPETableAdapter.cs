@@ -530,8 +530,7 @@ namespace FenroNo.FBDataSetTableAdapters {
         [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Fill, true)]
         public virtual int Fill(FBDataSet.RECIPEDataTable dataTable) {
             // InitAdapter never sets a select command, so it is assigned here on every call. It
-            // uses whatever connection and transaction index 0 holds, including ones left by
-            // FillTable.
+            // uses the connection index 0 holds, which FillTable puts back when it ends.
             this.Adapter.SelectCommand = this.CommandCollection[0];
             if ((this.ClearBeforeFill == true)) {
                 // Without clearing, rows are appended. If the typed table has a primary key, rows
@@ -585,14 +584,23 @@ namespace FenroNo.FBDataSetTableAdapters {
             // DataCache.ConnectionString for this call.
             FirebirdSql.Data.FirebirdClient.FbConnection cn = (transaction == null ? new FirebirdSql.Data.FirebirdClient.FbConnection(DataCache.ConnectionString) : transaction.Connection);
 
-            // The connection and transaction stay on the command after this returns. A later Fill
-            // or FillTable reuses them unless they are reassigned.
+            // The connection and transaction are on the command for this call only.
             this.CommandCollection[0].Connection = cn;
             this.CommandCollection[0].Transaction = transaction;
             this.Adapter.SelectCommand = this.CommandCollection[0];
             // The table is not cleared first, and the row count is discarded. Only a typed table
             // with a primary key avoids duplicates on a repeat fill.
-            this.Adapter.Fill(table);
+            try {
+                this.Adapter.Fill(table);
+            }
+            finally {
+                // The SELECT goes back to the adapter's own connection, so a later Fill does not
+                // run in a transaction that has ended. A connection made here is released.
+                this.CommandCollection[0].Connection = this.Connection;
+                this.CommandCollection[0].Transaction = null;
+                if (transaction == null)
+                    cn.Dispose();
+            }
         }
         
         public override void UpdateTable(global::System.Data.DataTable table, FirebirdSql.Data.FirebirdClient.FbTransaction transaction) {
@@ -603,7 +611,7 @@ namespace FenroNo.FBDataSetTableAdapters {
 
             // All three save commands must share the same connection and transaction. A command
             // left on another connection would fail or run outside the caller's transaction. The
-            // assignments stay in place after this call, so later Update calls inherit them.
+            // assignments are undone after this call, so later Update calls do not inherit them.
             this.Adapter.UpdateCommand.Connection = cn;
             this.Adapter.UpdateCommand.Transaction = transaction;
 
@@ -614,9 +622,22 @@ namespace FenroNo.FBDataSetTableAdapters {
             this.Adapter.DeleteCommand.Transaction = transaction;
 
             // Reading Adapter can build it first, which binds the commands to the settings
-            // connection until the lines above replace it. The new connection is never disposed
-            // here.
-            this.Adapter.Update(table);
+            // connection until the lines above replace it.
+            try {
+                this.Adapter.Update(table);
+            }
+            finally {
+                // The commands go back to the adapter's own connection, so a later Update does not
+                // run in a transaction that has ended. A connection made here is released.
+                this.Adapter.UpdateCommand.Connection = this.Connection;
+                this.Adapter.UpdateCommand.Transaction = null;
+                this.Adapter.InsertCommand.Connection = this.Connection;
+                this.Adapter.InsertCommand.Transaction = null;
+                this.Adapter.DeleteCommand.Connection = this.Connection;
+                this.Adapter.DeleteCommand.Transaction = null;
+                if (transaction == null)
+                    cn.Dispose();
+            }
         }
     }
 }

@@ -386,8 +386,8 @@ FROM     REPORT";
         [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
         [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Fill, true)]
         public virtual int Fill(FBDataSet.REPORTDataTable dataTable) {
-            // SelectCommand is set on every call because FillTable may have pointed the adapter at
-            // the same command with a different connection.
+            // SelectCommand is set on every call. FillTable puts the same command back on the
+            // adapter's own connection when it ends.
             this.Adapter.SelectCommand = this.CommandCollection[0];
             if ((this.ClearBeforeFill == true)) {
                 dataTable.Clear();
@@ -440,12 +440,23 @@ FROM     REPORT";
         public override void FillTable(System.Data.DataTable table, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
         {
             FirebirdSql.Data.FirebirdClient.FbConnection connection = transaction != null ? transaction.Connection : new FirebirdSql.Data.FirebirdClient.FbConnection(DataCache.ConnectionString);
-            // This rebinds the shared select command for good. A later Fill call reuses the
-            // connection and transaction set here until something replaces them.
+            // This rebinds the shared select command for this fill only.
             CommandCollection[0].Connection = connection;
             CommandCollection[0].Transaction = transaction;
             Adapter.SelectCommand = CommandCollection[0];
-            Adapter.Fill(table);
+            try
+            {
+                Adapter.Fill(table);
+            }
+            finally
+            {
+                // The SELECT goes back to the adapter's own connection, so a later Fill does not
+                // run in a transaction that has ended. A connection made here is released.
+                CommandCollection[0].Connection = Connection;
+                CommandCollection[0].Transaction = null;
+                if (transaction == null)
+                    connection.Dispose();
+            }
         }
 
         /// <summary>
@@ -457,16 +468,31 @@ FROM     REPORT";
         public override void UpdateTable(System.Data.DataTable table, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
         {
             FirebirdSql.Data.FirebirdClient.FbConnection connection = transaction != null ? transaction.Connection : new FirebirdSql.Data.FirebirdClient.FbConnection(DataCache.ConnectionString);
-            // All three commands are rebound, and they keep this connection and transaction for
-            // later Update calls. Any one left on an old connection would fail only when a row in
-            // that state shows up.
+            // All three commands are rebound for this call. Any one left on an old connection
+            // would fail only when a row in that state shows up.
             Adapter.UpdateCommand.Connection = connection;
             Adapter.UpdateCommand.Transaction = transaction;
             Adapter.InsertCommand.Connection = connection;
             Adapter.InsertCommand.Transaction = transaction;
             Adapter.DeleteCommand.Connection = connection;
             Adapter.DeleteCommand.Transaction = transaction;
-            Adapter.Update(table);
+            try
+            {
+                Adapter.Update(table);
+            }
+            finally
+            {
+                // The commands go back to the adapter's own connection, so a later Update does not
+                // run in a transaction that has ended. A connection made here is released.
+                Adapter.UpdateCommand.Connection = Connection;
+                Adapter.UpdateCommand.Transaction = null;
+                Adapter.InsertCommand.Connection = Connection;
+                Adapter.InsertCommand.Transaction = null;
+                Adapter.DeleteCommand.Connection = Connection;
+                Adapter.DeleteCommand.Transaction = null;
+                if (transaction == null)
+                    connection.Dispose();
+            }
         }
     }
 }
