@@ -49,8 +49,8 @@ namespace FenroNo
             command.Transaction = transaction;
 
             string folderIdList = string.Empty;
-            // Only positive ids are real folders; the list covers the folder and two nesting
-            // levels below it.
+            // Only positive ids are real folders; the list covers the folder and all folders
+            // nested in it.
             if (folderId > 0)
             {
                 command.CommandText = "select Id from Folder where ParentId=" + folderId;
@@ -62,18 +62,22 @@ namespace FenroNo
                 }
                 reader.Close();
 
-                if (folderIdList != string.Empty)
+                // Each pass reads the children of the level found last, until a level has none.
+                string level = folderIdList;
+                while (level != string.Empty)
                 {
                     command.CommandText = "select Id from Folder where ParentId in ("
-                        + folderIdList.Substring(2, folderIdList.Length - 2) + ")";
+                        + level.Substring(2, level.Length - 2) + ")";
                     reader = command.ExecuteReader();
+                    level = string.Empty;
 
                     while (reader.Read())
                     {
-                        folderIdList += ", " + reader.GetInt32(0);
+                        level += ", " + reader.GetInt32(0);
                     }
 
                     reader.Close();
+                    folderIdList += level;
                 }
 
                 folderIdList = folderId + folderIdList;

@@ -71,18 +71,22 @@ namespace FenroNo
                 }
                 reader.Close();
 
-                if (folderIdList != string.Empty)
+                // Each pass reads the children of the level found last, until a level has none.
+                string level = folderIdList;
+                while (level != string.Empty)
                 {
                     command.CommandText = "select Id from Folder where ParentId in ("
-                        + folderIdList.Substring(2, folderIdList.Length - 2) + ")";
+                        + level.Substring(2, level.Length - 2) + ")";
                     reader = command.ExecuteReader();
+                    level = string.Empty;
 
                     while (reader.Read())
                     {
-                        folderIdList += ", " + reader.GetInt32(0);
+                        level += ", " + reader.GetInt32(0);
                     }
 
                     reader.Close();
+                    folderIdList += level;
                 }
 
                 folderIdList = folderId + folderIdList;

@@ -37,18 +37,22 @@ namespace FenroNo
             // The reader must be closed before the command is executed again.
             reader.Close();
 
-            if (id != string.Empty)
+            // Each pass reads the children of the level found last, until a level has none.
+            string level = id;
+            while (level != string.Empty)
             {
                 // Substring(2) drops the leading ", " the loop adds before every id.
-                command.CommandText = "select Id from Folder where ParentId in (" + id.Substring(2) + ")";
+                command.CommandText = "select Id from Folder where ParentId in (" + level.Substring(2) + ")";
                 reader = command.ExecuteReader();
+                level = string.Empty;
 
                 while (reader.Read())
                 {
-                    id += ", " + reader.GetInt32(0);
+                    level += ", " + reader.GetInt32(0);
                 }
 
                 reader.Close();
+                id += level;
             }
 
             return folderId + id;

@@ -44,6 +44,25 @@ namespace FenroNo.Tests
             Assert.Equal("Вторые блюда", After(strip, "Группа:").Text);
         }
 
+        [Theory]
+        [InlineData(30, "Наименование блюда: Картофельная запеканка", "Соус")]
+        [InlineData(32, "Ингредиент: Картофель", "Мука")]
+        [InlineData(34, "Состав: Картофель", "Наименование: Соус")]
+        public void ReportTakesTheDishesOfGroupsNestedThreeLevelsBelowTheChosenOne(int reportId, string expected, string absent)
+        {
+            cat.Dish["FOLDERID"] = cat.Nested["ID"];
+            Assert.True(DataCache.UpdateTable("PRODUCT", null));
+            try
+            {
+                ReportShowsTheRowsOfTheChosenGroupStateAndOrganization(reportId, expected, absent);
+            }
+            finally
+            {
+                cat.Dish["FOLDERID"] = cat.Dishes["ID"];
+                Assert.True(DataCache.UpdateTable("PRODUCT", null));
+            }
+        }
+
         [Fact]
         public void SaveAndExportWriteThePreparedReport()
         {
@@ -319,7 +338,7 @@ namespace FenroNo.Tests
         /// </summary>
         public sealed class Catalogue : IDisposable
         {
-            public readonly DataRow Org, Dishes, Egg, Sauce, Dish, DishRecipe;
+            public readonly DataRow Org, Dishes, Nested, Egg, Sauce, Dish, DishRecipe;
             private readonly DataRow[] folders;
             public readonly System.Collections.Generic.List<DataRow> Reports = new System.Collections.Generic.List<DataRow>();
 
@@ -330,7 +349,10 @@ namespace FenroNo.Tests
                 DataRow ingredients = Add("FOLDER", "NAME", "Бакалея", "PARENTID", 0, "PRODUCTTYPE", 0);
                 DataRow semis = Add("FOLDER", "NAME", "Соусы", "PARENTID", 0, "PRODUCTTYPE", 1);
                 Dishes = Add("FOLDER", "NAME", "Вторые блюда", "PARENTID", 0, "PRODUCTTYPE", 2, "STORECOND", "Хранить при +2..+6 °C");
-                folders = new[] { ingredients, semis, Dishes };
+                DataRow casseroles = Add("FOLDER", "NAME", "Запеканки", "PARENTID", Dishes["ID"], "PRODUCTTYPE", 2);
+                DataRow baked = Add("FOLDER", "NAME", "Запечённые", "PARENTID", casseroles["ID"], "PRODUCTTYPE", 2);
+                Nested = Add("FOLDER", "NAME", "Из картофеля", "PARENTID", baked["ID"], "PRODUCTTYPE", 2);
+                folders = new[] { ingredients, semis, Dishes, casseroles, baked, Nested };
                 DataRow flour = Product(ingredients, 0, "Мука пшеничная", 1000, 10.3, 1.1, 70, 1 << 12);
                 DataRow milk = Product(ingredients, 0, "Молоко 3,2%", 1000, 2.9, 3.2, 4.7, 1 << 16);
                 DataRow butter = Product(ingredients, 0, "Масло сливочное", 1000, 0.5, 82.5, 0.8, 1 << 16);
