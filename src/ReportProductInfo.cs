@@ -151,10 +151,14 @@ namespace FenroNo
                         semiPartTotals = new Dictionary<int, double>();
                         semiPartNames = new Dictionary<int, string>();
                     }
-                    // Add throws if the same nested semi-finished product appears twice in one
-                    // recipe.
-                    semiPartTotals.Add(ingrId, ingrTotal);
-                    semiPartNames.Add(ingrId, semiReader.GetString(1));
+                    // The same nested semi-finished product listed twice in one recipe is summed.
+                    if (!semiPartTotals.ContainsKey(ingrId))
+                    {
+                        semiPartTotals.Add(ingrId, ingrTotal);
+                        semiPartNames.Add(ingrId, semiReader.GetString(1));
+                    }
+                    else
+                        semiPartTotals[ingrId] += ingrTotal;
                 }
                 else
                 {

@@ -244,6 +244,25 @@ namespace FenroNo.Tests
             Assert.Equal("Картофель, Молоко 3,2%, Масло сливочное, Яйцо куриное, Мука пшеничная", info.ProductList);
         }
 
+        [Fact]
+        public void ProductInfoSumsANestedSemiListedTwiceInASemisRecipe()
+        {
+            // Two 30 g rows of broth in the sauce: 100 g of sauce holds 10.5 g of it, more than its 8.8 g of flour.
+            DataRow broth = Add("PRODUCT", "NAME", "Бульон куриный", "FOLDERID", cat.Sauce["FOLDERID"], "PRODUCTTYPE", 1, "STATE", 1);
+            DataRow[] lines = new[] { 5, 6 }.Select(n => Add("RECIPEDETAIL", "RECIPEID", cat.SauceRecipe["ID"], "PRODUCTID", broth["ID"],
+                "TOTAL", 30.0, "TOTALFLAG", (short)1, "ORDERNUMBER", n)).ToArray();
+            try
+            {
+                Assert.Equal("Картофель, Молоко 3,2%, Масло сливочное, Яйцо куриное, Бульон куриный, Мука пшеничная", Info().ProductList);
+            }
+            finally
+            {
+                foreach (DataRow row in lines.Append(broth))
+                    row.Delete();
+                Assert.True(DataCache.UpdateForDelete());
+            }
+        }
+
         private static ReportProductInfo Info()
         {
             FbTransaction transaction = DataCache.BeginTransaction();
@@ -338,7 +357,7 @@ namespace FenroNo.Tests
         /// </summary>
         public sealed class Catalogue : IDisposable
         {
-            public readonly DataRow Org, Dishes, Nested, Egg, Sauce, Dish, DishRecipe;
+            public readonly DataRow Org, Dishes, Nested, Egg, Sauce, SauceRecipe, Dish, DishRecipe;
             private readonly DataRow[] folders;
             public readonly System.Collections.Generic.List<DataRow> Reports = new System.Collections.Generic.List<DataRow>();
 
@@ -360,7 +379,7 @@ namespace FenroNo.Tests
                 DataRow potato = Product(ingredients, 0, "Картофель", 1000, 2, 0.4, 16.3, 0);
                 Sauce = Product(semis, 1, "Соус бешамель", 500, 4.5, 10, 9, 0);
                 Dish = Product(Dishes, 2, "Картофельная запеканка", 1000, 0, 0, 0, 0);
-                DataRow sauceRecipe = Recipe(Sauce, 6, flour, 50, milk, 400, butter, 40, Egg, 80);
+                SauceRecipe = Recipe(Sauce, 6, flour, 50, milk, 400, butter, 40, Egg, 80);
                 DishRecipe = Recipe(Dish, 7, potato, 180, Sauce, 100, butter, 10);
             }
 
