@@ -595,6 +595,7 @@ namespace FenroNo
             // The designer edits the document currently shown in the viewer.
             rf.Designer.Document = reportControl.ReportViewer.Document;
             rf.ShowDialog(DialogOwner.For(this));
+            rf.Dispose();
         }
 
         private void repTemplateEditButton_Click(object sender, EventArgs e)
@@ -634,6 +635,7 @@ namespace FenroNo
                 // The report is rerun only on OK. Cancel keeps the previous selection and Tag.
                 reportControl.Generate();
             }
+            form.Dispose();
         }
 
         // Обработчик нажатия на кнопку выбора объекта.
@@ -661,6 +663,7 @@ namespace FenroNo
                 productButton.Text = form.TreeView.SelectedNode.Text;
                 reportControl.Generate();
             }
+            form.Dispose();
         }
 
         // Обработчик нажатия на кнопку выбора рецептуры.
@@ -686,6 +689,7 @@ namespace FenroNo
                 recipeButton.Text = form.TreeView.SelectedNode.Text;
                 reportControl.Generate();
             }
+            form.Dispose();
         }
 
         // Обработчик нажатия на кнопку выбора организации.
@@ -709,6 +713,7 @@ namespace FenroNo
                 SetOrgButton(orgButton, form.SelectedRow);
                 reportControl.Generate();
             }
+            form.Dispose();
         }
 
         private static void SetOrgButton(ToolStripDropDownButton button, DataRow orgRow)
