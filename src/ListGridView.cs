@@ -37,6 +37,13 @@ namespace FenroNo
                 // Reassigning the same view is skipped so its handlers are not subscribed twice.
                 if (itemView != value)
                 {
+                    // The previous view is let go, so it no longer toggles this list.
+                    if (itemView != null)
+                    {
+                        itemView.ItemBeginEdit -= new ItemViewBeginEditEventHandler(itemView_ItemBeginEdit);
+                        itemView.AcceptChanges -= new ItemViewAcceptChangesEventHandler(itemView_AcceptChanges);
+                        itemView.CancelChanges -= new ItemViewCancelChangesEventHandler(itemView_CancelChanges);
+                    }
                     itemView = value;
                     itemView.ItemBeginEdit += new ItemViewBeginEditEventHandler(itemView_ItemBeginEdit);
                     itemView.AcceptChanges += new ItemViewAcceptChangesEventHandler(itemView_AcceptChanges);
@@ -323,7 +330,19 @@ namespace FenroNo
                     if (temp)
                         DataCache.CommitTransaction(fbTrans);
                     else
+                    {
                         DataCache.RollbackTransaction(fbTrans);
+                        // The adapters accept each row they have sent, so the rolled-back tables
+                        // are read again (parents first) to bring the removed rows back.
+                        List<string> tables = new List<string> { t.TableName };
+                        foreach (DataRelation rel in t.ChildRelations)
+                        {
+                            tables.Add(rel.ChildTable.TableName);
+                            foreach (DataRelation rel2 in rel.ChildTable.ChildRelations)
+                                tables.Add(rel2.ChildTable.TableName);
+                        }
+                        DataCache.ReloadTables(tables.Distinct().ToArray());
+                    }
                 }
                 else
                     DataCache.RollbackTransaction(fbTrans);

@@ -220,5 +220,26 @@ namespace FenroNo.Tests
 			Assert.Null(DbValue("select ID from RESU where ID=@ID", id));
 			Assert.Equal(0, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID", id)));
 		}
+
+		[Fact]
+		public void Delete_FailedKeepsTheUserAndTheRightsInTheList()
+		{
+			// Another user holds the second right: its delete fails after the first went, and is cancelled.
+			int id = AddUser("Отпускник", 2);
+			FbTransaction other = DataCache.BeginTransaction();
+			try
+			{
+				Assert.True(DataCache.LockRow(other, "RIGHTS", (int)DataCache.MainDataSet.RIGHTS.Select("RESUID=" + id, "ID")[1]["ID"]));
+				using (new DialogAnswerer(DialogResult.Yes, DialogResult.Cancel))
+					list.DeleteButton.PerformClick();
+			}
+			finally
+			{
+				DataCache.RollbackTransaction(other);
+			}
+			Assert.Equal(2, Convert.ToInt32(DbValue("select count(*) from RIGHTS where RESUID=@ID", id)));
+			Assert.NotNull(DataCache.GetRowById("RESU", id));
+			Assert.Equal(2, DataCache.MainDataSet.RIGHTS.Select("RESUID=" + id).Length);
+		}
 	}
 }
