@@ -577,9 +577,8 @@ namespace FenroNo
 						productType + 3,
 						productType + 3);
 					findNode.Tag = id;
-					// Here the recipe placeholder does not depend on showRecipes, unlike in
-					// FillFolderNode and Search.
-					if (productType > 0)
+					// As in FillFolderNode and Search, the recipe placeholder follows showRecipes.
+					if (productType > 0 && showRecipes)
 						this.AddEmptyNode(findNode, false);
 				}
 			}
@@ -992,7 +991,8 @@ namespace FenroNo
 			// страховкой (битые ParentId не должны зависать)
 			List<int> folderChain = new List<int>();
 			HashSet<int> seen = new HashSet<int>();
-			int currentFolder = (int)productRow["FOLDERID"];
+			// A null folder or parent id counts as 0, the root, as in GetParentId.
+			int currentFolder = productRow["FOLDERID"] != DBNull.Value ? (int)productRow["FOLDERID"] : 0;
 			// The HashSet stops the walk when a folder id repeats, so a ParentId cycle cannot loop
 			// forever.
 			while (currentFolder != 0 && seen.Add(currentFolder))
@@ -1003,7 +1003,7 @@ namespace FenroNo
 				DataRow folderRow = DataCache.GetRowById("FOLDER", currentFolder);
 				if (folderRow == null)
 					break;
-				currentFolder = (int)folderRow["PARENTID"];
+				currentFolder = folderRow["PARENTID"] != DBNull.Value ? (int)folderRow["PARENTID"] : 0;
 			}
 
 			TreeNode parentNode = rootNode;

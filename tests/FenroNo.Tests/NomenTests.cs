@@ -130,6 +130,29 @@ namespace FenroNo.Tests
         }
 
         [Fact]
+        public void Browse_NullGroupIdsCountAsTheRoot()
+        {
+            int groupId = AddFolder("Группа с пустым родителем", 0, 0);
+            int inGroupId = AddProduct("Ингредиент в группе с пустым родителем", groupId, 0);
+            int productId = AddProduct("Ингредиент с пустой группой", 0, 0);
+            DataRow group = DataCache.GetRowById("FOLDER", groupId);
+            DataRow product = DataCache.GetRowById("PRODUCT", productId);
+            group["PARENTID"] = DBNull.Value;
+            product["FOLDERID"] = DBNull.Value;
+            try
+            {
+                // The root lists id 0 only, so neither is found there.
+                Assert.Null(nomen.TreeView.EnsureProductNode(inGroupId));
+                Assert.Null(nomen.TreeView.EnsureProductNode(productId));
+            }
+            finally
+            {
+                group.RejectChanges();
+                product.RejectChanges();
+            }
+        }
+
+        [Fact]
         public void Search_TwoLettersFindProductsAndClearingRestoresTheTree()
         {
             AddProduct("Щавель обыкновенный", 0, 0);
