@@ -368,13 +368,18 @@ namespace FenroNo
 				return;
 			}
 			// A right click first selects the node under the cursor, so the menu commands act on
-			// it. If the selection did not change, no menu is shown.
+			// it. If the selection did not change, no menu is shown. A selection set from code
+			// passes BeforeSelect, so the current item is asked here as a left click asks it.
 			if (!object.ReferenceEquals(treeView.SelectedNode, node))
 			{
+				if (currentItemView != null && !currentItemView.CanClose())
+				{
+					return;
+				}
 				treeView.SelectedNode = node;
 				if (!object.ReferenceEquals(treeView.SelectedNode, node))
 				{
-					// The current item didn't allow switching the node.
+					// The node could not be selected.
 					return;
 				}
 			}
@@ -706,12 +711,22 @@ namespace FenroNo
 		{
 			DataRow recipeRow = (recipeItemView.BindingSource.Current as DataRowView).Row;
 			FbTransaction tran = DataCache.BeginTransaction();
-			FbCommand cmd = tran.Connection.CreateCommand();
-			cmd.CommandText = "select IMAGE from RECIPE where ID=@ID";
-			cmd.Parameters.AddWithValue("@ID", (int)recipeRow["ID"]);
-			cmd.Transaction = tran;
-			object bytes = cmd.ExecuteScalar();
-			tran.Connection.Close();
+			object bytes;
+			// Nothing is written, so the transaction is rolled back, which also closes its connection.
+			try
+			{
+				using (FbCommand cmd = tran.Connection.CreateCommand())
+				{
+					cmd.CommandText = "select IMAGE from RECIPE where ID=@ID";
+					cmd.Parameters.AddWithValue("@ID", (int)recipeRow["ID"]);
+					cmd.Transaction = tran;
+					bytes = cmd.ExecuteScalar();
+				}
+			}
+			finally
+			{
+				DataCache.RollbackTransaction(tran);
+			}
 			// A recipe without a picture collapses the picture pane instead of showing the
 			// previous picture.
 			if (bytes is System.DBNull || bytes == null)
@@ -723,7 +738,10 @@ namespace FenroNo
 				// The stream stays open and undisposed because GDI+ needs the source stream for as
 				// long as the Image is in use.
 				MemoryStream ms = new MemoryStream((byte[])bytes, false);
+				Image previous = image;
 				image = Image.FromStream(ms);
+				if (previous != null)
+					previous.Dispose();
 				leftSplit.Panel2Collapsed = false;
 				leftSplit.Panel2.Invalidate();
 			}
@@ -963,8 +981,15 @@ namespace FenroNo
 							if (DataCache.LockRow(tran, "FOLDER", (int)folderRow["ID"]))
 							{
 								folderRow["ParentId"] = folderId;
-								DataCache.UpdateTable("Folder", tran);
-								DataCache.CommitTransaction(tran);
+								if (DataCache.UpdateTable("Folder", tran))
+								{
+									DataCache.CommitTransaction(tran);
+								}
+								else
+								{
+									DataCache.RollbackTransaction(tran);
+									folderRow.RejectChanges();
+								}
 							}
 							else
 							{
@@ -977,8 +1002,15 @@ namespace FenroNo
 							if (DataCache.LockRow(tran, "PRODUCT", (int)productRow["ID"]))
 							{
 								productRow["FolderId"] = folderId;
-								DataCache.UpdateTable("Product", tran);
-								DataCache.CommitTransaction(tran);
+								if (DataCache.UpdateTable("Product", tran))
+								{
+									DataCache.CommitTransaction(tran);
+								}
+								else
+								{
+									DataCache.RollbackTransaction(tran);
+									productRow.RejectChanges();
+								}
 							}
 							else
 							{
@@ -1007,6 +1039,7 @@ namespace FenroNo
                         treeView.SelectedNode = selectNode ?? oldParentNode;
 					}
 				}
+				form.Dispose();
 			}
 		}
 
@@ -1023,19 +1056,21 @@ namespace FenroNo
 			if (image != null)
 			{
 				Rectangle bounds;
-				// Fits the picture into the painted area while keeping its aspect ratio, centred
+				// The panel, not the clip region: a partial repaint draws its part of the same picture.
+				Rectangle area = ((Control)sender).ClientRectangle;
+				// Fits the picture into the panel while keeping its aspect ratio, centred
 				// on the free axis. Example: a 400x200 image in a 300x300 area gives 0.5 <= 1, so
 				// width 300, height 200*300/400 = 150, Y = (300-150)/2 = 75. Multiplying before
 				// dividing keeps the integer result exact enough.
-				if ((double)image.Height / (double)image.Width <= (double)e.ClipRectangle.Height / (double)e.ClipRectangle.Width)
+				if ((double)image.Height / (double)image.Width <= (double)area.Height / (double)area.Width)
 				{
-					bounds = new Rectangle(0, 0, e.ClipRectangle.Width, image.Height * e.ClipRectangle.Width / image.Width);
-					bounds.Y = (e.ClipRectangle.Height - bounds.Height) / 2;
+					bounds = new Rectangle(0, 0, area.Width, image.Height * area.Width / image.Width);
+					bounds.Y = (area.Height - bounds.Height) / 2;
 				}
 				else
 				{
-					bounds = new Rectangle(0, 0, image.Width * e.ClipRectangle.Height / image.Height, e.ClipRectangle.Height);
-					bounds.X = (e.ClipRectangle.Width - bounds.Width) / 2;
+					bounds = new Rectangle(0, 0, image.Width * area.Height / image.Height, area.Height);
+					bounds.X = (area.Width - bounds.Width) / 2;
 				}
 				e.Graphics.DrawImage(image, bounds);
 			}

@@ -437,6 +437,25 @@ namespace FenroNo.Tests
         }
 
         [Fact]
+        public void CanClose_AskedBeforeARightClickSelectsAnotherNode()
+        {
+            int id = AddFolder("Группа под правкой", 0, 0);
+            TreeNode other = nomen.TreeView.GetNodeByPath("0 f" + AddFolder("Группа под щелчком", 0, 0));
+            TreeNode edited = Select("0 f" + id);
+            NameTextBox.Text = "Правка до щелчка";
+            other.EnsureVisible();
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, other.Bounds.X + 2, other.Bounds.Y + 2, 0);
+            using (DialogAnswerer answerer = new DialogAnswerer(DialogResult.Cancel))
+            {
+                typeof(NomenControl).GetMethod("treeView_MouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(nomen, new object[] { nomen.TreeView, click });
+                Assert.Contains(answerer.Seen, s => s.Contains("Сохранить изменения?"));
+            }
+            Assert.Same(edited, nomen.TreeView.SelectedNode);
+            Assert.True(FolderView.Modified);
+            ClickBar(FolderView, "cancelButton");
+        }
+
+        [Fact]
         public void Edit_RefusedWhileAnotherUserHoldsTheRow()
         {
             int id = AddFolder("Занятая группа", 0, 0);
