@@ -210,8 +210,9 @@ namespace FenroNo
 				return StemSimilarity;
 			// Minor spelling errors only (ROSA for ROSSA). Short words differing by one
 			// letter are different words (Rossa and Proto), so demand the same first
-			// letter and a high ratio for everything shorter.
-			if (a.Text.Length < 3 || b.Text.Length < 3 || a.Text[0] != b.Text[0])
+			// letter and a high ratio for everything shorter. Numbers (no stem) match only
+			// exactly: 150 and 1500 are different quantities.
+			if (a.Stem == null || b.Stem == null || a.Text.Length < 3 || b.Text.Length < 3 || a.Text[0] != b.Text[0])
 				return 0;
 			var r = FuzzySharp.Fuzz.Ratio(a.Text, b.Text);
 			// Ratios below 70 count as no match, so weak partial likeness never adds to coverage.

@@ -484,22 +484,24 @@ public class RecipeImportForm : Form
 		{
 			return;
 		}
-		var dialog = new SelectItemForm();
-		dialog.Text = "Выберите ингредиент: " + info.Row.Name;
-		dialog.TreeView.ShowRecipes = false;
-		dialog.TreeView.ShowProducts = false;
-		dialog.TreeView.ShowFoldersOnly = false;
-		dialog.TreeView.Init();
-		dialog.SelectFolder = false;
-		dialog.SelectProduct = true;
-		// The node tag is assumed to hold the product ID as a boxed int.
-		if (dialog.ShowDialog(this) == DialogResult.OK && dialog.TreeView.SelectedNode != null && dialog.TreeView.SelectedNode.Tag != null)
+		using (var dialog = new SelectItemForm())
 		{
-			info.ProductId = (int)dialog.TreeView.SelectedNode.Tag;
-			// A hand-picked ingredient counts as a full match, which removes the doubtful
-			// highlighting.
-			info.Score = 100;
-			ShowProduct(gridRow);
+			dialog.Text = "Выберите ингредиент: " + info.Row.Name;
+			dialog.TreeView.ShowRecipes = false;
+			dialog.TreeView.ShowProducts = false;
+			dialog.TreeView.ShowFoldersOnly = false;
+			dialog.TreeView.Init();
+			dialog.SelectFolder = false;
+			dialog.SelectProduct = true;
+			// The node tag is assumed to hold the product ID as a boxed int.
+			if (dialog.ShowDialog(this) == DialogResult.OK && dialog.TreeView.SelectedNode != null && dialog.TreeView.SelectedNode.Tag != null)
+			{
+				info.ProductId = (int)dialog.TreeView.SelectedNode.Tag;
+				// A hand-picked ingredient counts as a full match, which removes the doubtful
+				// highlighting.
+				info.Score = 100;
+				ShowProduct(gridRow);
+			}
 		}
 	}
 

@@ -74,6 +74,7 @@ namespace FenroNo
           ToolTip tips = new ToolTip();
           tips.SetToolTip(searchTextBox, "Поиск по названию (не менее " + MinSearchLength.ToString() + " символов)");
           tips.SetToolTip(clearButton, "Очистить");
+          Disposed += (s, e) => tips.Dispose();
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

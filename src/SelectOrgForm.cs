@@ -134,6 +134,7 @@ namespace FenroNo
       ToolTip tips = new ToolTip();
       tips.SetToolTip(searchTextBox, "Поиск по названию, предприятию, филиалу и ИНН");
       tips.SetToolTip(clearButton, "Очистить");
+      Disposed += (s, e) => tips.Dispose();
 
       BindData();
       UIScaler.ApplyScale(this);
