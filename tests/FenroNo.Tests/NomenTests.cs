@@ -130,6 +130,29 @@ namespace FenroNo.Tests
         }
 
         [Fact]
+        public void Browse_NullGroupIdsCountAsTheRoot()
+        {
+            int groupId = AddFolder("Группа с пустым родителем", 0, 0);
+            int inGroupId = AddProduct("Ингредиент в группе с пустым родителем", groupId, 0);
+            int productId = AddProduct("Ингредиент с пустой группой", 0, 0);
+            DataRow group = DataCache.GetRowById("FOLDER", groupId);
+            DataRow product = DataCache.GetRowById("PRODUCT", productId);
+            group["PARENTID"] = DBNull.Value;
+            product["FOLDERID"] = DBNull.Value;
+            try
+            {
+                // The root lists id 0 only, so neither is found there.
+                Assert.Null(nomen.TreeView.EnsureProductNode(inGroupId));
+                Assert.Null(nomen.TreeView.EnsureProductNode(productId));
+            }
+            finally
+            {
+                group.RejectChanges();
+                product.RejectChanges();
+            }
+        }
+
+        [Fact]
         public void Search_TwoLettersFindProductsAndClearingRestoresTheTree()
         {
             AddProduct("Щавель обыкновенный", 0, 0);
@@ -411,6 +434,25 @@ namespace FenroNo.Tests
             Assert.Equal(answer == DialogResult.Yes ? name : "Закрываемая группа", DbValue("select NAME from FOLDER where ID=@ID", id));
             if (!closes)
                 ClickBar(FolderView, "cancelButton");
+        }
+
+        [Fact]
+        public void CanClose_AskedBeforeARightClickSelectsAnotherNode()
+        {
+            int id = AddFolder("Группа под правкой", 0, 0);
+            TreeNode other = nomen.TreeView.GetNodeByPath("0 f" + AddFolder("Группа под щелчком", 0, 0));
+            TreeNode edited = Select("0 f" + id);
+            NameTextBox.Text = "Правка до щелчка";
+            other.EnsureVisible();
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, other.Bounds.X + 2, other.Bounds.Y + 2, 0);
+            using (DialogAnswerer answerer = new DialogAnswerer(DialogResult.Cancel))
+            {
+                typeof(NomenControl).GetMethod("treeView_MouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(nomen, new object[] { nomen.TreeView, click });
+                Assert.Contains(answerer.Seen, s => s.Contains("Сохранить изменения?"));
+            }
+            Assert.Same(edited, nomen.TreeView.SelectedNode);
+            Assert.True(FolderView.Modified);
+            ClickBar(FolderView, "cancelButton");
         }
 
         [Fact]
