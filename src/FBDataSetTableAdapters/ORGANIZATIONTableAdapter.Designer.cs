@@ -670,12 +670,7 @@ FROM     ORGANIZATION";
             }
             finally
             {
-                // The SELECT goes back to the adapter's own connection, so a later Fill does not
-                // run in a transaction that has ended. A connection made here is released.
-                CommandCollection[0].Connection = Connection;
-                CommandCollection[0].Transaction = null;
-                if (transaction == null)
-                    conn.Dispose();
+                Release(Connection, conn, transaction, CommandCollection[0]);
             }
         }
         
@@ -694,16 +689,7 @@ FROM     ORGANIZATION";
             }
             finally
             {
-                // The commands go back to the adapter's own connection, so a later Update does not
-                // run in a transaction that has ended. A connection made here is released.
-                Adapter.UpdateCommand.Connection = Connection;
-                Adapter.UpdateCommand.Transaction = null;
-                Adapter.InsertCommand.Connection = Connection;
-                Adapter.InsertCommand.Transaction = null;
-                Adapter.DeleteCommand.Connection = Connection;
-                Adapter.DeleteCommand.Transaction = null;
-                if (transaction == null)
-                    conn.Dispose();
+                Release(Connection, conn, transaction, Adapter.UpdateCommand, Adapter.InsertCommand, Adapter.DeleteCommand);
             }
         }
     }

@@ -310,12 +310,7 @@ namespace FenroNo.FBDataSetTableAdapters {
             }
             finally
             {
-                // The SELECT goes back to the adapter's own connection, so a later Fill does not
-                // run in a transaction that has ended. A connection made here is released.
-                this.CommandCollection[0].Connection = this.Connection;
-                this.CommandCollection[0].Transaction = null;
-                if (transaction == null)
-                    connection.Dispose();
+                Release(this.Connection, connection, transaction, this.CommandCollection[0]);
             }
         }
         
@@ -334,16 +329,7 @@ namespace FenroNo.FBDataSetTableAdapters {
             }
             finally
             {
-                // The commands go back to the adapter's own connection, so a later Update does not
-                // run in a transaction that has ended. A connection made here is released.
-                this.Adapter.UpdateCommand.Connection = this.Connection;
-                this.Adapter.UpdateCommand.Transaction = null;
-                this.Adapter.InsertCommand.Connection = this.Connection;
-                this.Adapter.InsertCommand.Transaction = null;
-                this.Adapter.DeleteCommand.Connection = this.Connection;
-                this.Adapter.DeleteCommand.Transaction = null;
-                if (transaction == null)
-                    connection.Dispose();
+                Release(this.Connection, connection, transaction, this.Adapter.UpdateCommand, this.Adapter.InsertCommand, this.Adapter.DeleteCommand);
             }
         }
     }

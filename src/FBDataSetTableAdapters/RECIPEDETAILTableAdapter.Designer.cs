@@ -380,12 +380,7 @@ WHERE     (ID = @Original_ID)";
                 this.Adapter.Fill(table);
             }
             finally {
-                // The SELECT goes back to the adapter's own connection, so a later Fill does not
-                // run in a transaction that has ended. A connection made here is released.
-                this.CommandCollection[0].Connection = this.Connection;
-                this.CommandCollection[0].Transaction = null;
-                if (transaction == null)
-                    c.Dispose();
+                Release(this.Connection, c, transaction, this.CommandCollection[0]);
             }
         }
         public override void UpdateTable(global::System.Data.DataTable table, global::FirebirdSql.Data.FirebirdClient.FbTransaction transaction) {
@@ -400,16 +395,7 @@ WHERE     (ID = @Original_ID)";
                 this.Adapter.Update(table);
             }
             finally {
-                // The commands go back to the adapter's own connection, so a later Update does not
-                // run in a transaction that has ended. A connection made here is released.
-                this.Adapter.UpdateCommand.Connection = this.Connection;
-                this.Adapter.UpdateCommand.Transaction = null;
-                this.Adapter.InsertCommand.Connection = this.Connection;
-                this.Adapter.InsertCommand.Transaction = null;
-                this.Adapter.DeleteCommand.Connection = this.Connection;
-                this.Adapter.DeleteCommand.Transaction = null;
-                if (transaction == null)
-                    c.Dispose();
+                Release(this.Connection, c, transaction, this.Adapter.UpdateCommand, this.Adapter.InsertCommand, this.Adapter.DeleteCommand);
             }
         }
     }

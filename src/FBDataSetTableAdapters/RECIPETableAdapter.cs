@@ -594,12 +594,7 @@ namespace FenroNo.FBDataSetTableAdapters {
                 this.Adapter.Fill(table);
             }
             finally {
-                // The SELECT goes back to the adapter's own connection, so a later Fill does not
-                // run in a transaction that has ended. A connection made here is released.
-                this.CommandCollection[0].Connection = this.Connection;
-                this.CommandCollection[0].Transaction = null;
-                if (transaction == null)
-                    cn.Dispose();
+                Release(this.Connection, cn, transaction, this.CommandCollection[0]);
             }
         }
         
@@ -627,16 +622,7 @@ namespace FenroNo.FBDataSetTableAdapters {
                 this.Adapter.Update(table);
             }
             finally {
-                // The commands go back to the adapter's own connection, so a later Update does not
-                // run in a transaction that has ended. A connection made here is released.
-                this.Adapter.UpdateCommand.Connection = this.Connection;
-                this.Adapter.UpdateCommand.Transaction = null;
-                this.Adapter.InsertCommand.Connection = this.Connection;
-                this.Adapter.InsertCommand.Transaction = null;
-                this.Adapter.DeleteCommand.Connection = this.Connection;
-                this.Adapter.DeleteCommand.Transaction = null;
-                if (transaction == null)
-                    cn.Dispose();
+                Release(this.Connection, cn, transaction, this.Adapter.UpdateCommand, this.Adapter.InsertCommand, this.Adapter.DeleteCommand);
             }
         }
     }

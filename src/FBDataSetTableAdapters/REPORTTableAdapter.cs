@@ -450,12 +450,7 @@ FROM     REPORT";
             }
             finally
             {
-                // The SELECT goes back to the adapter's own connection, so a later Fill does not
-                // run in a transaction that has ended. A connection made here is released.
-                CommandCollection[0].Connection = Connection;
-                CommandCollection[0].Transaction = null;
-                if (transaction == null)
-                    connection.Dispose();
+                Release(Connection, connection, transaction, CommandCollection[0]);
             }
         }
 
@@ -482,16 +477,7 @@ FROM     REPORT";
             }
             finally
             {
-                // The commands go back to the adapter's own connection, so a later Update does not
-                // run in a transaction that has ended. A connection made here is released.
-                Adapter.UpdateCommand.Connection = Connection;
-                Adapter.UpdateCommand.Transaction = null;
-                Adapter.InsertCommand.Connection = Connection;
-                Adapter.InsertCommand.Transaction = null;
-                Adapter.DeleteCommand.Connection = Connection;
-                Adapter.DeleteCommand.Transaction = null;
-                if (transaction == null)
-                    connection.Dispose();
+                Release(Connection, connection, transaction, Adapter.UpdateCommand, Adapter.InsertCommand, Adapter.DeleteCommand);
             }
         }
     }
