@@ -1013,6 +1013,13 @@ namespace FenroNo
             importTree.EndUpdate();
         }
 
+		// Все затрагиваемые загрузкой таблицы, родительские первыми — чтобы корректно отменить сохранение
+		// и сбросить локальные изменения
+		private static readonly string[] affectedTables =
+		{
+			"ORGANIZATION", "FOLDER", "PRODUCT", "PROCESS", "RECIPE", "RECIPEDETAIL", "PLANMENU", "PLANDETAIL"
+		};
+
 		/// <summary>
 		/// Legacy import. Rows are first changed in the in-memory DataSet by importItem, then all
 		/// tables are written in one Firebird transaction. That transaction commits only if every
@@ -1029,7 +1036,6 @@ namespace FenroNo
 			}
 			detailIdDict = new Dictionary<int,string>();
 
-			string[] affectedTables = { "ORGANIZATION", "FOLDER", "PRODUCT", "PROCESS", "RECIPE", "RECIPEDETAIL", "PLANMENU", "PLANDETAIL" };
 			try
 			{
 				// Organizations go first so recipe "org" references given as SYNID can find
@@ -1106,11 +1112,6 @@ namespace FenroNo
 
             Log(String.Empty);
             Log("=== Загрузка начата ===");
-            // Все затрагиваемые таблицы — чтобы корректно отменить сохранение и сбросить локальные изменения
-            string[] affectedTables = new string[]
-            {
-                "ORGANIZATION", "FOLDER", "PRODUCT", "PROCESS", "RECIPE", "RECIPEDETAIL", "PLANMENU", "PLANDETAIL"
-            };
             bool savedInCache;
             try
             {
