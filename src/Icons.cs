@@ -94,9 +94,9 @@ namespace FenroNo
 					using (var brush = new SolidBrush(Color.White))
 						g.FillEllipse(brush, badgeBox.X - backing, badgeBox.Y - backing, badgeBox.Width + 2 * backing, badgeBox.Height + 2 * backing);
 					if (badge == IconBadge.Add)
-						DrawGlyph(g, "add", Color.FromArgb(0x2e, 0x9e, 0x4f), badgeBox);
+						DrawGlyph(g, "add", Icons.Add, badgeBox);
 					else
-						DrawGlyph(g, "badge_delete", Color.FromArgb(0xc0, 0x39, 0x2b), badgeBox);
+						DrawGlyph(g, "badge_delete", Icons.Delete, badgeBox);
 				}
 			}
 
