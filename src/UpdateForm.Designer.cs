@@ -6,14 +6,14 @@ using System.Windows.Forms;
 
 partial class UpdateForm {
 	private System.ComponentModel.IContainer components;
-	private TextBox textBox1;
+	private TextBox changesTextBox;
 	private Button setupButton;
-	private Button button1;
-	private Button button2;
+	private Button remindLaterButton;
+	private Button dontRemindButton;
 	private ProgressBar progbar;
 	private TextBox log;
 	private Label label1;
-	private Label label2;
+	private Label newVersionLabel;
 	private Label label3;
 	private Label progressLabel;
 
@@ -25,27 +25,27 @@ partial class UpdateForm {
 	}
 
 	private void InitializeComponent() {
-		this.textBox1 = new TextBox();
+		this.changesTextBox = new TextBox();
 		this.setupButton = new Button();
-		this.button1 = new Button();
-		this.button2 = new Button();
+		this.remindLaterButton = new Button();
+		this.dontRemindButton = new Button();
 		this.progbar = new ProgressBar();
 		this.log = new TextBox();
 		this.label1 = new Label();
-		this.label2 = new Label();
+		this.newVersionLabel = new Label();
 		this.label3 = new Label();
 		this.progressLabel = new Label();
 		this.SuspendLayout();
 		// 
-		// textBox1
+		// changesTextBox
 		// 
-		this.textBox1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-		this.textBox1.Location = new Point(12, 57);
-		this.textBox1.Multiline = true;
-		this.textBox1.Name = "textBox1";
-		this.textBox1.ScrollBars = ScrollBars.Both;
-		this.textBox1.Size = new Size(568, 240);
-		this.textBox1.TabIndex = 0;
+		this.changesTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+		this.changesTextBox.Location = new Point(12, 57);
+		this.changesTextBox.Multiline = true;
+		this.changesTextBox.Name = "changesTextBox";
+		this.changesTextBox.ScrollBars = ScrollBars.Both;
+		this.changesTextBox.Size = new Size(568, 240);
+		this.changesTextBox.TabIndex = 0;
 		// 
 		// setupButton
 		// 
@@ -58,29 +58,29 @@ partial class UpdateForm {
 		this.setupButton.UseVisualStyleBackColor = true;
 		this.setupButton.Click += new EventHandler(this.setupButton_Click);
 		// 
-		// button1
+		// remindLaterButton
 		// 
-		this.button1.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-		this.button1.DialogResult = DialogResult.No;
-		this.button1.Location = new Point(180, 471);
-		this.button1.Name = "button1";
-		this.button1.Size = new Size(162, 28);
-		this.button1.TabIndex = 2;
-		this.button1.Text = "Напомнить позже";
-		this.button1.UseVisualStyleBackColor = true;
-		this.button1.Click += new EventHandler(this.button1_Click);
+		this.remindLaterButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+		this.remindLaterButton.DialogResult = DialogResult.No;
+		this.remindLaterButton.Location = new Point(180, 471);
+		this.remindLaterButton.Name = "remindLaterButton";
+		this.remindLaterButton.Size = new Size(162, 28);
+		this.remindLaterButton.TabIndex = 2;
+		this.remindLaterButton.Text = "Напомнить позже";
+		this.remindLaterButton.UseVisualStyleBackColor = true;
+		this.remindLaterButton.Click += new EventHandler(this.remindLaterButton_Click);
 		// 
-		// button2
+		// dontRemindButton
 		// 
-		this.button2.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-		this.button2.DialogResult = DialogResult.No;
-		this.button2.Location = new Point(12, 471);
-		this.button2.Name = "button2";
-		this.button2.Size = new Size(162, 28);
-		this.button2.TabIndex = 3;
-		this.button2.Text = "Не напоминать";
-		this.button2.UseVisualStyleBackColor = true;
-		this.button2.Click += new EventHandler(this.button2_Click);
+		this.dontRemindButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+		this.dontRemindButton.DialogResult = DialogResult.No;
+		this.dontRemindButton.Location = new Point(12, 471);
+		this.dontRemindButton.Name = "dontRemindButton";
+		this.dontRemindButton.Size = new Size(162, 28);
+		this.dontRemindButton.TabIndex = 3;
+		this.dontRemindButton.Text = "Не напоминать";
+		this.dontRemindButton.UseVisualStyleBackColor = true;
+		this.dontRemindButton.Click += new EventHandler(this.dontRemindButton_Click);
 		// 
 		// progbar
 		// 
@@ -109,14 +109,14 @@ partial class UpdateForm {
 		this.label1.TabIndex = 6;
 		this.label1.Text = "Доступна новая версия Шеф Эксперт:";
 		// 
-		// label2
+		// newVersionLabel
 		// 
-		this.label2.AutoSize = true;
-		this.label2.Location = new Point(273, 9);
-		this.label2.Name = "label2";
-		this.label2.Size = new Size(44, 16);
-		this.label2.TabIndex = 7;
-		this.label2.Text = "label2";
+		this.newVersionLabel.AutoSize = true;
+		this.newVersionLabel.Location = new Point(273, 9);
+		this.newVersionLabel.Name = "newVersionLabel";
+		this.newVersionLabel.Size = new Size(44, 16);
+		this.newVersionLabel.TabIndex = 7;
+		this.newVersionLabel.Text = "label2";
 		// 
 		// label3
 		// 
@@ -143,14 +143,14 @@ partial class UpdateForm {
 		this.ClientSize = new Size(592, 511);
 		this.Controls.Add(this.progressLabel);
 		this.Controls.Add(this.label3);
-		this.Controls.Add(this.label2);
+		this.Controls.Add(this.newVersionLabel);
 		this.Controls.Add(this.label1);
 		this.Controls.Add(this.log);
 		this.Controls.Add(this.progbar);
-		this.Controls.Add(this.button2);
-		this.Controls.Add(this.button1);
+		this.Controls.Add(this.dontRemindButton);
+		this.Controls.Add(this.remindLaterButton);
 		this.Controls.Add(this.setupButton);
-		this.Controls.Add(this.textBox1);
+		this.Controls.Add(this.changesTextBox);
 		this.MaximizeBox = false;
 		this.Name = "UpdateForm";
 		this.ShowIcon = false;

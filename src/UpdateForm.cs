@@ -29,7 +29,7 @@ public partial class UpdateForm: Form {
 	// заданный размер, но кнопки оставались прежней высоты и накрывали надписи снизу.
 	// Считаем нужную высоту по истинной ширине и тексту и высвобождаем её в полосе над кнопками.
 	private void FitButtonsToText() {
-		Button[] buttons = new Button[] { setupButton, button1, button2 };
+		Button[] buttons = new Button[] { setupButton, remindLaterButton, dontRemindButton };
 		int needed = 0;
 		foreach (Button b in buttons) {
 			Size inner = new Size(b.Width - UIScaler.Scale(8), Int32.MaxValue);
@@ -39,7 +39,7 @@ public partial class UpdateForm: Form {
 		int grow = needed - setupButton.Height;
 		if (grow <= 0) return;
 		this.Height += grow;
-		textBox1.Height -= grow;
+		changesTextBox.Height -= grow;
 		log.Top -= grow;
 		progbar.Top -= grow;
 		progressLabel.Top -= grow;
@@ -76,7 +76,7 @@ public partial class UpdateForm: Form {
 		}
 		set {
 			newVersion = value;
-			label2.Text = value;
+			newVersionLabel.Text = value;
 		}
 	}
 
@@ -103,7 +103,7 @@ public partial class UpdateForm: Form {
 	
 	private void LoadInfo() {
 		// Грузим новости и пакет в фоне, не подвешивая UI на сетевых запросах
-		textBox1.Text = "Загрузка списка изменений ...";
+		changesTextBox.Text = "Загрузка списка изменений ...";
 		setupButton.Enabled = false;
 		Task.Run(() => {
 			string whatNew = Download(Settings.Default.UpdateServerUrl + "/whatsnew.json");
@@ -144,7 +144,7 @@ public partial class UpdateForm: Form {
 		} catch { }
 
 		if (changes == null || changes.Count == 0) {
-			textBox1.Text = "Не удалось загрузить список изменений.";
+			changesTextBox.Text = "Не удалось загрузить список изменений.";
 			return;
 		}
 
@@ -160,7 +160,7 @@ public partial class UpdateForm: Form {
 			sb.AppendLine(n.Changes);
 			sb.AppendLine();
 		}
-		textBox1.Text = sb.ToString().TrimEnd();
+		changesTextBox.Text = sb.ToString().TrimEnd();
 	}
 	
 	private void ShowUpdatePackage(string json) {
@@ -184,8 +184,8 @@ public partial class UpdateForm: Form {
 			return;
 		}
 		setupButton.Enabled = false;
-		button1.Enabled = false;
-		button2.Enabled = false;
+		remindLaterButton.Enabled = false;
+		dontRemindButton.Enabled = false;
 		progbar.Value = 0;
 		progressLabel.Text = "";
 		log.AppendText("Загрузка установочного пакета ..." + Environment.NewLine);
@@ -335,11 +335,11 @@ public partial class UpdateForm: Form {
 	#endregion
 
 	#region user interface
-	private void button1_Click(object sender, System.EventArgs e) {
+	private void remindLaterButton_Click(object sender, System.EventArgs e) {
 		Settings.Default.DontRemDate = DateTime.Today.ToShortDateString();
 		Settings.Default.Save();
 	}
-	private void button2_Click(object sender, System.EventArgs e) {
+	private void dontRemindButton_Click(object sender, System.EventArgs e) {
 		if (!string.IsNullOrEmpty(newVersion)) {
 			Settings.Default.DontRemVer = newVersion;
 		}
@@ -347,14 +347,14 @@ public partial class UpdateForm: Form {
 	}
 	
 	public bool ShowButtons {
-		get { return button1.Visible; }
-		set { button1.Visible = value; button2.Visible = value; }
+		get { return remindLaterButton.Visible; }
+		set { remindLaterButton.Visible = value; dontRemindButton.Visible = value; }
 	}
 	
 	private void EnableButtons() {
 		setupButton.Enabled = true;
-		button1.Enabled = true;
-		button2.Enabled = true;
+		remindLaterButton.Enabled = true;
+		dontRemindButton.Enabled = true;
 	}
 	
 	private static string ComputeSha256(string filePath) {

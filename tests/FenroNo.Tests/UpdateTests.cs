@@ -56,9 +56,9 @@ namespace FenroNo.Tests
                 {
                     if (watch.ElapsedMilliseconds > 20000)
                         return DialogResult.Cancel; // never leave a window open
-                    if (!(form is UpdateForm) || Find(form, "textBox1").Text.StartsWith("Загрузка"))
+                    if (!(form is UpdateForm) || Find(form, "changesTextBox").Text.StartsWith("Загрузка"))
                         return DialogResult.None;
-                    seen = DialogAnswerer.MessageText(form) + "\n" + Find(form, "textBox1").Text;
+                    seen = DialogAnswerer.MessageText(form) + "\n" + Find(form, "changesTextBox").Text;
                     var answer = act(form);
                     done = answer != DialogResult.None;
                     return answer;
@@ -97,7 +97,7 @@ namespace FenroNo.Tests
         [Fact]
         public void RemindLaterKeepsWindowAwayForTheDay()
         {
-            CheckAtStart("", form => { ((Button)Find(form, "button1")).PerformClick(); return DialogResult.No; });
+            CheckAtStart("", form => { ((Button)Find(form, "remindLaterButton")).PerformClick(); return DialogResult.No; });
             Assert.Equal(DateTime.Today.ToShortDateString(), Settings.Default.DontRemDate);
             Assert.False(main.UpdateWanted("2.2.0.0", "2.1.0.0"));
             Settings.Default.DontRemDate = DateTime.Today.AddDays(-1).ToShortDateString();
@@ -107,7 +107,7 @@ namespace FenroNo.Tests
         [Fact]
         public void DontRemindKeepsWindowAwayForThatVersion()
         {
-            CheckAtStart("", form => { ((Button)Find(form, "button2")).PerformClick(); return DialogResult.No; });
+            CheckAtStart("", form => { ((Button)Find(form, "dontRemindButton")).PerformClick(); return DialogResult.No; });
             Assert.Equal("2.2.0.0", Settings.Default.DontRemVer);
             Assert.False(main.UpdateWanted("2.2.0.0", "2.1.0.0"));
             Assert.True(main.UpdateWanted("2.3.0.0", "2.1.0.0"));
