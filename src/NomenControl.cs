@@ -80,7 +80,7 @@ namespace FenroNo
 			searchTimer.Interval = MainSearchDelay;
 			searchTimer.Tick += new EventHandler(searchTimer_Tick);
 			mainSearchTextBox.ToolTipText = "Поиск по названию (не менее " + MinSearchLength + " символов)";
-			ToolStripStretch.Attach(seaкchStrip, mainSearchTextBox);
+			ToolStripStretch.Attach(searchStrip, mainSearchTextBox);
 			fillConceptComboBox(1);
 		}
 
@@ -308,7 +308,7 @@ namespace FenroNo
 		private void applyIcons()
 		{
 			UIScaler.ApplyIconSize(toolStrip);
-			UIScaler.ApplyIconSize(seaкchStrip);
+			UIScaler.ApplyIconSize(searchStrip);
 			UIScaler.ApplyIconSize(rightToolStrip);
 			addFolderButton.Image = Icons.GetToolbar("folder", Icons.Folder, IconBadge.Add);
 			addIngrButton.Image = Icons.GetToolbar("puzzle", Icons.Ingredient, IconBadge.Add);
@@ -1676,7 +1676,7 @@ namespace FenroNo
 			moveButton = new ToolStripButton();
 			calcButton = new ToolStripButton();
 			copyToolStripButton = new ToolStripButton();
-			seaкchStrip = new ToolStrip();
+			searchStrip = new ToolStrip();
 			searchLabel = new ToolStripLabel();
 			mainSearchTextBox = new ToolStripTextBox();
 			clearButton = new ToolStripButton();
@@ -1694,7 +1694,7 @@ namespace FenroNo
 			((ISupportInitialize)leftSplit).BeginInit();
 			leftSplit.SuspendLayout();
 			toolStrip.SuspendLayout();
-			seaкchStrip.SuspendLayout();
+			searchStrip.SuspendLayout();
 			((ISupportInitialize)rightSplit).BeginInit();
 			rightSplit.Panel2.SuspendLayout();
 			rightSplit.SuspendLayout();
@@ -1712,7 +1712,7 @@ namespace FenroNo
 			// 
 			mainSplit.Panel1.Controls.Add(leftSplit);
 			mainSplit.Panel1.Controls.Add(toolStrip);
-			mainSplit.Panel1.Controls.Add(seaкchStrip);
+			mainSplit.Panel1.Controls.Add(searchStrip);
 			// 
 			// mainSplit.Panel2
 			// 
@@ -1840,15 +1840,15 @@ namespace FenroNo
 			copyToolStripButton.Text = "Копировать";
 			copyToolStripButton.Click += new EventHandler(copyToolStripButton_Click);
 			// 
-			// seaкchStrip
+			// searchStrip
 			// 
-			seaкchStrip.ImageScalingSize = new Size(20, 20);
-			seaкchStrip.Items.AddRange(new ToolStripItem[] { searchLabel, mainSearchTextBox, clearButton, conceptComboBox, refreshButton });
-			seaкchStrip.Location = new Point(0, 0);
-			seaкchStrip.Name = "seaкchStrip";
-			seaкchStrip.Size = new Size(305, 29);
-			seaкchStrip.TabIndex = 2;
-			seaкchStrip.Text = "toolStrip1";
+			searchStrip.ImageScalingSize = new Size(20, 20);
+			searchStrip.Items.AddRange(new ToolStripItem[] { searchLabel, mainSearchTextBox, clearButton, conceptComboBox, refreshButton });
+			searchStrip.Location = new Point(0, 0);
+			searchStrip.Name = "searchStrip";
+			searchStrip.Size = new Size(305, 29);
+			searchStrip.TabIndex = 2;
+			searchStrip.Text = "toolStrip1";
 			// 
 			// searchLabel
 			// 
@@ -1975,8 +1975,8 @@ namespace FenroNo
 			leftSplit.ResumeLayout(false);
 			toolStrip.ResumeLayout(false);
 			toolStrip.PerformLayout();
-			seaкchStrip.ResumeLayout(false);
-			seaкchStrip.PerformLayout();
+			searchStrip.ResumeLayout(false);
+			searchStrip.PerformLayout();
 			rightSplit.Panel2.ResumeLayout(false);
 			rightSplit.Panel2.PerformLayout();
 			((ISupportInitialize)rightSplit).EndInit();
@@ -2014,7 +2014,7 @@ namespace FenroNo
         private ToolStripButton moveButton;
         private SplitContainer leftSplit;
         private ToolStripButton calcButton;
-        private ToolStrip seaкchStrip;
+        private ToolStrip searchStrip;
         private ToolStripLabel searchLabel;
         private ToolStripTextBox mainSearchTextBox;
         private ToolStripButton clearButton;
