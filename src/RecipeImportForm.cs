@@ -96,10 +96,10 @@ public class RecipeImportForm : Form
 		grid.Columns.Add(NumberColumn("Нетто"));
 		grid.Columns.Add(NumberColumn("Выход"));
 		// место под «Из файла» и ингредиент — поровну, чтобы оставались видны обе ячейки
-		grid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-		grid.Columns[1].FillWeight = 50;
-		grid.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-		grid.Columns[2].FillWeight = 50;
+		grid.Columns[ColSource].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+		grid.Columns[ColSource].FillWeight = 50;
+		grid.Columns[ColProduct].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+		grid.Columns[ColProduct].FillWeight = 50;
 		grid.CellDoubleClick += grid_CellDoubleClick;
 		grid.ShowCellToolTips = true;
 		grid.CellValueChanged += grid_CellValueChanged;
@@ -253,13 +253,13 @@ public class RecipeImportForm : Form
 		var headerFont = grid.ColumnHeadersDefaultCellStyle.Font ?? gridFont;
 		int pad = gridFont.Height;
 		// чекбокс «Загружать строку» — по высоте шрифта
-		grid.Columns[0].Width = (int)Math.Round(gridFont.Height * 2.3);
-		grid.Columns[3].Width = Math.Max(TextRenderer.MeasureText("100", gridFont).Width,
-			TextRenderer.MeasureText(grid.Columns[3].HeaderText, headerFont).Width) + pad;
+		grid.Columns[ColLoad].Width = (int)Math.Round(gridFont.Height * 2.3);
+		grid.Columns[ColScore].Width = Math.Max(TextRenderer.MeasureText("100", gridFont).Width,
+			TextRenderer.MeasureText(grid.Columns[ColScore].HeaderText, headerFont).Width) + pad;
 		// Sized for up to eight integer digits and two decimals, plus one font height of padding;
 		// the header width wins if it is wider.
 		int numberWidth = TextRenderer.MeasureText("00000000.00", gridFont).Width + pad;
-		for (int i = 4; i <= 6; i++)
+		for (int i = ColBrutto; i <= ColOutput; i++)
 		{
 			grid.Columns[i].Width = Math.Max(numberWidth, TextRenderer.MeasureText(grid.Columns[i].HeaderText, headerFont).Width + pad);
 		}
@@ -308,22 +308,22 @@ public class RecipeImportForm : Form
 			int index = grid.Rows.Add();
 			var gridRow = grid.Rows[index];
 			gridRow.Tag = info;
-			gridRow.Cells[1].Value = row.Name;
+			gridRow.Cells[ColSource].Value = row.Name;
 			if (row.IsHeader)
 			{
-				gridRow.Cells[0].Value = true;
-				gridRow.Cells[2].Value = "— заголовок раздела —";
+				gridRow.Cells[ColLoad].Value = true;
+				gridRow.Cells[ColProduct].Value = "— заголовок раздела —";
 				gridRow.DefaultCellStyle.BackColor = SystemColors.ControlLight;
 				gridRow.DefaultCellStyle.Font = new System.Drawing.Font(grid.Font, System.Drawing.FontStyle.Bold);
 				// Headers have no amounts, so those cells are locked against edits.
-				for (int c = 4; c <= 6; c++)
+				for (int c = ColBrutto; c <= ColOutput; c++)
 				{
 					gridRow.Cells[c].ReadOnly = true;
 				}
 			}
 			else
 			{
-				foreach (int textCell in new[] { 1, 2, 3 })
+				foreach (int textCell in new[] { ColSource, ColProduct, ColScore })
 				{
 					gridRow.Cells[textCell].ToolTipText = "Для выбора ингредиента сделайте двойной щелчок мышью.";
 				}
@@ -344,13 +344,13 @@ public class RecipeImportForm : Form
 				if (string.IsNullOrEmpty(row.Name) && product != null)
 				{
 					row.Name = product["Name"].ToString();
-					gridRow.Cells[1].Value = row.Name;
+					gridRow.Cells[ColSource].Value = row.Name;
 				}
 				info.ProductId = product != null ? (int)product["ID"] : 0;
 				info.Score = score;
-				gridRow.Cells[4].Value = ToCell(row.Brutto);
-				gridRow.Cells[5].Value = ToCell(row.Netto);
-				gridRow.Cells[6].Value = ToCell(row.Output);
+				gridRow.Cells[ColBrutto].Value = ToCell(row.Brutto);
+				gridRow.Cells[ColNetto].Value = ToCell(row.Netto);
+				gridRow.Cells[ColOutput].Value = ToCell(row.Output);
 				ShowProduct(gridRow);
 			}
 		}
@@ -368,13 +368,13 @@ public class RecipeImportForm : Form
 		if (info.ProductId != 0)
 		{
 			var product = DataCache.GetRowById("Product", info.ProductId);
-			gridRow.Cells[2].Value = product != null ? product["Name"].ToString() : string.Empty;
+			gridRow.Cells[ColProduct].Value = product != null ? product["Name"].ToString() : string.Empty;
 			// Score 0 with a product can only come from the name search; it is shown as blank
 			// rather than "0".
-			gridRow.Cells[3].Value = info.Score > 0 ? info.Score.ToString() : string.Empty;
+			gridRow.Cells[ColScore].Value = info.Score > 0 ? info.Score.ToString() : string.Empty;
 			// Finding or choosing an ingredient ticks the row for loading, and losing it unticks
 			// it, so the tick follows the match unless the user changes it.
-			gridRow.Cells[0].Value = true;
+			gridRow.Cells[ColLoad].Value = true;
 			// Any score below 100 marks the row as doubtful with a light background; resetting the
 			// colours matters because the same row can switch between found and not found.
 			gridRow.DefaultCellStyle.BackColor = info.Score < 100 ? System.Drawing.Color.FromArgb(0xFF, 0xF8, 0xE1) : System.Drawing.Color.Empty;
@@ -382,9 +382,9 @@ public class RecipeImportForm : Form
 		}
 		else
 		{
-			gridRow.Cells[2].Value = "не найден";
-			gridRow.Cells[3].Value = string.Empty;
-			gridRow.Cells[0].Value = false;
+			gridRow.Cells[ColProduct].Value = "не найден";
+			gridRow.Cells[ColScore].Value = string.Empty;
+			gridRow.Cells[ColLoad].Value = false;
 			gridRow.DefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(0xFF, 0xE4, 0xE1);
 			gridRow.DefaultCellStyle.ForeColor = System.Drawing.Color.FromArgb(0x80, 0x30, 0x30);
 		}
@@ -440,7 +440,7 @@ public class RecipeImportForm : Form
 			return;
 		}
 		// двойной щелчок по любой текстовой ячейке строки — выбор ингредиента
-		if (e.ColumnIndex == 1 || e.ColumnIndex == 2 || e.ColumnIndex == 3)
+		if (e.ColumnIndex == ColSource || e.ColumnIndex == ColProduct || e.ColumnIndex == ColScore)
 		{
 			ChooseProduct(e.RowIndex);
 		}
@@ -454,7 +454,7 @@ public class RecipeImportForm : Form
 			var info = (RowInfo)gridRow.Tag;
 			// Delete on an amount column clears that amount; on the other columns it clears the
 			// chosen ingredient, which also unticks the row. Header rows ignore both.
-			if (grid.CurrentCell.ColumnIndex >= 4)
+			if (grid.CurrentCell.ColumnIndex >= ColBrutto)
 			{
 				if (!info.Row.IsHeader)
 				{
@@ -509,7 +509,7 @@ public class RecipeImportForm : Form
 	{
 		// A checkbox cell stays dirty until focus leaves it, so CellValueChanged would not fire on
 		// the click itself; committing here makes the toggle take effect at once.
-		if (grid.IsCurrentCellDirty && grid.CurrentCell.ColumnIndex == 0)
+		if (grid.IsCurrentCellDirty && grid.CurrentCell.ColumnIndex == ColLoad)
 		{
 			grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
 		}
@@ -518,7 +518,7 @@ public class RecipeImportForm : Form
 	/// <summary>Если пользователь включил загрузку строки, для которой не найден ингредиент, - сразу предлагаем выбрать его.</summary>
 	private void grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
 	{
-		if (e.RowIndex < 0 || e.ColumnIndex != 0)
+		if (e.RowIndex < 0 || e.ColumnIndex != ColLoad)
 		{
 			return;
 		}
@@ -527,12 +527,12 @@ public class RecipeImportForm : Form
 		// Ticking a row with no ingredient opens the picker straight away; if the user cancels,
 		// the tick is removed, so a ticked item row without an ingredient is never left behind by
 		// this path.
-		if (!info.Row.IsHeader && info.ProductId == 0 && Equals(gridRow.Cells[0].Value, true))
+		if (!info.Row.IsHeader && info.ProductId == 0 && Equals(gridRow.Cells[ColLoad].Value, true))
 		{
 			ChooseProduct(e.RowIndex);
 			if (info.ProductId == 0) // не выбрали — снять галочку
 			{
-				gridRow.Cells[0].Value = false;
+				gridRow.Cells[ColLoad].Value = false;
 			}
 		}
 	}
@@ -555,7 +555,7 @@ public class RecipeImportForm : Form
 		foreach (DataGridViewRow gridRow in grid.Rows)
 		{
 			var info = (RowInfo)gridRow.Tag;
-			if (!info.Row.IsHeader && !Equals(gridRow.Cells[0].Value, true))
+			if (!info.Row.IsHeader && !Equals(gridRow.Cells[ColLoad].Value, true))
 			{
 				skipped++;
 			}
@@ -595,12 +595,12 @@ public class RecipeImportForm : Form
 				// A section header is emitted only lazily, right before the first loaded item that
 				// follows it, so a header whose items are all skipped or unresolved never reaches
 				// the result; an unticked header drops the header text but not its items.
-				pendingHeader = Equals(gridRow.Cells[0].Value, true) ? info.Row : null;
+				pendingHeader = Equals(gridRow.Cells[ColLoad].Value, true) ? info.Row : null;
 				continue;
 			}
 			// Rows ticked but still without an ingredient are skipped silently here; they are not
 			// counted in the confirmation below, which counts only unticked item rows.
-			if (!Equals(gridRow.Cells[0].Value, true) || info.ProductId == 0)
+			if (!Equals(gridRow.Cells[ColLoad].Value, true) || info.ProductId == 0)
 			{
 				continue;
 			}
@@ -612,9 +612,9 @@ public class RecipeImportForm : Form
 			result.Add(new RecipeImportItem
 			{
 				ProductId = info.ProductId,
-				Brutto = FromCell(gridRow.Cells[4].Value),
-				Netto = FromCell(gridRow.Cells[5].Value),
-				Output = FromCell(gridRow.Cells[6].Value)
+				Brutto = FromCell(gridRow.Cells[ColBrutto].Value),
+				Netto = FromCell(gridRow.Cells[ColNetto].Value),
+				Output = FromCell(gridRow.Cells[ColOutput].Value)
 			});
 		}
 		return result;
