@@ -74,32 +74,32 @@ namespace FenroNo
 
             // Рассчет.
             double complexItem = 0;
-            List<double> parts1 = new List<double>();
+            List<double> partTotals = new List<double>();
 
             complexTotal = string.Empty;
 
             foreach (DataRowView rec in recipeDetails)
             {
-                DataRow dr1 = rec.Row;
+                DataRow detailRow = rec.Row;
                 // A separator row stores the accounted mass gathered since the previous separator.
                 // For example, blocks of 120.4 g and 80.6 g become 120 and 81.
-                if ((int)dr1["ProductId"] == 0)
+                if ((int)detailRow["ProductId"] == 0)
                 {
-                    parts1.Add(Math.Round(complexItem));
+                    partTotals.Add(Math.Round(complexItem));
                     complexItem = 0;
                     continue;
                 }
 
-                DataRow productRow = DataCache.GetRowById("Product", (int)dr1["ProductId"]);
-                DataRow skladRow = DataCache.GetRowById("Process", (int)dr1["ProcessId"]);
+                DataRow productRow = DataCache.GetRowById("Product", (int)detailRow["ProductId"]);
+                DataRow processRow = DataCache.GetRowById("Process", (int)detailRow["ProcessId"]);
                 // Per-portion masses go through RoundRegress with -1 before use. Every later
                 // figure in this row is based on these rounded values.
-                double netto = RoundRegress.Round((double)dr1["Netto"] / parts, -1);
-                double brutto = RoundRegress.Round((double)dr1["Brutto"] / parts, -1);
-                double total = RoundRegress.Round((double)dr1["Total"] / parts, -1);
+                double netto = RoundRegress.Round((double)detailRow["Netto"] / parts, -1);
+                double brutto = RoundRegress.Round((double)detailRow["Brutto"] / parts, -1);
+                double total = RoundRegress.Round((double)detailRow["Total"] / parts, -1);
 
                 // ТСП - суммируется.
-                semiTotal += (short)dr1["NettoFlag"] == 1 ? netto : 0;
+                semiTotal += (short)detailRow["NettoFlag"] == 1 ? netto : 0;
 
                 // Считаем стоимость блюда:
                 double gram = (double)productRow["Gramm"];
@@ -109,7 +109,7 @@ namespace FenroNo
                 cost += gram != 0 ? Math.Round((double)productRow["BuyPrice"] * (brutto / gram), 2) : 0;
 
                 // Если этот рецепт ушел на учет
-                if ((short)dr1["TotalFlag"] == 1)
+                if ((short)detailRow["TotalFlag"] == 1)
                 {
                     // Only rows with TotalFlag 1 count towards yield and nutrients. Other rows
                     // still add to cost, semiTotal and the product list.
@@ -118,7 +118,7 @@ namespace FenroNo
                     complexItem += total;
 
                     double add;
-                    double lossWS = ((double)skladRow["FinalProc"]) / 100;
+                    double lossWS = ((double)processRow["FinalProc"]) / 100;
 
                     // W
                     add = (double)productRow["White"] * netto / 100;
@@ -126,11 +126,11 @@ namespace FenroNo
                     // percentage for that nutrient and once by FinalProc. For example, protein 20
                     // per 100 g on 150 g netto gives 30. With 10% protein loss and 5% final loss
                     // this becomes 30 - 3 - 1.5 = 25.5.
-                    white = white + add - add * (double)skladRow["White"] / 100 - add * lossWS;
+                    white = white + add - add * (double)processRow["White"] / 100 - add * lossWS;
                     add = (double)productRow["Grease"] * netto / 100;
-                    grease = grease + add - add * (double)skladRow["Grease"] / 100 - add * lossWS;
+                    grease = grease + add - add * (double)processRow["Grease"] / 100 - add * lossWS;
                     add = (double)productRow["Ch"] * netto / 100;
-                    ch = ch + add - add * (double)skladRow["Ch"] / 100 - add * lossWS;
+                    ch = ch + add - add * (double)processRow["Ch"] / 100 - add * lossWS;
 
                     // This is netto in hundreds of grams after the final process loss, so values
                     // stored per 100 g of product multiply straight into grams.
@@ -145,8 +145,8 @@ namespace FenroNo
             }
             // The last block has no trailing separator, so it is flushed here. Otherwise the last
             // semi-finished product would be left out of ComplexTotal.
-            parts1.Add(Math.Round(complexItem));
-            complexTotal = FormatComplexTotal(parts1);
+            partTotals.Add(Math.Round(complexItem));
+            complexTotal = FormatComplexTotal(partTotals);
 
             // Energy uses 4/9/4/7 kcal per gram for protein, fat, carbohydrate and alcohol. It is
             // computed before the macronutrients are rounded, so rounding does not build up.
