@@ -293,13 +293,13 @@ namespace FenroNo
             if (MessageBox.Show(DialogOwner.For(this), "Удалить запись?",
                 "Удаление", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
-                DataTable t = DataCache.MainDataSet.Tables[(grid.DataSource as BindingSource).DataMember];
-                DataRow r = ((grid.DataSource as BindingSource).Current as DataRowView).Row;
+                DataTable table = DataCache.MainDataSet.Tables[(grid.DataSource as BindingSource).DataMember];
+                DataRow row = ((grid.DataSource as BindingSource).Current as DataRowView).Row;
                 FbTransaction fbTrans = DataCache.BeginTransaction();
 
                 // The row is locked inside the same transaction before it is removed. When the
                 // lock fails, nothing is removed.
-                if (DataCache.LockRow(fbTrans, (grid.DataSource as BindingSource).DataMember, (int)r["ID"]))
+                if (DataCache.LockRow(fbTrans, (grid.DataSource as BindingSource).DataMember, (int)row["ID"]))
                 {
                     // RemoveCurrent throws when a DataSet constraint still references the row; the
                     // rollback ends the locking transaction.
@@ -318,24 +318,24 @@ namespace FenroNo
                     // Deletions are saved bottom-up: grandchildren, then children, then this
                     // table, so referencing rows go first. Only two levels are covered, and &&
                     // stops further updates after the first failure.
-                    bool temp = true;
-                    foreach (DataRelation rel in t.ChildRelations)
+                    bool saved = true;
+                    foreach (DataRelation rel in table.ChildRelations)
                     {
                         foreach (DataRelation rel2 in rel.ChildTable.ChildRelations)
-                            temp = temp && DataCache.UpdateTable(rel2.ChildTable.TableName, fbTrans);
+                            saved = saved && DataCache.UpdateTable(rel2.ChildTable.TableName, fbTrans);
                         
-                        temp = temp && DataCache.UpdateTable(rel.ChildTable.TableName, fbTrans);
+                        saved = saved && DataCache.UpdateTable(rel.ChildTable.TableName, fbTrans);
                     }                        
-                    temp = temp && DataCache.UpdateTable(t.TableName, fbTrans);
-                    if (temp)
+                    saved = saved && DataCache.UpdateTable(table.TableName, fbTrans);
+                    if (saved)
                         DataCache.CommitTransaction(fbTrans);
                     else
                     {
                         DataCache.RollbackTransaction(fbTrans);
                         // The adapters accept each row they have sent, so the rolled-back tables
                         // are read again (parents first) to bring the removed rows back.
-                        List<string> tables = new List<string> { t.TableName };
-                        foreach (DataRelation rel in t.ChildRelations)
+                        List<string> tables = new List<string> { table.TableName };
+                        foreach (DataRelation rel in table.ChildRelations)
                         {
                             tables.Add(rel.ChildTable.TableName);
                             foreach (DataRelation rel2 in rel.ChildTable.ChildRelations)
