@@ -752,7 +752,7 @@ namespace FenroNo
 			TreeNode parent = node.Parent;
 			// For the add rules, recipe nodes and nodes with index 10 are treated alike: what can
 			// be added is taken from their parent's type.
-			bool rootNode = (node.ImageIndex == 10 || node.ImageIndex == 6 || node.ImageIndex == 7);
+			bool recipeOrMessage = (node.ImageIndex == 10 || node.ImageIndex == 6 || node.ImageIndex == 7);
 			//
 			addFolderButton.Enabled = !treeView.SearchMode;
 			// Ingredients can be added on the ingredient section or an ingredient group (0, any
@@ -763,13 +763,13 @@ namespace FenroNo
 			// section (Level != 0), an existing item of that type, or a recipe or index-10 node
 			// under one.
 			addSemiButton.Enabled = (!treeView.SearchMode && ((node.Level != 0 && node.ImageIndex == 1) || node.ImageIndex == 4 ||
-				(rootNode && (parent.ImageIndex == 1 || parent.ImageIndex == 4))));
+				(recipeOrMessage && (parent.ImageIndex == 1 || parent.ImageIndex == 4))));
 			addProductButton.Enabled = (!treeView.SearchMode && ((node.Level != 0 && node.ImageIndex == 2) || node.ImageIndex == 5 ||
-				(rootNode && (parent.ImageIndex == 2 || parent.ImageIndex == 5))));
+				(recipeOrMessage && (parent.ImageIndex == 2 || parent.ImageIndex == 5))));
 			// Recipes belong only to semi-finished goods (4) and dishes (5), so the button is
 			// enabled on those products or on a child node of one.
 			addRecipeButton.Enabled = (node.ImageIndex == 4 || node.ImageIndex == 5 ||
-				(rootNode && (parent == null && node.Level == 0 || parent.ImageIndex == 4 || parent.ImageIndex == 5)));
+				(recipeOrMessage && (parent == null && node.Level == 0 || parent.ImageIndex == 4 || parent.ImageIndex == 5)));
 			deleteNodeButton.Enabled = (node.Tag != null);
 			// Only DB-backed groups and products can be moved. Recipes always stay with their
 			// product.
