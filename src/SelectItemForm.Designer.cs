@@ -140,7 +140,7 @@ namespace FenroNo
       this.ShowInTaskbar = false;
       this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
       this.Text = "Выберите группу";
-      this.Shown += new System.EventHandler(this.SelectFolderForm_Shown);
+      this.Shown += new System.EventHandler(this.SelectItemForm_Shown);
       this.ResumeLayout(false);
       this.PerformLayout();
 

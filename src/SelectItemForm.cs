@@ -249,7 +249,7 @@ namespace FenroNo
 
       #endregion Properties
 
-      private void SelectFolderForm_Shown(object sender, EventArgs e)
+      private void SelectItemForm_Shown(object sender, EventArgs e)
       {
         // If the initial path is not found, nothing is selected and OK stays disabled.
         TreeNode selectedNode = treeView.GetNodeByPath(initialPath);
