@@ -9,7 +9,7 @@ namespace FenroNo
 {
 	/// <summary>
 	/// Reads a recipe composition from a plain text file (the format is described in README,
-	/// section "Загрузка состава рецептуры из текстового файла") and finds the database products
+	/// section "Recipe composition from a text file") and finds the database products
 	/// for its lines.
 	/// </summary>
 	public static class RecipeTextImport
