@@ -186,8 +186,7 @@ namespace FenroNo
                     : " and p.ProductType in (1, 2)";
             }
 
-            FbCommand command2 = command;
-            command2.CommandText = "select r.Id, p.Name, r.ProductTotal, f.Storecond from Recipe r"
+            command.CommandText = "select r.Id, p.Name, r.ProductTotal, f.Storecond from Recipe r"
                 + " inner join Product p on p.Id=r.ProductId"
                 + " left join Folder f on f.Id=p.FolderId"
                 + " where r.IsDefault=1 and r.OrganizationId=" + orgRow["Id"]
