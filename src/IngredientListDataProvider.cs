@@ -24,7 +24,7 @@ namespace FenroNo
             Parameter paramFolderId = document.Parameters["PARAM1"];
             object objFolderId = paramFolderId == null ? null : paramFolderId.Value;
             // A missing parameter gives -3, that is, dishes of product types 1 and 2.
-            folderId = objFolderId is int ? (int)objFolderId : -3;
+            folderId = objFolderId is int ? (int)objFolderId : (int)SpecItemType.Folder;
 
             Parameter paramOrgId = document.Parameters["PARAM2"];
             object objOrgId = paramOrgId == null ? null : paramOrgId.Value;

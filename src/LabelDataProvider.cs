@@ -26,7 +26,7 @@ namespace FenroNo
             object paramFolderId = GetParameter(document, "PARAM1");
             // A missing or non-integer folder parameter becomes -3, which selects product types 1
             // and 2.
-            folderId = paramFolderId is int ? (int)paramFolderId : -3;
+            folderId = paramFolderId is int ? (int)paramFolderId : (int)SpecItemType.Folder;
 
             object paramState = GetParameter(document, "PARAM2");
             stateId = paramState != null && int.TryParse(paramState.ToString(), out int state) ?
