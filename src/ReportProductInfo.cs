@@ -118,26 +118,26 @@ namespace FenroNo
             while (semiReader.Read())
             {
                 success = true;
-                int innerSemiId = semiReader.GetInt32(6);
+                int rowRecipeId = semiReader.GetInt32(6);
                 // The query is ordered by recipe ID, and only the first default recipe is read.
                 // Reading stops when the ID changes.
-                if (semiRecipeId != innerSemiId)
+                if (semiRecipeId != rowRecipeId)
                 {
                     if (semiRecipeId != -1)
                         break;
                     else
-                        semiRecipeId = innerSemiId;
+                        semiRecipeId = rowRecipeId;
                 }
                 int ingrId = semiReader.GetInt32(0);
                 if (ingrId == 0)
                     continue;
 
                 double semiParts = semiReader.GetDouble(7);
-                double semiSemiTotal = (double)DataCache.GetRowById("Recipe", semiRecipeId)["Total"];
+                double semiRecipeTotal = (double)DataCache.GetRowById("Recipe", semiRecipeId)["Total"];
                 // This scales the ingredient from the recipe's yield per part (its Total) to the
                 // required mass, per recipe part. For example, 50 g in a recipe yielding 500 g with
                 // Parts 1, with 200 g required, gives 20 g.
-                double ingrTotal = (semiReader.GetDouble(2) * semiTotal) / semiSemiTotal / semiParts;
+                double ingrTotal = (semiReader.GetDouble(2) * semiTotal) / semiRecipeTotal / semiParts;
                 bool ingrSemi = semiReader.GetInt32(5) != 0;
                 int ingrParts = semiReader.GetInt32(3);
                 // Allergen and additive bits from every ingredient are ORed together, so any flag
@@ -212,7 +212,7 @@ namespace FenroNo
             partsTotal = 0;
 
             double complexItem = 0;
-            List<double> parts1 = new List<double>();
+            List<double> partTotals = new List<double>();
 
             productTotal = 0;
             semiTotal = 0;
@@ -246,7 +246,7 @@ namespace FenroNo
                 int productId = cmdReader.GetInt32(0);
                 if (productId == 0)
                 {
-                    parts1.Add(Math.Round(complexItem));
+                    partTotals.Add(Math.Round(complexItem));
                     complexItem = 0;
                     continue;
                 }
@@ -317,8 +317,8 @@ namespace FenroNo
             // before summing up.
             cmdReader.Close();
 
-            parts1.Add(Math.Round(complexItem));
-            this.complexTotal = Calculator.FormatComplexTotal(parts1);
+            partTotals.Add(Math.Round(complexItem));
+            this.complexTotal = Calculator.FormatComplexTotal(partTotals);
 
             cal = Math.Round(white * 4 + grease * 9 + ch * 4 + alko * 7, 2);
             calJ = Math.Round(cal * 4.1868, 0);
