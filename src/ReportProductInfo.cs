@@ -359,7 +359,7 @@ namespace FenroNo
             for (int i = 8; i <= 22; i++)
             {
                 if (bitArr[i] == true)
-                    allergList = allergList + (allergList != string.Empty ? ", " : string.Empty) + DataCache.PartsNames[i] + "";
+                    allergList = allergList + (allergList != string.Empty ? ", " : string.Empty) + DataCache.PartsNames[i];
             }
 
             // В productList продукты по убыванию массы в рецепте.
