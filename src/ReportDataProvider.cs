@@ -25,20 +25,20 @@ namespace FenroNo
         /// </summary>
         protected static string GetFolderIdList(FbCommand command, int folderId)
         {
-            string id = string.Empty;
+            string idList = string.Empty;
             command.CommandText = "select Id from Folder where ParentId=" + folderId;
             FbDataReader reader = command.ExecuteReader();
             
             while (reader.Read())
             {
-                id += ", " + reader.GetInt32(0);
+                idList += ", " + reader.GetInt32(0);
             }
 
             // The reader must be closed before the command is executed again.
             reader.Close();
 
             // Each pass reads the children of the level found last, until a level has none.
-            string level = id;
+            string level = idList;
             while (level != string.Empty)
             {
                 // Substring(2) drops the leading ", " the loop adds before every id.
@@ -52,10 +52,10 @@ namespace FenroNo
                 }
 
                 reader.Close();
-                id += level;
+                idList += level;
             }
 
-            return folderId + id;
+            return folderId + idList;
         }
 
         protected static object GetParameter(Document document, string name)
