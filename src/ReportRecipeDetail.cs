@@ -287,12 +287,12 @@ namespace FenroNo
         /// </summary>
         private object GetOrganoleptic(string fieldName)
         {
-            object a = recipeRow[fieldName];
-            if (a is DBNull || (string)a == string.Empty)
+            object value = recipeRow[fieldName];
+            if (value is DBNull || (string)value == string.Empty)
             {
                 return folderRow[fieldName];
             }
-            return a;
+            return value;
         }
 
         public string DryMin
