@@ -26,7 +26,7 @@ namespace FenroNo
             object paramFolderId = GetParameter(document, "PARAM1");
             // A missing or non-integer folder parameter becomes -3, which selects product types 1
             // and 2.
-            folderId = paramFolderId is int ? (int)paramFolderId : -3;
+            folderId = paramFolderId is int ? (int)paramFolderId : (int)SpecItemType.Folder;
 
             object paramState = GetParameter(document, "PARAM2");
             stateId = paramState != null && int.TryParse(paramState.ToString(), out int state) ?
@@ -186,8 +186,7 @@ namespace FenroNo
                     : " and p.ProductType in (1, 2)";
             }
 
-            FbCommand command2 = command;
-            command2.CommandText = "select r.Id, p.Name, r.ProductTotal, f.Storecond from Recipe r"
+            command.CommandText = "select r.Id, p.Name, r.ProductTotal, f.Storecond from Recipe r"
                 + " inner join Product p on p.Id=r.ProductId"
                 + " left join Folder f on f.Id=p.FolderId"
                 + " where r.IsDefault=1 and r.OrganizationId=" + orgRow["Id"]
