@@ -675,7 +675,7 @@ namespace FenroNo
 			fNode.Tag = folderNode;
 			fNode.Checked = true;
 			foreach (XmlNode node in folderNode.SelectNodes("folder"))
-				addFolderToLoadTree(node,fNode,(int)prodType);
+				addFolderToLoadTree(node,fNode,prodType);
 			foreach (XmlNode node in folderNode.SelectNodes("prod"))
 				addProdToLoadTree(node,fNode,prodType);
 			return fNode;
@@ -686,7 +686,7 @@ namespace FenroNo
 		/// </summary>
 		private void addProdToLoadTree(XmlNode node, TreeNode fNode, int prodType)
 		{
-				TreeNode pNode = fNode.Nodes.Add("",node.Attributes["name"].Value,(int)prodType+1,(int)prodType+1);
+				TreeNode pNode = fNode.Nodes.Add("",node.Attributes["name"].Value,prodType+1,prodType+1);
 				pNode.Tag = node;
 				pNode.Checked = true;
 				foreach (XmlNode rcNode in node.SelectNodes("recipe"))
