@@ -384,7 +384,7 @@ namespace FenroNo
 					xnode.Attributes.Append(xdoc.CreateAttribute("alko")).Value = pRow["ALKO"].ToString();
 					xnode.Attributes.Append(xdoc.CreateAttribute("rem")).Value = pRow["REMARK"].ToString();
 					// Process rows are nested under their product with their own IDs, so the
-					// importer can match them back through getDetailRow.
+					// importer can match them back through getProcessRow.
 					DataRow[] rows = DataCache.MainDataSet.PROCESS.Select(
 						"PRODUCTID="+node.Tag.ToString(), String.Empty, DataViewRowState.CurrentRows);
 					foreach(DataRow row in rows)
@@ -1480,7 +1480,7 @@ namespace FenroNo
 					table.Rows.Add(row);
 				foreach (XmlNode xnd in xnode.SelectNodes("proc"))
 				{
-					DataRow drow = getDetailRow(xnd,(Int32)row["ID"],"PRODUCTID");
+					DataRow drow = getProcessRow(xnd,(Int32)row["ID"],"PRODUCTID");
 					if (drow == null)
 						continue;
 					setFieldValue(drow, "NAME", xnd, "name");
@@ -1523,7 +1523,7 @@ namespace FenroNo
 
 				foreach (XmlNode xnd in xnode.SelectNodes("rd"))
 				{
-					DataRow drow = getDetailRow2(xnd,(Int32)row["ID"],"RECIPEID");
+					DataRow drow = getDetailRow(xnd,(Int32)row["ID"],"RECIPEID");
 					if (drow == null)
 						continue;
 					setFieldValue(drow, "ORDERNUMBER", xnd, "order");
@@ -1556,7 +1556,7 @@ namespace FenroNo
 
 				foreach (XmlNode xnd in xnode.SelectNodes("pd"))
 				{
-					DataRow drow = getDetailRow2(xnd,(Int32)row["ID"],"PLANMENUID");
+					DataRow drow = getDetailRow(xnd,(Int32)row["ID"],"PLANMENUID");
 					if (drow == null)
 						continue;
 					setFieldValue(drow, "ORDERNUMBER", xnd, "order");
@@ -1613,7 +1613,7 @@ namespace FenroNo
 		/// parent, but only one still listed in detailIdDict, so two lines with the same product
 		/// are not merged into one row.
 		/// </summary>
-		private DataRow getDetailRow2(XmlNode xmlNode, int parentId, string parentFieldName)
+		private DataRow getDetailRow(XmlNode xmlNode, int parentId, string parentFieldName)
 		{
 			int newProductId = 0;
 			XmlAttribute prodAttr = xmlNode.Attributes["prod"];
@@ -1747,11 +1747,11 @@ namespace FenroNo
 		}
 
 		/// <summary>
-		/// Finds or creates a PROCESS row for a product. It works like getDetailRow2, but without
+		/// Finds or creates a PROCESS row for a product. It works like getDetailRow, but without
 		/// product matching or detailIdDict tracking, and process rows are never removed
 		/// afterwards.
 		/// </summary>
-		private DataRow getDetailRow(XmlNode xmlNode, int parentId, string parentFieldName)
+		private DataRow getProcessRow(XmlNode xmlNode, int parentId, string parentFieldName)
 		{
 			DataRow row = null;
 			XmlAttribute idAttr = xmlNode.Attributes["id"];
