@@ -1245,19 +1245,19 @@ namespace FenroNo
 		/// </summary>
 		private bool thatIsParent(DataRow row, int parentId)
 		{
-			int i = 0;
+			int rowParentId = 0;
 			if (row.Table.TableName=="RECIPE")
-				i = (Int32)row["PRODUCTID"];
+				rowParentId = (Int32)row["PRODUCTID"];
 			else if (row.Table.TableName=="PRODUCT")
-				i = (Int32)row["FOLDERID"];
+				rowParentId = (Int32)row["FOLDERID"];
 			else if (row.Table.TableName=="FOLDER")
-				i = (Int32)row["PARENTID"];
+				rowParentId = (Int32)row["PARENTID"];
 			else if (row.Table.TableName=="ORGANIZATION" || row.Table.TableName=="PLANMENU")
-				i = 0;
+				rowParentId = 0;
 			else
 				throw new Exception(
 					"Имя таблицы " + row.Table.TableName + " не найдено");
-			return (i == parentId);
+			return (rowParentId == parentId);
 		}
 
 		/// <summary>
@@ -1634,11 +1634,11 @@ namespace FenroNo
 								prodAttr.Value+Environment.NewLine+"Данные не будут загружены!");
 						else
 						{
-							string str = String.Empty;
+							string names = String.Empty;
 							foreach (DataRow foundRow in rows)
-								str = str + Environment.NewLine+foundRow["NAME"].ToString();
+								names = names + Environment.NewLine+foundRow["NAME"].ToString();
 							err = new Exception("По внешнему коду: "+prodAttr.Value+
-								" найдено более одного ингредиента/полуфабриката:"+str+Environment.NewLine+
+								" найдено более одного ингредиента/полуфабриката:"+names+Environment.NewLine+
 								"Исправьте ошибку и повторите загрузку данных.");
 						}
 						MessageBox.Show(DialogOwner.For(this), err.Message);
@@ -1740,9 +1740,9 @@ namespace FenroNo
 		{
 			foreach (int dId in detailIdDict.Keys)
 			{
-				DataRow[] findRow = table.Select("ID="+dId.ToString());
-				if (findRow.Length!=0)
-					findRow[0].Delete();
+				DataRow[] foundRows = table.Select("ID="+dId.ToString());
+				if (foundRows.Length!=0)
+					foundRows[0].Delete();
 			}
 		}
 
