@@ -1234,32 +1234,32 @@ namespace FenroNo
             var firstDetailId = DataCache.GenerateIdRange("RECIPEDETAIL", recipe.Details.Count);
             foreach (var detail in recipe.Details)
             {
-                var row2 = DataCache.MainDataSet.RECIPEDETAIL.NewRow();
-                row2["ID"] = firstDetailId++;
-                row2["RECIPEID"] = recipeId;
-                row2["ORDERNUMBER"] = detail.Order;
+                var detailRow = DataCache.MainDataSet.RECIPEDETAIL.NewRow();
+                detailRow["ID"] = firstDetailId++;
+                detailRow["RECIPEID"] = recipeId;
+                detailRow["ORDERNUMBER"] = detail.Order;
                 // A line without a product is a heading and is stored with PRODUCTID and PROCESSID
                 // 0 and its text.
                 if (detail.ProductId != null && detail.ProductId.Value != Guid.Empty)
                 {
                     // A process reference that cannot be resolved is stored as 0 and no error is
                     // raised.
-                    row2["PRODUCTID"] = ResolveProductRef(detail.ProductId.Value);
-                    row2["PROCESSID"] = ResolveProcessRef(detail.ProcessId);
-                    row2["BRUTTO"] = detail.Brutto;
-                    row2["NETTO"] = detail.Netto;
-                    row2["TOTAL"] = detail.Output;
-                    row2["NETTOFLAG"] = (short)(detail.NettoSum ? 1 : 0);
-                    row2["TOTALFLAG"] = (short)(detail.OutputSum ? 1 : 0);
-                    row2["SEMIFLAG"] = (short)(detail.ReportSemiproduct ? 1 : 0);
+                    detailRow["PRODUCTID"] = ResolveProductRef(detail.ProductId.Value);
+                    detailRow["PROCESSID"] = ResolveProcessRef(detail.ProcessId);
+                    detailRow["BRUTTO"] = detail.Brutto;
+                    detailRow["NETTO"] = detail.Netto;
+                    detailRow["TOTAL"] = detail.Output;
+                    detailRow["NETTOFLAG"] = (short)(detail.NettoSum ? 1 : 0);
+                    detailRow["TOTALFLAG"] = (short)(detail.OutputSum ? 1 : 0);
+                    detailRow["SEMIFLAG"] = (short)(detail.ReportSemiproduct ? 1 : 0);
                 }
                 else
                 {
-                    row2["PRODUCTID"] = 0;
-                    row2["PROCESSID"] = 0;
-                    Set(row2, "TEXT", detail.Title);
+                    detailRow["PRODUCTID"] = 0;
+                    detailRow["PROCESSID"] = 0;
+                    Set(detailRow, "TEXT", detail.Title);
                 }
-                DataCache.MainDataSet.RECIPEDETAIL.Rows.Add(row2);
+                DataCache.MainDataSet.RECIPEDETAIL.Rows.Add(detailRow);
             }
         }
 
@@ -1322,18 +1322,18 @@ namespace FenroNo
             var firstDetailId = DataCache.GenerateIdRange("PLANDETAIL", plan.Details.Count);
             foreach (var detail in plan.Details)
             {
-                var row2 = DataCache.MainDataSet.PLANDETAIL.NewRow();
-                row2["ID"] = firstDetailId++;
-                row2["PLANMENUID"] = planId;
-                row2["ORDERNUMBER"] = detail.Order;
+                var detailRow = DataCache.MainDataSet.PLANDETAIL.NewRow();
+                detailRow["ID"] = firstDetailId++;
+                detailRow["PLANMENUID"] = planId;
+                detailRow["ORDERNUMBER"] = detail.Order;
                 // A plan line with no product is stored with product 0; one with an unresolved UID
                 // also ends up 0 via ResolveProductRef.
-                row2["PRODUCTID"] = detail.ProductId != null ? ResolveProductRef(detail.ProductId.Value) : 0;
-                row2["NUMBER"] = detail.Quantity;
-                row2["PRICE"] = detail.Price;
-                row2["AMOUNT"] = detail.Total;
-                row2["COST"] = detail.Cost;
-                DataCache.MainDataSet.PLANDETAIL.Rows.Add(row2);
+                detailRow["PRODUCTID"] = detail.ProductId != null ? ResolveProductRef(detail.ProductId.Value) : 0;
+                detailRow["NUMBER"] = detail.Quantity;
+                detailRow["PRICE"] = detail.Price;
+                detailRow["AMOUNT"] = detail.Total;
+                detailRow["COST"] = detail.Cost;
+                DataCache.MainDataSet.PLANDETAIL.Rows.Add(detailRow);
             }
         }
 
