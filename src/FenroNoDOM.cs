@@ -38,8 +38,8 @@ namespace FenroNo
         private NameIndex orgNameIndex;                                                  // индекс названий организаций
 
         /// <summary>
-        /// The root element is named explicitly so that a document saved as XML keeps the same
-        /// element name when it is read back.
+        /// SaveXML and LoadXML serialize DOMRoot itself and never read this name, so the root
+        /// element of an XML file is DOMRoot, the name the exchange screen looks for.
         /// </summary>
         [XmlElement(ElementName = "FenroNo")]
         public DOMRoot Root { get; set; } = new DOMRoot();
