@@ -1595,8 +1595,7 @@ namespace FenroNo
                 return "";
             // An organization in the file is shown by the name it has in the file even if the
             // database row has another name.
-            var fromDocument = Root.Organizations;   // сначала в файле, затем в базе
-            foreach (var o in fromDocument)
+            foreach (var o in Root.Organizations)   // сначала в файле, затем в базе
                 if (o.Id == uid.Value)
                     return o.Name ?? "";
             var row = FindByUid("ORGANIZATION", uid.Value);
