@@ -97,11 +97,9 @@ namespace FenroNo
                 b.AutoSizeMode = AutoSizeMode.GrowAndShrink;
                 b.MinimumSize = new System.Drawing.Size(90, 23);
                 b.Padding = new Padding(6, 0, 6, 0);
-                // Copy the loop variable so the handler records this button's action.
-                var captured = a;
                 // Action keeps its default value unless a button is clicked, so callers should
                 // check for DialogResult.OK first.
-                b.Click += (s, e) => { Action = captured; DialogResult = DialogResult.OK; Close(); };
+                b.Click += (s, e) => { Action = a; DialogResult = DialogResult.OK; Close(); };
                 buttons.Controls.Add(b);
             }
             root.Controls.Add(buttons, 0, 3);
