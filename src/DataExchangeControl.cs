@@ -384,7 +384,7 @@ namespace FenroNo
 					xnode.Attributes.Append(xdoc.CreateAttribute("alko")).Value = pRow["ALKO"].ToString();
 					xnode.Attributes.Append(xdoc.CreateAttribute("rem")).Value = pRow["REMARK"].ToString();
 					// Process rows are nested under their product with their own IDs, so the
-					// importer can match them back through getDetailRow.
+					// importer can match them back through getProcessRow.
 					DataRow[] rows = DataCache.MainDataSet.PROCESS.Select(
 						"PRODUCTID="+node.Tag.ToString(), String.Empty, DataViewRowState.CurrentRows);
 					foreach(DataRow row in rows)
@@ -675,7 +675,7 @@ namespace FenroNo
 			fNode.Tag = folderNode;
 			fNode.Checked = true;
 			foreach (XmlNode node in folderNode.SelectNodes("folder"))
-				addFolderToLoadTree(node,fNode,(int)prodType);
+				addFolderToLoadTree(node,fNode,prodType);
 			foreach (XmlNode node in folderNode.SelectNodes("prod"))
 				addProdToLoadTree(node,fNode,prodType);
 			return fNode;
@@ -686,7 +686,7 @@ namespace FenroNo
 		/// </summary>
 		private void addProdToLoadTree(XmlNode node, TreeNode fNode, int prodType)
 		{
-				TreeNode pNode = fNode.Nodes.Add("",node.Attributes["name"].Value,(int)prodType+1,(int)prodType+1);
+				TreeNode pNode = fNode.Nodes.Add("",node.Attributes["name"].Value,prodType+1,prodType+1);
 				pNode.Tag = node;
 				pNode.Checked = true;
 				foreach (XmlNode rcNode in node.SelectNodes("recipe"))
@@ -1245,19 +1245,19 @@ namespace FenroNo
 		/// </summary>
 		private bool thatIsParent(DataRow row, int parentId)
 		{
-			int i = 0;
+			int rowParentId = 0;
 			if (row.Table.TableName=="RECIPE")
-				i = (Int32)row["PRODUCTID"];
+				rowParentId = (Int32)row["PRODUCTID"];
 			else if (row.Table.TableName=="PRODUCT")
-				i = (Int32)row["FOLDERID"];
+				rowParentId = (Int32)row["FOLDERID"];
 			else if (row.Table.TableName=="FOLDER")
-				i = (Int32)row["PARENTID"];
+				rowParentId = (Int32)row["PARENTID"];
 			else if (row.Table.TableName=="ORGANIZATION" || row.Table.TableName=="PLANMENU")
-				i = 0;
+				rowParentId = 0;
 			else
 				throw new Exception(
 					"Имя таблицы " + row.Table.TableName + " не найдено");
-			return (i == parentId);
+			return (rowParentId == parentId);
 		}
 
 		/// <summary>
@@ -1480,7 +1480,7 @@ namespace FenroNo
 					table.Rows.Add(row);
 				foreach (XmlNode xnd in xnode.SelectNodes("proc"))
 				{
-					DataRow drow = getDetailRow(xnd,(Int32)row["ID"],"PRODUCTID");
+					DataRow drow = getProcessRow(xnd,(Int32)row["ID"],"PRODUCTID");
 					if (drow == null)
 						continue;
 					setFieldValue(drow, "NAME", xnd, "name");
@@ -1523,7 +1523,7 @@ namespace FenroNo
 
 				foreach (XmlNode xnd in xnode.SelectNodes("rd"))
 				{
-					DataRow drow = getDetailRow2(xnd,(Int32)row["ID"],"RECIPEID");
+					DataRow drow = getDetailRow(xnd,(Int32)row["ID"],"RECIPEID");
 					if (drow == null)
 						continue;
 					setFieldValue(drow, "ORDERNUMBER", xnd, "order");
@@ -1556,7 +1556,7 @@ namespace FenroNo
 
 				foreach (XmlNode xnd in xnode.SelectNodes("pd"))
 				{
-					DataRow drow = getDetailRow2(xnd,(Int32)row["ID"],"PLANMENUID");
+					DataRow drow = getDetailRow(xnd,(Int32)row["ID"],"PLANMENUID");
 					if (drow == null)
 						continue;
 					setFieldValue(drow, "ORDERNUMBER", xnd, "order");
@@ -1613,7 +1613,7 @@ namespace FenroNo
 		/// parent, but only one still listed in detailIdDict, so two lines with the same product
 		/// are not merged into one row.
 		/// </summary>
-		private DataRow getDetailRow2(XmlNode xmlNode, int parentId, string parentFieldName)
+		private DataRow getDetailRow(XmlNode xmlNode, int parentId, string parentFieldName)
 		{
 			int newProductId = 0;
 			XmlAttribute prodAttr = xmlNode.Attributes["prod"];
@@ -1634,11 +1634,11 @@ namespace FenroNo
 								prodAttr.Value+Environment.NewLine+"Данные не будут загружены!");
 						else
 						{
-							string str = String.Empty;
+							string names = String.Empty;
 							foreach (DataRow foundRow in rows)
-								str = str + Environment.NewLine+foundRow["NAME"].ToString();
+								names = names + Environment.NewLine+foundRow["NAME"].ToString();
 							err = new Exception("По внешнему коду: "+prodAttr.Value+
-								" найдено более одного ингредиента/полуфабриката:"+str+Environment.NewLine+
+								" найдено более одного ингредиента/полуфабриката:"+names+Environment.NewLine+
 								"Исправьте ошибку и повторите загрузку данных.");
 						}
 						MessageBox.Show(DialogOwner.For(this), err.Message);
@@ -1740,18 +1740,18 @@ namespace FenroNo
 		{
 			foreach (int dId in detailIdDict.Keys)
 			{
-				DataRow[] findRow = table.Select("ID="+dId.ToString());
-				if (findRow.Length!=0)
-					findRow[0].Delete();
+				DataRow[] foundRows = table.Select("ID="+dId.ToString());
+				if (foundRows.Length!=0)
+					foundRows[0].Delete();
 			}
 		}
 
 		/// <summary>
-		/// Finds or creates a PROCESS row for a product. It works like getDetailRow2, but without
+		/// Finds or creates a PROCESS row for a product. It works like getDetailRow, but without
 		/// product matching or detailIdDict tracking, and process rows are never removed
 		/// afterwards.
 		/// </summary>
-		private DataRow getDetailRow(XmlNode xmlNode, int parentId, string parentFieldName)
+		private DataRow getProcessRow(XmlNode xmlNode, int parentId, string parentFieldName)
 		{
 			DataRow row = null;
 			XmlAttribute idAttr = xmlNode.Attributes["id"];
