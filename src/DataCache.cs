@@ -457,14 +457,14 @@ namespace FenroNo
             // тут же обновить печатные формы
             FillTable("Report", true);
             // The view is sorted by ID so forms are updated and logged in a stable order.
-            foreach (DataRowView folderRow in new DataView(MainDataSet.REPORT, "", "ID", DataViewRowState.CurrentRows))
+            foreach (DataRowView reportRow in new DataView(MainDataSet.REPORT, "", "ID", DataViewRowState.CurrentRows))
             {
-                int rndx = (int)folderRow.Row["ID"];
+                int reportId = (int)reportRow.Row["ID"];
                 // Only forms listed in reportRevisions are checked. A form whose stored REVISION
                 // is at or above the required value is left untouched.
-                if (reportRevisions.ContainsKey(rndx) && reportRevisions[rndx] > (int)folderRow.Row["REVISION"])
+                if (reportRevisions.ContainsKey(reportId) && reportRevisions[reportId] > (int)reportRow.Row["REVISION"])
                 {
-                    LogForm.WriteLine("Обновление печатной формы [" + folderRow.Row["NAME"].ToString() + "]...");
+                    LogForm.WriteLine("Обновление печатной формы [" + reportRow.Row["NAME"].ToString() + "]...");
                     // uscript.xml is loaded again only when no schema update ran; otherwise the
                     // document already loaded is reused.
                     if (xmlupdate is null)
@@ -475,7 +475,7 @@ namespace FenroNo
                     // Every update for this report above its stored revision is applied in
                     // document order. For example, a stored revision of 2 with required revision 4
                     // applies the nodes with to=3 and to=4, and REVISION ends as 4.
-                    foreach (XmlNode node in xmlupdate.SelectNodes("*/report[@id=" + rndx + "]/update[@to>" + folderRow.Row["REVISION"] + "]"))
+                    foreach (XmlNode node in xmlupdate.SelectNodes("*/report[@id=" + reportId + "]/update[@to>" + reportRow.Row["REVISION"] + "]"))
                     {
                         int to = int.Parse(node.Attributes["to"].Value);
                         foreach (XmlNode repnode in node.SelectNodes("replace"))
@@ -483,14 +483,14 @@ namespace FenroNo
                             // Each replace is a plain text substitution of every occurrence. Later
                             // replacements see the result of earlier ones, so their order in the
                             // script matters.
-                            folderRow.Row["SOURCE"] = updateReport(repnode, (string)folderRow.Row["SOURCE"]);
+                            reportRow.Row["SOURCE"] = updateReport(repnode, (string)reportRow.Row["SOURCE"]);
                             // MSOURCE is optional; a null value stays null instead of failing the
                             // cast.
-                            if ((folderRow.Row["MSOURCE"] is System.DBNull) == false)
-                                folderRow.Row["MSOURCE"] = updateReport(repnode, (string)folderRow.Row["MSOURCE"]);
+                            if ((reportRow.Row["MSOURCE"] is System.DBNull) == false)
+                                reportRow.Row["MSOURCE"] = updateReport(repnode, (string)reportRow.Row["MSOURCE"]);
                             LogForm.WriteLine("'" + repnode.Attributes["name"].Value + "' установлено.");
                         }
-                        folderRow.Row["REVISION"] = to;
+                        reportRow.Row["REVISION"] = to;
                         LogForm.WriteLine("Пакет обновлений rev." + to + " установлен.");
                     }
                 }
