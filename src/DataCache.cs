@@ -778,32 +778,32 @@ namespace FenroNo
                 }
                 mainDataSet.RECIPE.EndLoadData();
                 mainDataSet.RECIPEDETAIL.BeginLoadData();
-                foreach (DataRow reciptRow in oldDataSet.RecipeDetailTable.Select())
+                foreach (DataRow recDtRow in oldDataSet.RecipeDetailTable.Select())
                 {
                     try
                     {
                         FBDataSet.RECIPEDETAILRow tRow = mainDataSet.RECIPEDETAIL.NewRECIPEDETAILRow();
-                        tRow.ID = (int)reciptRow["Id"];
-                        tRow.PRODUCTID = (int)reciptRow["ProductId"];
-                        tRow.PROCESSID = (int)reciptRow["ProcessId"];
-                        tRow.RECIPEID = (int)reciptRow["RecipeId"];
-                        tRow.ORDERNUMBER = (int)reciptRow["OrderNumber"];
-                        tRow.BRUTTO = (double)reciptRow["Brutto"];
-                        tRow.NETTO = (double)reciptRow["Netto"];
-                        tRow.TOTAL = (double)reciptRow["Total"];
-                        tRow.NETTOFLAG = (bool)reciptRow["NettoFlag"] ? (Int16)1 : (Int16)0;
-                        tRow.TOTALFLAG = (bool)reciptRow["TotalFlag"] ? (Int16)1 : (Int16)0;
-                        tRow.SEMIFLAG = (bool)reciptRow["SemiFlag"] ? (Int16)1 : (Int16)0;
-                        tRow.TOTAL = (double)reciptRow["Total"];
-                        if (reciptRow["Text"] is System.DBNull)
+                        tRow.ID = (int)recDtRow["Id"];
+                        tRow.PRODUCTID = (int)recDtRow["ProductId"];
+                        tRow.PROCESSID = (int)recDtRow["ProcessId"];
+                        tRow.RECIPEID = (int)recDtRow["RecipeId"];
+                        tRow.ORDERNUMBER = (int)recDtRow["OrderNumber"];
+                        tRow.BRUTTO = (double)recDtRow["Brutto"];
+                        tRow.NETTO = (double)recDtRow["Netto"];
+                        tRow.TOTAL = (double)recDtRow["Total"];
+                        tRow.NETTOFLAG = (bool)recDtRow["NettoFlag"] ? (Int16)1 : (Int16)0;
+                        tRow.TOTALFLAG = (bool)recDtRow["TotalFlag"] ? (Int16)1 : (Int16)0;
+                        tRow.SEMIFLAG = (bool)recDtRow["SemiFlag"] ? (Int16)1 : (Int16)0;
+                        tRow.TOTAL = (double)recDtRow["Total"];
+                        if (recDtRow["Text"] is System.DBNull)
                             tRow["TEXT"] = System.DBNull.Value;
                         else
-                            tRow.TEXT = cutString((string)reciptRow["Text"], int.MaxValue);
+                            tRow.TEXT = cutString((string)recDtRow["Text"], int.MaxValue);
                         mainDataSet.RECIPEDETAIL.AddRECIPEDETAILRow(tRow);
                     }
                     catch (Exception)
                     {
-                        LogForm.WriteLine("Запись RECIPEDETAIL ID=" + (int)reciptRow["Id"] + " не удалось перенести.");
+                        LogForm.WriteLine("Запись RECIPEDETAIL ID=" + (int)recDtRow["Id"] + " не удалось перенести.");
                     }
                 }
                 mainDataSet.RECIPEDETAIL.EndLoadData();
