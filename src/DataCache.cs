@@ -887,10 +887,10 @@ namespace FenroNo
                     // name makes int.Parse throw. All photos go in one transaction.
                     foreach (string file in Directory.GetFiles(Application.StartupPath + @"\Images\", "*.jpg"))
                     {
-                        var FileStream = new FileStream(file, FileMode.Open);
-                        var buffer = new byte[FileStream.Length];
-                        FileStream.Read(buffer, 0, (int)FileStream.Length);
-                        FileStream.Close();
+                        var stream = new FileStream(file, FileMode.Open);
+                        var buffer = new byte[stream.Length];
+                        stream.Read(buffer, 0, (int)stream.Length);
+                        stream.Close();
                         cmd.Parameters["@IMAGE"].Value = buffer;
                         cmd.Parameters["@ID"].Value = int.Parse(Path.GetFileNameWithoutExtension(file));
                         cmd.ExecuteNonQuery();
