@@ -122,13 +122,13 @@ namespace FenroNo
                 try
                 {
                     FbBackupFile bkFileName = new FbBackupFile(fileName);
-                    FbRestore backup = new FbRestore(null);
-                    backup.ConnectionString = ConnectionString;
-                    backup.BackupFiles.Add(bkFileName);
+                    FbRestore restore = new FbRestore(null);
+                    restore.ConnectionString = ConnectionString;
+                    restore.BackupFiles.Add(bkFileName);
                     // Replace writes the restored database over the existing file named in
                     // ConnectionString.
-                    backup.Options = FbRestoreFlags.Replace; // перезаписывает поверх существующей
-                    backup.Execute();
+                    restore.Options = FbRestoreFlags.Replace; // перезаписывает поверх существующей
+                    restore.Execute();
                 }
                 catch (Exception ex)
                 {
@@ -224,15 +224,15 @@ namespace FenroNo
                         }
                     }
                     // создать пустой файл с помощью restore из бланка
-                    var backup = new FbRestore(null);
+                    var restore = new FbRestore(null);
                     var fileToBackup = new FbBackupFile(backupFile, null);
-                    backup.ConnectionString = ConnectionString;
-                    backup.BackupFiles.Add(fileToBackup);
+                    restore.ConnectionString = ConnectionString;
+                    restore.BackupFiles.Add(fileToBackup);
                     // Create restores into a new file and fails if the file already exists.
-                    backup.Options = FbRestoreFlags.Create;
+                    restore.Options = FbRestoreFlags.Create;
                     // Verbose makes Execute return only when the restore has finished.
-                    backup.Verbose = true;
-                    backup.Execute();
+                    restore.Verbose = true;
+                    restore.Execute();
                     System.Threading.Thread.Sleep(1000);
                 }
                 catch (Exception ex)
@@ -1104,11 +1104,11 @@ namespace FenroNo
             try
             {
                 FbBackupFile bkFileName = new FbBackupFile(backupFile);
-                FbRestore backup = new FbRestore(null);
-                backup.ConnectionString = sourceDb;
-                backup.BackupFiles.Add(bkFileName);
-                backup.Options = FbRestoreFlags.Replace; // перезаписывает поверх существующей
-                backup.Execute();
+                FbRestore restore = new FbRestore(null);
+                restore.ConnectionString = sourceDb;
+                restore.BackupFiles.Add(bkFileName);
+                restore.Options = FbRestoreFlags.Replace; // перезаписывает поверх существующей
+                restore.Execute();
             }
             catch (Exception ex)
             {
