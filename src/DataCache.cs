@@ -1383,14 +1383,14 @@ namespace FenroNo
         {
             // удаление части ссылок от детей к родителям
             var trans = BeginTransaction();
-            bool b = UpdateTable("PlanDetail", trans) && UpdateTable("PlanMenu", trans) &&
+            bool saved = UpdateTable("PlanDetail", trans) && UpdateTable("PlanMenu", trans) &&
             UpdateTable("RecipeDetail", trans) && UpdateTable("Recipe", trans) && UpdateTable("Process", trans) && UpdateTable("Product", trans) &&
             UpdateTable("Folder", trans);
-            if (b)
+            if (saved)
                 CommitTransaction(trans);
             else
                 RollbackTransaction(trans);
-            return b;
+            return saved;
         }
 
         //FB http://stackoverflow.com/questions/2345960/thread-safe-custom-id-generation-for-firebirdsql
@@ -1681,10 +1681,10 @@ namespace FenroNo
                 // so a renumbered recipe can lead to duplicates.
                 cmd.CommandText = "select first 1 coalesce(NUMBER, 0) from RECIPE order by ID desc";
                 fb.Open();
-                var num = cmd.ExecuteScalar();
+                var lastNumber = cmd.ExecuteScalar();
                 fb.Close();
-                if (num != null && !(num is System.DBNull))
-                    return Convert.ToInt32(num) + 1;
+                if (lastNumber != null && !(lastNumber is System.DBNull))
+                    return Convert.ToInt32(lastNumber) + 1;
             }
             catch { }
 
