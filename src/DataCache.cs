@@ -1138,8 +1138,7 @@ namespace FenroNo
             {
                 var sourceCommand = sourceConn.CreateCommand();
                 sourceCommand.CommandText = @"select id, code, parts, name from product where parts<>0 and code>0";
-                FbDataReader reader = null;
-                reader = sourceCommand.ExecuteReader();
+                FbDataReader reader = sourceCommand.ExecuteReader();
                 while (reader.Read())
                 {
                     fbCommand.Parameters[0].Value = reader.GetInt32(2);
@@ -1500,7 +1499,7 @@ namespace FenroNo
             {
                 foreach (var row in dataView)
                 {
-                    return (row as DataRowView).Row as DataRow;
+                    return (row as DataRowView).Row;
                 }
             }
             return null;
