@@ -1082,7 +1082,7 @@ namespace FenroNo
                 conn.Close();
         }
 
-        private static void LoadInfolistData2(FbTransaction trans)
+        private static void LoadInfolistDataFromBlank(FbTransaction trans)
         {
             // создать запросы обновления по коду
             var fbCommand = trans.Connection.CreateCommand();
