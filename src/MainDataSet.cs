@@ -190,17 +190,17 @@ namespace FenroNo {
          processTable_IsDefault = processTable.Columns.Add("IsDefault", typeof(bool));
          processTable_IsDefault.DefaultValue = false;
          this.Tables.Add(processTable);
-         System.Data.DataRelation processTable_ProductRelation;
+         System.Data.DataRelation productTable_FolderRelation;
          // Despite its name, this relation links Folder.Id to Product.FolderId. Deleting a folder
          // removes its products. That in turn removes their processes and recipes through
          // FK_Product_Process and FK_Product_Recipe, and then the recipe lines through
          // FK_Recipe_RecipeDetail. One folder delete can therefore empty a large part of the set.
-         processTable_ProductRelation = this.Relations.Add("Product", new System.Data.DataColumn[] {
+         productTable_FolderRelation = this.Relations.Add("Product", new System.Data.DataColumn[] {
                         folderTable_Id}, new System.Data.DataColumn[] {
                         productTable_FolderId}, true);
-         processTable_ProductRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
-         processTable_ProductRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.Cascade;
-         processTable_ProductRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
+         productTable_FolderRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
+         productTable_FolderRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.Cascade;
+         productTable_FolderRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
          System.Data.DataRelation processTable_ProcessRelation;
          // Deleting a product deletes all its Process rows. Changing a product Id rewrites their
          // ProductId.
@@ -401,44 +401,43 @@ namespace FenroNo {
          planDetailTable_OrderNumber.AutoIncrementSeed = 1;
          planDetailTable_OrderNumber.AllowDBNull = false;
          this.Tables.Add(planDetailTable);
-         System.Data.DataRelation planDetailTable_RecipeRelation;
+         System.Data.DataRelation recipeDetailTable_RecipeRelation;
          // Deleting a recipe deletes all its lines, and changing a recipe Id rewrites RecipeId in
-         // those lines. The variable name says planDetail, but the relation joins Recipe to
-         // RecipeDetail.
-         planDetailTable_RecipeRelation = this.Relations.Add("FK_Recipe_RecipeDetail", new System.Data.DataColumn[] {
+         // those lines.
+         recipeDetailTable_RecipeRelation = this.Relations.Add("FK_Recipe_RecipeDetail", new System.Data.DataColumn[] {
                         recipeTable_Id}, new System.Data.DataColumn[] {
                         recipeDetailTable_RecipeId}, true);
-         planDetailTable_RecipeRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
-         planDetailTable_RecipeRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.Cascade;
-         planDetailTable_RecipeRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
-         System.Data.DataRelation planDetailTable_OrganizationRelationP;
+         recipeDetailTable_RecipeRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
+         recipeDetailTable_RecipeRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.Cascade;
+         recipeDetailTable_RecipeRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
+         System.Data.DataRelation recipeTable_OrganizationRelation;
          // Changing an organization Id rewrites OrganizationId in its recipes, and deleting an
          // organization sets that column to null there.
-         planDetailTable_OrganizationRelationP = this.Relations.Add("FK_Organization_Recipe", new System.Data.DataColumn[] {
+         recipeTable_OrganizationRelation = this.Relations.Add("FK_Organization_Recipe", new System.Data.DataColumn[] {
                         orgTable_Id}, new System.Data.DataColumn[] {
                         recipeTable_OrganizationId}, true);
-         planDetailTable_OrganizationRelationP.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
-         planDetailTable_OrganizationRelationP.ChildKeyConstraint.DeleteRule = System.Data.Rule.SetNull;
-         planDetailTable_OrganizationRelationP.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
-         System.Data.DataRelation planDetailTable_ProductRelationRD;
+         recipeTable_OrganizationRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
+         recipeTable_OrganizationRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.SetNull;
+         recipeTable_OrganizationRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
+         System.Data.DataRelation recipeDetailTable_ProductRelation;
          // Changing a product Id rewrites ProductId in the recipe lines that use it. The delete
          // rule here is SetNull rather than Cascade.
-         planDetailTable_ProductRelationRD = this.Relations.Add("FK_Product_RecipeDetail", new System.Data.DataColumn[] {
+         recipeDetailTable_ProductRelation = this.Relations.Add("FK_Product_RecipeDetail", new System.Data.DataColumn[] {
                         productTable_Id}, new System.Data.DataColumn[] {
                         recipeDetailTable_ProductId}, true);
-         planDetailTable_ProductRelationRD.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
-         planDetailTable_ProductRelationRD.ChildKeyConstraint.DeleteRule = System.Data.Rule.SetNull;
-         planDetailTable_ProductRelationRD.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
-         System.Data.DataRelation planDetailTable_ProcessRelationRD;
+         recipeDetailTable_ProductRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
+         recipeDetailTable_ProductRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.SetNull;
+         recipeDetailTable_ProductRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
+         System.Data.DataRelation recipeDetailTable_ProcessRelation;
          // Changing a process Id rewrites ProcessId in the recipe lines, and the delete rule is
          // SetNull. Deleting a product removes its processes through FK_Product_Process, and this
          // rule is then applied to lines that used those processes.
-         planDetailTable_ProcessRelationRD = this.Relations.Add("FK_Process_RecipeDetail", new System.Data.DataColumn[] {
+         recipeDetailTable_ProcessRelation = this.Relations.Add("FK_Process_RecipeDetail", new System.Data.DataColumn[] {
                         processTable_Id}, new System.Data.DataColumn[] {
                         recipeDetailTable_ProcessId}, true);
-         planDetailTable_ProcessRelationRD.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
-         planDetailTable_ProcessRelationRD.ChildKeyConstraint.DeleteRule = System.Data.Rule.SetNull;
-         planDetailTable_ProcessRelationRD.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
+         recipeDetailTable_ProcessRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
+         recipeDetailTable_ProcessRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.SetNull;
+         recipeDetailTable_ProcessRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
          System.Data.DataRelation planDetailTable_PlanMenuRelation;
          // Deleting a plan menu deletes all its PlanDetail lines. Changing the menu Id rewrites
          // PlanMenuId in those lines.
@@ -448,15 +447,15 @@ namespace FenroNo {
          planDetailTable_PlanMenuRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
          planDetailTable_PlanMenuRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.Cascade;
          planDetailTable_PlanMenuRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
-         System.Data.DataRelation planDetailTable_OrganizationRelationPM;
+         System.Data.DataRelation planMenuTable_OrganizationRelation;
          // Menus follow the same rules as recipes. An organization Id change cascades, and
          // deleting an organization sets OrganizationId to null.
-         planDetailTable_OrganizationRelationPM = this.Relations.Add("FK_Organization_PlanMenu", new System.Data.DataColumn[] {
+         planMenuTable_OrganizationRelation = this.Relations.Add("FK_Organization_PlanMenu", new System.Data.DataColumn[] {
                         orgTable_Id}, new System.Data.DataColumn[] {
                         planMenuTable_OrganizationId}, true);
-         planDetailTable_OrganizationRelationPM.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
-         planDetailTable_OrganizationRelationPM.ChildKeyConstraint.DeleteRule = System.Data.Rule.SetNull;
-         planDetailTable_OrganizationRelationPM.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
+         planMenuTable_OrganizationRelation.ChildKeyConstraint.UpdateRule = System.Data.Rule.Cascade;
+         planMenuTable_OrganizationRelation.ChildKeyConstraint.DeleteRule = System.Data.Rule.SetNull;
+         planMenuTable_OrganizationRelation.ChildKeyConstraint.AcceptRejectRule = System.Data.AcceptRejectRule.None;
          System.Data.DataRelation planDetailTable_ProductRelationPD;
          // Changing a product Id rewrites ProductId in plan lines, and the delete rule is SetNull.
          // Plan lines point at Product directly, not at Recipe.
