@@ -1,7 +1,7 @@
 /* Печатные формы пустой базы: отчёты, данные которых вычисляет программа (поставщики данных
    InfoListDataProvider, IngredientListDataProvider, LabelDataProvider). Шаблоны написаны в формате
    заменителя движка отчётов (stubs/PerpetuumSoft.Reporting, Components/ReportSlot.cs).
-   Наименования, PLACE, PARAMn и ORDR - как их вставляет DataCache (ревизии 8 и 10), REVISION -
+   Наименования, PLACE, PARAMn и ORDR - как их вставляет DataCache (ревизии 8 и 12), REVISION -
    как требует DataCache.reportRevisions. Выполняется после schema.sql в том же запуске isql. */
 
 INSERT INTO REPORT (ID, NAME, PLACE, SOURCE, ORDR, PARAM1, PARAM2, PARAM3, PARAM4, PARAM5, REVISION, USEMODIFIED)
