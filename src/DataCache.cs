@@ -225,9 +225,9 @@ namespace FenroNo
                     }
                     // создать пустой файл с помощью restore из бланка
                     var restore = new FbRestore(null);
-                    var fileToBackup = new FbBackupFile(backupFile, null);
+                    var blankFile = new FbBackupFile(backupFile, null);
                     restore.ConnectionString = ConnectionString;
-                    restore.BackupFiles.Add(fileToBackup);
+                    restore.BackupFiles.Add(blankFile);
                     // Create restores into a new file and fails if the file already exists.
                     restore.Options = FbRestoreFlags.Create;
                     // Verbose makes Execute return only when the restore has finished.
