@@ -122,13 +122,13 @@ namespace FenroNo
                 try
                 {
                     FbBackupFile bkFileName = new FbBackupFile(fileName);
-                    FbRestore backup = new FbRestore(null);
-                    backup.ConnectionString = ConnectionString;
-                    backup.BackupFiles.Add(bkFileName);
+                    FbRestore restore = new FbRestore(null);
+                    restore.ConnectionString = ConnectionString;
+                    restore.BackupFiles.Add(bkFileName);
                     // Replace writes the restored database over the existing file named in
                     // ConnectionString.
-                    backup.Options = FbRestoreFlags.Replace; // перезаписывает поверх существующей
-                    backup.Execute();
+                    restore.Options = FbRestoreFlags.Replace; // перезаписывает поверх существующей
+                    restore.Execute();
                 }
                 catch (Exception ex)
                 {
@@ -224,15 +224,15 @@ namespace FenroNo
                         }
                     }
                     // создать пустой файл с помощью restore из бланка
-                    var backup = new FbRestore(null);
-                    var fileToBackup = new FbBackupFile(backupFile, null);
-                    backup.ConnectionString = ConnectionString;
-                    backup.BackupFiles.Add(fileToBackup);
+                    var restore = new FbRestore(null);
+                    var blankFile = new FbBackupFile(backupFile, null);
+                    restore.ConnectionString = ConnectionString;
+                    restore.BackupFiles.Add(blankFile);
                     // Create restores into a new file and fails if the file already exists.
-                    backup.Options = FbRestoreFlags.Create;
+                    restore.Options = FbRestoreFlags.Create;
                     // Verbose makes Execute return only when the restore has finished.
-                    backup.Verbose = true;
-                    backup.Execute();
+                    restore.Verbose = true;
+                    restore.Execute();
                     System.Threading.Thread.Sleep(1000);
                 }
                 catch (Exception ex)
@@ -457,14 +457,14 @@ namespace FenroNo
             // тут же обновить печатные формы
             FillTable("Report", true);
             // The view is sorted by ID so forms are updated and logged in a stable order.
-            foreach (DataRowView folderRow in new DataView(MainDataSet.REPORT, "", "ID", DataViewRowState.CurrentRows))
+            foreach (DataRowView reportRow in new DataView(MainDataSet.REPORT, "", "ID", DataViewRowState.CurrentRows))
             {
-                int rndx = (int)folderRow.Row["ID"];
+                int reportId = (int)reportRow.Row["ID"];
                 // Only forms listed in reportRevisions are checked. A form whose stored REVISION
                 // is at or above the required value is left untouched.
-                if (reportRevisions.ContainsKey(rndx) && reportRevisions[rndx] > (int)folderRow.Row["REVISION"])
+                if (reportRevisions.ContainsKey(reportId) && reportRevisions[reportId] > (int)reportRow.Row["REVISION"])
                 {
-                    LogForm.WriteLine("Обновление печатной формы [" + folderRow.Row["NAME"].ToString() + "]...");
+                    LogForm.WriteLine("Обновление печатной формы [" + reportRow.Row["NAME"].ToString() + "]...");
                     // uscript.xml is loaded again only when no schema update ran; otherwise the
                     // document already loaded is reused.
                     if (xmlupdate is null)
@@ -475,7 +475,7 @@ namespace FenroNo
                     // Every update for this report above its stored revision is applied in
                     // document order. For example, a stored revision of 2 with required revision 4
                     // applies the nodes with to=3 and to=4, and REVISION ends as 4.
-                    foreach (XmlNode node in xmlupdate.SelectNodes("*/report[@id=" + rndx + "]/update[@to>" + folderRow.Row["REVISION"] + "]"))
+                    foreach (XmlNode node in xmlupdate.SelectNodes("*/report[@id=" + reportId + "]/update[@to>" + reportRow.Row["REVISION"] + "]"))
                     {
                         int to = int.Parse(node.Attributes["to"].Value);
                         foreach (XmlNode repnode in node.SelectNodes("replace"))
@@ -483,14 +483,14 @@ namespace FenroNo
                             // Each replace is a plain text substitution of every occurrence. Later
                             // replacements see the result of earlier ones, so their order in the
                             // script matters.
-                            folderRow.Row["SOURCE"] = updateReport(repnode, (string)folderRow.Row["SOURCE"]);
+                            reportRow.Row["SOURCE"] = updateReport(repnode, (string)reportRow.Row["SOURCE"]);
                             // MSOURCE is optional; a null value stays null instead of failing the
                             // cast.
-                            if ((folderRow.Row["MSOURCE"] is System.DBNull) == false)
-                                folderRow.Row["MSOURCE"] = updateReport(repnode, (string)folderRow.Row["MSOURCE"]);
+                            if ((reportRow.Row["MSOURCE"] is System.DBNull) == false)
+                                reportRow.Row["MSOURCE"] = updateReport(repnode, (string)reportRow.Row["MSOURCE"]);
                             LogForm.WriteLine("'" + repnode.Attributes["name"].Value + "' установлено.");
                         }
-                        folderRow.Row["REVISION"] = to;
+                        reportRow.Row["REVISION"] = to;
                         LogForm.WriteLine("Пакет обновлений rev." + to + " установлен.");
                     }
                 }
@@ -778,32 +778,32 @@ namespace FenroNo
                 }
                 mainDataSet.RECIPE.EndLoadData();
                 mainDataSet.RECIPEDETAIL.BeginLoadData();
-                foreach (DataRow reciptRow in oldDataSet.RecipeDetailTable.Select())
+                foreach (DataRow recDtRow in oldDataSet.RecipeDetailTable.Select())
                 {
                     try
                     {
                         FBDataSet.RECIPEDETAILRow tRow = mainDataSet.RECIPEDETAIL.NewRECIPEDETAILRow();
-                        tRow.ID = (int)reciptRow["Id"];
-                        tRow.PRODUCTID = (int)reciptRow["ProductId"];
-                        tRow.PROCESSID = (int)reciptRow["ProcessId"];
-                        tRow.RECIPEID = (int)reciptRow["RecipeId"];
-                        tRow.ORDERNUMBER = (int)reciptRow["OrderNumber"];
-                        tRow.BRUTTO = (double)reciptRow["Brutto"];
-                        tRow.NETTO = (double)reciptRow["Netto"];
-                        tRow.TOTAL = (double)reciptRow["Total"];
-                        tRow.NETTOFLAG = (bool)reciptRow["NettoFlag"] ? (Int16)1 : (Int16)0;
-                        tRow.TOTALFLAG = (bool)reciptRow["TotalFlag"] ? (Int16)1 : (Int16)0;
-                        tRow.SEMIFLAG = (bool)reciptRow["SemiFlag"] ? (Int16)1 : (Int16)0;
-                        tRow.TOTAL = (double)reciptRow["Total"];
-                        if (reciptRow["Text"] is System.DBNull)
+                        tRow.ID = (int)recDtRow["Id"];
+                        tRow.PRODUCTID = (int)recDtRow["ProductId"];
+                        tRow.PROCESSID = (int)recDtRow["ProcessId"];
+                        tRow.RECIPEID = (int)recDtRow["RecipeId"];
+                        tRow.ORDERNUMBER = (int)recDtRow["OrderNumber"];
+                        tRow.BRUTTO = (double)recDtRow["Brutto"];
+                        tRow.NETTO = (double)recDtRow["Netto"];
+                        tRow.TOTAL = (double)recDtRow["Total"];
+                        tRow.NETTOFLAG = (bool)recDtRow["NettoFlag"] ? (Int16)1 : (Int16)0;
+                        tRow.TOTALFLAG = (bool)recDtRow["TotalFlag"] ? (Int16)1 : (Int16)0;
+                        tRow.SEMIFLAG = (bool)recDtRow["SemiFlag"] ? (Int16)1 : (Int16)0;
+                        tRow.TOTAL = (double)recDtRow["Total"];
+                        if (recDtRow["Text"] is System.DBNull)
                             tRow["TEXT"] = System.DBNull.Value;
                         else
-                            tRow.TEXT = cutString((string)reciptRow["Text"], int.MaxValue);
+                            tRow.TEXT = cutString((string)recDtRow["Text"], int.MaxValue);
                         mainDataSet.RECIPEDETAIL.AddRECIPEDETAILRow(tRow);
                     }
                     catch (Exception)
                     {
-                        LogForm.WriteLine("Запись RECIPEDETAIL ID=" + (int)reciptRow["Id"] + " не удалось перенести.");
+                        LogForm.WriteLine("Запись RECIPEDETAIL ID=" + (int)recDtRow["Id"] + " не удалось перенести.");
                     }
                 }
                 mainDataSet.RECIPEDETAIL.EndLoadData();
@@ -887,10 +887,10 @@ namespace FenroNo
                     // name makes int.Parse throw. All photos go in one transaction.
                     foreach (string file in Directory.GetFiles(Application.StartupPath + @"\Images\", "*.jpg"))
                     {
-                        var FileStream = new FileStream(file, FileMode.Open);
-                        var buffer = new byte[FileStream.Length];
-                        FileStream.Read(buffer, 0, (int)FileStream.Length);
-                        FileStream.Close();
+                        var stream = new FileStream(file, FileMode.Open);
+                        var buffer = new byte[stream.Length];
+                        stream.Read(buffer, 0, (int)stream.Length);
+                        stream.Close();
                         cmd.Parameters["@IMAGE"].Value = buffer;
                         cmd.Parameters["@ID"].Value = int.Parse(Path.GetFileNameWithoutExtension(file));
                         cmd.ExecuteNonQuery();
@@ -1082,7 +1082,7 @@ namespace FenroNo
                 conn.Close();
         }
 
-        private static void LoadInfolistData2(FbTransaction trans)
+        private static void LoadInfolistDataFromBlank(FbTransaction trans)
         {
             // создать запросы обновления по коду
             var fbCommand = trans.Connection.CreateCommand();
@@ -1104,11 +1104,11 @@ namespace FenroNo
             try
             {
                 FbBackupFile bkFileName = new FbBackupFile(backupFile);
-                FbRestore backup = new FbRestore(null);
-                backup.ConnectionString = sourceDb;
-                backup.BackupFiles.Add(bkFileName);
-                backup.Options = FbRestoreFlags.Replace; // перезаписывает поверх существующей
-                backup.Execute();
+                FbRestore restore = new FbRestore(null);
+                restore.ConnectionString = sourceDb;
+                restore.BackupFiles.Add(bkFileName);
+                restore.Options = FbRestoreFlags.Replace; // перезаписывает поверх существующей
+                restore.Execute();
             }
             catch (Exception ex)
             {
@@ -1138,8 +1138,7 @@ namespace FenroNo
             {
                 var sourceCommand = sourceConn.CreateCommand();
                 sourceCommand.CommandText = @"select id, code, parts, name from product where parts<>0 and code>0";
-                FbDataReader reader = null;
-                reader = sourceCommand.ExecuteReader();
+                FbDataReader reader = sourceCommand.ExecuteReader();
                 while (reader.Read())
                 {
                     fbCommand.Parameters[0].Value = reader.GetInt32(2);
@@ -1383,14 +1382,14 @@ namespace FenroNo
         {
             // удаление части ссылок от детей к родителям
             var trans = BeginTransaction();
-            bool b = UpdateTable("PlanDetail", trans) && UpdateTable("PlanMenu", trans) &&
+            bool saved = UpdateTable("PlanDetail", trans) && UpdateTable("PlanMenu", trans) &&
             UpdateTable("RecipeDetail", trans) && UpdateTable("Recipe", trans) && UpdateTable("Process", trans) && UpdateTable("Product", trans) &&
             UpdateTable("Folder", trans);
-            if (b)
+            if (saved)
                 CommitTransaction(trans);
             else
                 RollbackTransaction(trans);
-            return b;
+            return saved;
         }
 
         //FB http://stackoverflow.com/questions/2345960/thread-safe-custom-id-generation-for-firebirdsql
@@ -1500,7 +1499,7 @@ namespace FenroNo
             {
                 foreach (var row in dataView)
                 {
-                    return (row as DataRowView).Row as DataRow;
+                    return (row as DataRowView).Row;
                 }
             }
             return null;
@@ -1681,10 +1680,10 @@ namespace FenroNo
                 // so a renumbered recipe can lead to duplicates.
                 cmd.CommandText = "select first 1 coalesce(NUMBER, 0) from RECIPE order by ID desc";
                 fb.Open();
-                var num = cmd.ExecuteScalar();
+                var lastNumber = cmd.ExecuteScalar();
                 fb.Close();
-                if (num != null && !(num is System.DBNull))
-                    return Convert.ToInt32(num) + 1;
+                if (lastNumber != null && !(lastNumber is System.DBNull))
+                    return Convert.ToInt32(lastNumber) + 1;
             }
             catch { }
 
