@@ -52,36 +52,7 @@ namespace FenroNo
             // Only positive ids are real folders; the list covers the folder and all folders
             // nested in it.
             if (folderId > 0)
-            {
-                command.CommandText = "select Id from Folder where ParentId=" + folderId;
-
-                FbDataReader reader = command.ExecuteReader();
-                while (reader.Read())
-                {
-                    folderIdList += ", " + reader.GetInt32(0);
-                }
-                reader.Close();
-
-                // Each pass reads the children of the level found last, until a level has none.
-                string level = folderIdList;
-                while (level != string.Empty)
-                {
-                    command.CommandText = "select Id from Folder where ParentId in ("
-                        + level.Substring(2, level.Length - 2) + ")";
-                    reader = command.ExecuteReader();
-                    level = string.Empty;
-
-                    while (reader.Read())
-                    {
-                        level += ", " + reader.GetInt32(0);
-                    }
-
-                    reader.Close();
-                    folderIdList += level;
-                }
-
-                folderIdList = folderId + folderIdList;
-            }
+                folderIdList = GetFolderIdList(command, folderId);
 
             command.CommandText = "select r.Id, r.Number, p.Name, r.ProductTotal, r.Menuspec, "
                 + "r.Productview, r.Color, r.Consist, r.Taste, f.Productview fProductview, "

@@ -61,36 +61,7 @@ namespace FenroNo
             string folderIdList = string.Empty;
 
             if (folderId > 0)
-            {
-                command.CommandText = "select Id from Folder where ParentId=" + folderId;
-
-                FbDataReader reader = command.ExecuteReader();
-                while (reader.Read())
-                {
-                    folderIdList += ", " + reader.GetInt32(0);
-                }
-                reader.Close();
-
-                // Each pass reads the children of the level found last, until a level has none.
-                string level = folderIdList;
-                while (level != string.Empty)
-                {
-                    command.CommandText = "select Id from Folder where ParentId in ("
-                        + level.Substring(2, level.Length - 2) + ")";
-                    reader = command.ExecuteReader();
-                    level = string.Empty;
-
-                    while (reader.Read())
-                    {
-                        level += ", " + reader.GetInt32(0);
-                    }
-
-                    reader.Close();
-                    folderIdList += level;
-                }
-
-                folderIdList = folderId + folderIdList;
-            }
+                folderIdList = GetFolderIdList(command, folderId);
 
             // The dish filter follows the same folder rule as the other providers, applied to the
             // dish product rather than the ingredient.
