@@ -318,30 +318,27 @@ namespace FenroNo
                     // Deletions are saved bottom-up: grandchildren, then children, then this
                     // table, so referencing rows go first. Only two levels are covered, and &&
                     // stops further updates after the first failure.
-                    bool saved = true;
+                    List<string> saveOrder = new List<string>();
                     foreach (DataRelation rel in table.ChildRelations)
                     {
                         foreach (DataRelation rel2 in rel.ChildTable.ChildRelations)
-                            saved = saved && DataCache.UpdateTable(rel2.ChildTable.TableName, fbTrans);
+                            saveOrder.Add(rel2.ChildTable.TableName);
                         
-                        saved = saved && DataCache.UpdateTable(rel.ChildTable.TableName, fbTrans);
+                        saveOrder.Add(rel.ChildTable.TableName);
                     }                        
-                    saved = saved && DataCache.UpdateTable(table.TableName, fbTrans);
+                    saveOrder.Add(table.TableName);
+                    bool saved = true;
+                    foreach (string tableName in saveOrder)
+                        saved = saved && DataCache.UpdateTable(tableName, fbTrans);
                     if (saved)
                         DataCache.CommitTransaction(fbTrans);
                     else
                     {
                         DataCache.RollbackTransaction(fbTrans);
                         // The adapters accept each row they have sent, so the rolled-back tables
-                        // are read again (parents first) to bring the removed rows back.
-                        List<string> tables = new List<string> { table.TableName };
-                        foreach (DataRelation rel in table.ChildRelations)
-                        {
-                            tables.Add(rel.ChildTable.TableName);
-                            foreach (DataRelation rel2 in rel.ChildTable.ChildRelations)
-                                tables.Add(rel2.ChildTable.TableName);
-                        }
-                        DataCache.ReloadTables(tables.Distinct().ToArray());
+                        // are read again, in the reverse of the save order (parents first), to
+                        // bring the removed rows back.
+                        DataCache.ReloadTables(Enumerable.Reverse(saveOrder).Distinct().ToArray());
                     }
                 }
                 else
